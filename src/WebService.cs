@@ -1,0 +1,149 @@
+using UnityEngine;
+using System;
+using System.IO;
+using System.Net;
+using System.Collections.Generic;
+
+public class WebService : MonoBehaviour {
+
+	public static WebService Instance;
+
+	List<Action> _serverEventsToProcess = new List<Action>();
+
+
+	private bool updating;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	public void OnLoginToServer(ServerResponse serverResponse)
+	{
+
+	}
+
+	public void OnRegisterToServer(ServerResponse serverResponse)
+	{
+
+	}
+
+	public void LoginToServer(string username, string password)
+	{
+		string encryptedPass = EncryptionHelper.Instance.Encrypt(password);
+		HttpWebRequest request = WebRequest.Create("http://accounts.example/databases/digimon/login.php?username=" + EscapeQueryValue(username) + "&password=" + EscapeQueryValue(encryptedPass)) as HttpWebRequest;
+		request.Credentials = new NetworkCredential(SecureData.GetUsername(), SecureData.GetPassword());
+		DoWithResponse( request, (response) => {
+			
+			// lock to make adding events thread safe
+			lock (_serverEventsToProcess)
+			{
+				string responseString = string.Empty;
+				if(ReponseWasSuccessful(response, out responseString))
+				{
+					// add an event to the list to process on the main thread via Update
+					_serverEventsToProcess.Add( () => {
+						OnLoginToServer(new ServerResponse(true, responseString));
+					} );
+				}
+				else
+				{
+					// add an event to the list to process on the main thread via Update
+					_serverEventsToProcess.Add( () => {
+						OnLoginToServer(new ServerResponse(false, responseString));
+					} );
+				}
+			}
+		});
+	}
+
+	public void RegisterToServer(string username, string password, string email)
+	{
+		string encryptedPass = EncryptionHelper.Instance.Encrypt(password);
+		HttpWebRequest request = WebRequest.Create("http://accounts.example/databases/digimon/register.php?username=" + EscapeQueryValue(username) + "&password=" + EscapeQueryValue(encryptedPass) + "&email=" + EscapeQueryValue(email)) as HttpWebRequest;
+		request.Credentials = new NetworkCredential(SecureData.GetUsername(), SecureData.GetPassword());
+		DoWithResponse( request, (response) => {
+			
+			// lock to make adding events thread safe
+			lock (_serverEventsToProcess)
+			{
+				string responseString;
+				if(ReponseWasSuccessful(response, out responseString))
+				{
+					// add an event to the list to process on the main thread via Update
+					_serverEventsToProcess.Add( () => {
+						OnRegisterToServer(new ServerResponse(true, responseString));
+					} );
+				}
+				else
+				{
+					// add an event to the list to process on the main thread via Update
+					_serverEventsToProcess.Add( () => {
+						OnRegisterToServer(new ServerResponse(false, responseString));
+					} );
+				}
+			}
+		});
+	}
+
+	static string EscapeQueryValue(string value)
+	{
+		return value == null ? string.Empty : Uri.EscapeDataString(value);
+	}
+
+	void Update()
+	{
+		// check if any events have been logged
+		lock (_serverEventsToProcess)
+		{
+			if (_serverEventsToProcess.Count > 0)
+			{
+				// fire the events here
+				foreach(Action evt in _serverEventsToProcess)
+				{
+					evt();
+				}
+				// clear the event queue
+				_serverEventsToProcess.Clear();
+			}
+		}
+	}
+
+	void DoWithResponse(HttpWebRequest request, Action<HttpWebResponse> responseAction)
+	{
+		Action wrapperAction = () =>
+		{
+			request.BeginGetResponse(new AsyncCallback((iar) =>
+			{
+				var response = (HttpWebResponse)((HttpWebRequest)iar.AsyncState).EndGetResponse(iar);
+				responseAction(response);
+			}), request);
+		};
+		
+		wrapperAction.BeginInvoke(new AsyncCallback((iar) =>
+		{
+			var action = (Action)iar.AsyncState;
+			action.EndInvoke(iar);
+		}), wrapperAction);
+	}
+
+	bool ReponseWasSuccessful(HttpWebResponse response, out string responseString)
+	{
+		responseString = string.Empty;
+
+		if(response.StatusCode != HttpStatusCode.OK)
+		{
+			return false;
+		}
+
+		StreamReader reader = new StreamReader(response.GetResponseStream());
+		responseString = reader.ReadToEnd();
+		if(responseString == null || responseString.Length == 0)
+		{
+			return false;
+		}
+
+		return true;
+	}
+
+}
