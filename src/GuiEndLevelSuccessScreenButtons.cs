@@ -9,10 +9,10 @@ public class GuiEndLevelSuccessScreenButtons : MonoBehaviour
 	
 	
 	public void NextWorldButton( ){
-		if(ScreenManager.Instance.EndLevelSuccessScreen.nextWorldButtonState == GuiEndLevelSuccessScreen.NextWorldButtonState.ShowWorld){
+		if(ScreenManager.Instance.EndLevelSuccessScreen.nextWorldButtonState == GuiEndLevelSuccessScreen.NextWorldButtonState.Normal){
 			ManagerMono.Instance.NextWorld();
 		}
-		// Not part of an else chain with the ShowWorld check above, so both checks run; only one
+		// Not part of an else chain with the Normal check above, so both checks run; only one
 		// state can match at a time.
 		if(ScreenManager.Instance.EndLevelSuccessScreen.nextWorldButtonState == GuiEndLevelSuccessScreen.NextWorldButtonState.UnlockedNewLevel){
 			ManagerMono.Instance.UnlockWorld(ManagerMono.Instance.CurrentWorld, true);	

@@ -897,7 +897,7 @@ public class TileMono : MonoBehaviour
                             if (tile.GetConfig().type == TileTypes.Normal || tile.IsSuperTile())
                             {
                                 //If tile is not under effect then dragging is allowed
-                                if (tile.GetEffectStatus() == EffectStatus.None)
+                                if (tile.GetEffectStatus() == TileEffectStatus.None)
                                 {
                                     gotPressedDown = true;
                                     IsInDragMode = true;
@@ -931,7 +931,7 @@ public class TileMono : MonoBehaviour
                     if (ManagerMono.InGameState == InGameStates.Normal)
                     {
                         //If tile is not under effect then dragging is allowed
-                        if (tile.GetEffectStatus() == EffectStatus.None)
+                        if (tile.GetEffectStatus() == TileEffectStatus.None)
                         {
                             gotPressedDown = false;
                             if (IsInDragMode)
@@ -976,7 +976,7 @@ public class TileMono : MonoBehaviour
                                 if (tileMono.tile.GetConfig().type == TileTypes.Normal || tileMono.tile.IsSuperTile())
                                 {
                                     //If tile is not under effect then dragging is allowed
-                                    if (tileMono.tile.GetEffectStatus() == EffectStatus.None)
+                                    if (tileMono.tile.GetEffectStatus() == TileEffectStatus.None)
                                     {
                                         if (!tileMono.gotTouchedWhileInDragMode)
                                         {
@@ -1035,21 +1035,21 @@ public class TileMono : MonoBehaviour
                 if (ManagerMono.InGameState == InGameStates.Normal)
                 {
                     //If tile is not under effect then dragging is allowed
-                    if (tile.GetEffectStatus() == EffectStatus.None && TilesDraggedOver.Count < 2)
+                    if (tile.GetEffectStatus() == TileEffectStatus.None && TilesDraggedOver.Count < 2)
                     {
                         TileWasPressed();
                     }
                 }
                 else if (ManagerMono.InGameState == InGameStates.ChangerSelectTile)
                 {
-                    if (tile.GetEffectStatus() == EffectStatus.None && gotPressedDown && TilesDraggedOver.Count < 2)
+                    if (tile.GetEffectStatus() == TileEffectStatus.None && gotPressedDown && TilesDraggedOver.Count < 2)
                     {
                         TileWasPressed();
                     }
                 }
                 else if (ManagerMono.InGameState == InGameStates.PlacingThunder)
                 {
-                    if (tile.GetEffectStatus() == EffectStatus.None && gotPressedDown && TilesDraggedOver.Count < 2)
+                    if (tile.GetEffectStatus() == TileEffectStatus.None && gotPressedDown && TilesDraggedOver.Count < 2)
                     {
                         TileWasPressed();
                     }

@@ -20,12 +20,12 @@ public class WebService : MonoBehaviour {
 
 	public void OnLoginToServer(ServerResponse serverResponse)
 	{
-
+		Debug.Log("Login: " + serverResponse.Success + " " + serverResponse.Response);
 	}
 
 	public void OnRegisterToServer(ServerResponse serverResponse)
 	{
-
+		Debug.Log("Register: " + serverResponse.Success + " " + serverResponse.Response);
 	}
 
 	public void LoginToServer(string username, string password)

@@ -81,7 +81,7 @@ public class WildOneEffectMono : MonoBehaviour
         {
             // Can be changed
             if (ManagerMono.Tiles[gridPos.x, gridPos.y].GetConfig().type == TileTypes.Normal
-                && ManagerMono.Tiles[gridPos.x, gridPos.y].GetEffectStatus() == Tile.EffectStatus.NoEffect)
+                && ManagerMono.Tiles[gridPos.x, gridPos.y].GetEffectStatus() == TileEffectStatus.Normal)
             {
                 bool hasChanged = ManagerMono.Tiles[gridPos.x, gridPos.y].ChangeColorOfTileHalfWildOne(colorId);
                 if (hasChanged)

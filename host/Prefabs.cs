@@ -1,0 +1,181 @@
+using System;
+using UnityEngine;
+using B = Host.Build;
+
+namespace Host
+{
+	/// <summary>
+	/// Every prefab the code loads from Resources, built with the names, tags, children and components the code looks up.
+	/// Art is missing: textures, atlases and sounds are not registered, so loading them gives null as in Unity.
+	/// </summary>
+	internal static class Prefabs
+	{
+		static readonly string[] PromptNames = { "ColorAwesome", "HueWee", "Tintastic", "RgbBaby", "Vibrant", "Infinitone", "ColorMaster", "Chromaticool" };
+
+		static readonly string[] HelpPanels = { "Changers", "Smashers", "Thunder", "Moves", "Shield", "Timer", "NewWorld", "ChangersBundle", "SmashersBundle" };
+
+		/// <summary>Tutorial prefab, the one NextButton loads after it, its buttons and its text.</summary>
+		static readonly (string Name, string Next, bool NextButton, bool CloseButton, string Text)[] Tutorials =
+		{
+			("GuiTutorialOverlayPanel", "GuiTutorialRotateOverlay", true, false, "Each tile holds two colours. Link tiles whose colours meet."),
+			("GuiTutorialRotateOverlay", "GuiTutorialFusingSameOverlay", false, false, "Tap a tile to turn it until the two tiles match."),
+			("GuiTutorialFusingSameOverlay", "GuiTutorialFusingDifOverlay", false, false, "Drag across two matching tiles to fuse them."),
+			("GuiTutorialFusingDifOverlay", "GuiTutorialFusingBombOverlay", false, false, "Tiles that share one colour merge into a new tile."),
+			("GuiTutorialFusingBombOverlay", "GuiTutorialClickingBombOverlay", false, false, "Drag across four tiles to make a bomb."),
+			("GuiTutorialClickingBombOverlay", "", false, false, "Tap the bomb to set it off."),
+			("GuiTutorialEnemyOverlay", "", false, false, "Remove the tiles next to an enemy to hurt it."),
+			("GuiTutorialIntroPanel", "GuiTutorialIntro1Panel", true, true, "Match the colours of neighbouring tiles."),
+			("GuiTutorialIntro1Panel", "GuiTutorialIntro2Panel", true, true, "Tap to rotate, drag to fuse."),
+			("GuiTutorialIntro2Panel", "GuiTutorialIntro3Panel", true, true, "Long chains make bombs and thunder."),
+			("GuiTutorialIntro3Panel", "", false, true, "Use powerups when you are stuck."),
+		};
+
+		public static void RegisterAll()
+		{
+			EngineHost.RegisterPrefab("Prefabs/PrefabTile", Tile);
+			EngineHost.RegisterPrefab("Prefabs/Level/Level", () =>
+			{
+				GameObject level = B.Child(null, "Level");
+				level.tag = "Level";
+				B.Add<UIPanel>(level);
+				return level;
+			});
+			EngineHost.RegisterPrefab("Prefabs/Level/GameBgGridLine", () => B.Sprite(null, "GameBgGridLine").gameObject);
+			EngineHost.RegisterPrefab("Prefabs/Powerups/GameInventoryItem", GameInventoryItem);
+			EngineHost.RegisterPrefab("Prefabs/Powerups/ObjectivesInventoryItem", () => InventoryItem("ObjectivesInventoryItem"));
+			EngineHost.RegisterPrefab("Prefabs/DisplayScore", () =>
+			{
+				UILabel label = B.Label(null, "DisplayScore");
+				B.Add<DisplayScoreMono>(label.gameObject);
+				return label.gameObject;
+			});
+			EngineHost.RegisterPrefab("Prefabs/Achievements/AchievementParent", () =>
+			{
+				GameObject go = Animated(B.Child(null, "AchievementParent"), "ShowAchievement", 2f);
+				B.Label(go, "TrophyName");
+				B.Label(go, "AchievementNumber");
+				B.Add<UITexture>(B.Child(go, "Icon"));
+				return go;
+			});
+
+			// Effects: a Renderer (with a material), a ParticleSystem where the code plays one, and their scripts.
+			Effect("Prefabs/Particles/BreakTileParticles", true);
+			Effect("Prefabs/Particles/ThunderEffectParticles", true, typeof(ThunderEffectMono));
+			Effect("Prefabs/Particles/BombBlastEffect", true, typeof(RemoveTileEffectMono));
+			Effect("Prefabs/Particles/ActivateDoublePointsEffect", false, typeof(RemoveTileEffectMono));
+			Effect("Prefabs/Particles/PlacePowerupEffect", false, typeof(PlacePowerupEffectMono));
+			Effect("Prefabs/Particles/WildOneEffect1", false, typeof(WildOneEffectMono));
+			Effect("Prefabs/Particles/EndLevelBonusLaser", false, typeof(EndLevelBonusLaserMono));
+			Effect("Prefabs/Particles/BlackMatterEffect", false, typeof(BlackMatterEffectMono));
+			Effect("Prefabs/BlackDeathEffect", false, typeof(BlackDeathEffectMono));
+			Effect("Prefabs/VintageEffect", false, typeof(VintageParticleEffectMono));
+
+			foreach (string name in PromptNames)
+			{
+				string prompt = name;
+				EngineHost.RegisterPrefab("Prefabs/Prompts/" + prompt, () => Animated(B.Add<UITexture>(B.Child(null, prompt)).gameObject, "ShowPrompt", 0.8f));
+			}
+			foreach (string name in HelpPanels)
+			{
+				string subject = name;
+				EngineHost.RegisterPrefab("Prefabs/Store/GuiStore" + subject + "HelpPanel", () => HelpPanel(subject));
+			}
+			foreach (var tutorial in Tutorials)
+			{
+				var t = tutorial;
+				EngineHost.RegisterPrefab("Prefabs/Tutorials/" + t.Name, () => Tutorial(t.Name, t.Next, t.NextButton, t.CloseButton, t.Text));
+			}
+		}
+
+		static GameObject Tile()
+		{
+			UISprite sprite = B.Sprite(null, "PrefabTile");
+			GameObject tile = sprite.gameObject;
+			tile.tag = "Tile";
+			sprite.width = sprite.height = 70;
+			B.Add<TileMono>(tile);
+			B.Add<BoxCollider>(tile);
+			B.Sprite(tile, "Effects");
+			return tile;
+		}
+
+		static GameObject InventoryItem(string name)
+		{
+			GameObject item = B.Child(null, name);
+			B.Sprite(item, "Image");
+			B.Label(item, "Amount");
+			return item;
+		}
+
+		/// <summary>The button reads its parent's name (GameInventoryItem&lt;id&gt;) to know the powerup.</summary>
+		static GameObject GameInventoryItem()
+		{
+			GameObject item = InventoryItem("GameInventoryItem");
+			B.Sprite(item, "ImageHighlighted");
+			UIButton button = B.Button(item, "Button", null, null);
+			B.Add<UIPlaySound>(button.gameObject);
+			button.onClick.Add(new EventDelegate(B.Add<GuiGameScreenButtons>(button.gameObject), "InventoryItemButton"));
+			return item;
+		}
+
+		static void Effect(string path, bool particles, params Type[] scripts)
+		{
+			EngineHost.RegisterPrefab(path, () =>
+			{
+				GameObject go = B.Child(null, path.Substring(path.LastIndexOf('/') + 1));
+				if (particles)
+				{
+					ParticleSystem system = B.Add<ParticleSystem>(go);
+					system.startLifetime = 1f;
+					system.startSize = 1f;
+				}
+				B.Add<Renderer>(go).material = new Material(Shader.Find("Mobile/Particles/Additive"));
+				foreach (Type script in scripts)
+					go.AddComponent(script);
+				return go;
+			});
+		}
+
+		static GameObject Animated(GameObject go, string clipName, float length)
+		{
+			Animation animation = B.Add<Animation>(go);
+			AnimationClip clip = new AnimationClip();
+			clip.name = clipName;
+			clip.length = length;
+			animation.AddClip(clip, clipName);
+			animation.clip = clip;
+			return go;
+		}
+
+		static GameObject HelpPanel(string subject)
+		{
+			GameObject panel = B.Child(null, "GuiStore" + subject + "HelpPanel");
+			panel.tag = "HelpPanel";
+			B.Add<UIPanel>(panel);
+			GuiStoreScreenButtons handler = B.Add<GuiStoreScreenButtons>(panel);
+			B.Add<AddLateButtonClickMono>(panel);
+			B.Sprite(panel, "HelpPanelBg");
+			B.Label(panel, "HelpPanelTitle", subject);
+			B.Button(panel, "CloseHelpButton", handler, "CloseHelpPanel");
+			return panel;
+		}
+
+		static GameObject Tutorial(string name, string next, bool nextButton, bool closeButton, string text)
+		{
+			GameObject panel = Animated(B.Child(null, name), "ShowTutorial", 1f);
+			B.Add<UIPanel>(panel);
+			TutorialAnimations animations = B.Add<TutorialAnimations>(panel);
+			animations.NextTutorialName = next;
+			animations.AnimationClipName = "ShowTutorial";
+			animations.Speed = 1f;
+			GuiTutorialScreenButtons handler = B.Add<GuiTutorialScreenButtons>(panel);
+			B.Add<AddLateButtonClickMono>(panel);
+			B.Label(panel, "TutorialLabel", text);
+			if (nextButton)
+				B.Button(panel, "NextButton", handler, "NextButton");
+			if (closeButton)
+				B.Button(panel, "CloseButton", handler, "CloseButton");
+			return panel;
+		}
+	}
+}
