@@ -14,20 +14,20 @@ namespace Host
 
 		static readonly string[] HelpPanels = { "Changers", "Smashers", "Thunder", "Moves", "Shield", "Timer", "NewWorld", "ChangersBundle", "SmashersBundle" };
 
-		/// <summary>Tutorial prefab, the one NextButton loads after it, its buttons and its text.</summary>
-		static readonly (string Name, string Next, bool NextButton, bool CloseButton, string Text)[] Tutorials =
+		/// <summary>Tutorial prefab, the one NextButton loads after it, and its buttons.</summary>
+		static readonly (string Name, string Next, bool NextButton, bool CloseButton)[] Tutorials =
 		{
-			("GuiTutorialOverlayPanel", "GuiTutorialRotateOverlay", true, false, "Each tile holds two colours. Link tiles whose colours meet."),
-			("GuiTutorialRotateOverlay", "GuiTutorialFusingSameOverlay", false, false, "Tap a tile to turn it until the two tiles match."),
-			("GuiTutorialFusingSameOverlay", "GuiTutorialFusingDifOverlay", false, false, "Drag across two matching tiles to fuse them."),
-			("GuiTutorialFusingDifOverlay", "GuiTutorialFusingBombOverlay", false, false, "Tiles that share one colour merge into a new tile."),
-			("GuiTutorialFusingBombOverlay", "GuiTutorialClickingBombOverlay", false, false, "Drag across four tiles to make a bomb."),
-			("GuiTutorialClickingBombOverlay", "", false, false, "Tap the bomb to set it off."),
-			("GuiTutorialEnemyOverlay", "", false, false, "Remove the tiles next to an enemy to hurt it."),
-			("GuiTutorialIntroPanel", "GuiTutorialIntro1Panel", true, true, "Match the colours of neighbouring tiles."),
-			("GuiTutorialIntro1Panel", "GuiTutorialIntro2Panel", true, true, "Tap to rotate, drag to fuse."),
-			("GuiTutorialIntro2Panel", "GuiTutorialIntro3Panel", true, true, "Long chains make bombs and thunder."),
-			("GuiTutorialIntro3Panel", "", false, true, "Use powerups when you are stuck."),
+			("GuiTutorialOverlayPanel", "GuiTutorialRotateOverlay", true, false),
+			("GuiTutorialRotateOverlay", "GuiTutorialFusingSameOverlay", false, false),
+			("GuiTutorialFusingSameOverlay", "GuiTutorialFusingDifOverlay", false, false),
+			("GuiTutorialFusingDifOverlay", "GuiTutorialFusingBombOverlay", false, false),
+			("GuiTutorialFusingBombOverlay", "GuiTutorialClickingBombOverlay", false, false),
+			("GuiTutorialClickingBombOverlay", "", false, false),
+			("GuiTutorialEnemyOverlay", "", false, false),
+			("GuiTutorialIntroPanel", "GuiTutorialIntro1Panel", true, true),
+			("GuiTutorialIntro1Panel", "GuiTutorialIntro2Panel", true, true),
+			("GuiTutorialIntro2Panel", "GuiTutorialIntro3Panel", true, true),
+			("GuiTutorialIntro3Panel", "", false, true),
 		};
 
 		public static void RegisterAll()
@@ -83,7 +83,7 @@ namespace Host
 			foreach (var tutorial in Tutorials)
 			{
 				var t = tutorial;
-				EngineHost.RegisterPrefab("Prefabs/Tutorials/" + t.Name, () => Tutorial(t.Name, t.Next, t.NextButton, t.CloseButton, t.Text));
+				EngineHost.RegisterPrefab("Prefabs/Tutorials/" + t.Name, () => Tutorial(t.Name, t.Next, t.NextButton, t.CloseButton));
 			}
 		}
 
@@ -160,7 +160,7 @@ namespace Host
 			return panel;
 		}
 
-		static GameObject Tutorial(string name, string next, bool nextButton, bool closeButton, string text)
+		static GameObject Tutorial(string name, string next, bool nextButton, bool closeButton)
 		{
 			GameObject panel = Animated(B.Child(null, name), "ShowTutorial", 1f);
 			B.Add<UIPanel>(panel);
@@ -170,7 +170,6 @@ namespace Host
 			animations.Speed = 1f;
 			GuiTutorialScreenButtons handler = B.Add<GuiTutorialScreenButtons>(panel);
 			B.Add<AddLateButtonClickMono>(panel);
-			B.Label(panel, "TutorialLabel", text);
 			if (nextButton)
 				B.Button(panel, "NextButton", handler, "NextButton");
 			if (closeButton)

@@ -24,35 +24,42 @@ namespace Host
 
 		public static void Run(TextReader commands)
 		{
+			Start();
+			string line;
+			while (!EngineHost.QuitRequested && Flushed() && (line = commands.ReadLine()) != null && line.Trim() != "quit")
+			{
+				string result = Execute(line);
+				if (result != null)
+					Console.WriteLine("> " + result);
+			}
+			EngineHost.Quit();
+		}
+
+		/// <summary>Unity's start: the engine, the scenes and prefabs it can load, the starting scene and its first frame.</summary>
+		public static void Start()
+		{
 			Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 			EngineHost.Start();
 			Screens.RegisterAll();
 			Prefabs.RegisterAll();
 			EngineHost.LoadScene(StartScene.Build);
 			EngineHost.Step();
+		}
 
-			string line;
-			while (!EngineHost.QuitRequested && (line = commands.ReadLine()) != null)
+		/// <summary>Runs one typed command; null for a blank line.</summary>
+		public static string Execute(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				return null;
+			try
 			{
-				string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-				if (words.Length == 0)
-					continue;
-				if (words[0] == "quit")
-					break;
-				try
-				{
-					Console.WriteLine("> " + Execute(words));
-				}
-				catch (FormatException)
-				{
-					Console.WriteLine("> " + Usage);
-				}
-				catch (IndexOutOfRangeException)
-				{
-					Console.WriteLine("> " + Usage);
-				}
+				return Execute(words);
 			}
-			EngineHost.Quit();
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+			{
+				return Usage;
+			}
 		}
 
 		static string Execute(string[] words)
@@ -67,7 +74,7 @@ namespace Host
 				case "tap":
 				{
 					GameObject tile = TileAt(words[1], words[2]);
-					return tile == null ? "no tile at " + words[1] + "," + words[2] : Touch(tile);
+					return tile == null ? "no tile at " + words[1] + "," + words[2] : Touch(tile, "tile " + words[1] + "," + words[2]);
 				}
 				case "drag":
 					return Drag(words);
@@ -94,13 +101,45 @@ namespace Host
 					return Show();
 				case "login":
 					WebService.Instance.LoginToServer(words[1], words[2]);
-					return "login sent for " + words[1];
+					return "login for " + words[1] + AwaitAnswer();
 				case "register":
 					WebService.Instance.RegisterToServer(words[1], words[2], words[3]);
-					return "register sent for " + words[1];
+					return "register for " + words[1] + AwaitAnswer();
 				default:
 					return Usage;
 			}
+		}
+
+		/// <summary>
+		/// The server answers in real time while game time runs as fast as it can: frames run at Unity's pace
+		/// until WebService's Update has handed the answer on (its queue had an entry), at most 10 seconds.
+		/// </summary>
+		static string AwaitAnswer()
+		{
+			var queue = (System.Collections.ICollection)typeof(WebService)
+				.GetField("_serverEventsToProcess", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.GetValue(WebService.Instance);
+			DateTime until = DateTime.UtcNow.AddSeconds(10);
+			while (DateTime.UtcNow < until)
+			{
+				bool answered;
+				lock (queue)
+				{
+					answered = queue.Count > 0;
+					EngineHost.Step();
+				}
+				if (answered)
+					return ": answered";
+				Thread.Sleep((int)(Time.fixedDeltaTime * 1000));
+			}
+			return ": no answer in 10 s";
+		}
+
+		/// <summary>Output reaches a piped reader before the next command is read.</summary>
+		static bool Flushed()
+		{
+			Console.Out.Flush();
+			return true;
 		}
 
 		static float Number(string text)
@@ -112,20 +151,20 @@ namespace Host
 		static string Touch(string name)
 		{
 			GameObject go = FindActive(name);
-			return go == null ? "no active object " + name : Touch(go);
+			return go == null ? "no active object " + name : Touch(go, name);
 		}
 
-		static string Touch(GameObject go)
+		static string Touch(GameObject go, string label)
 		{
 			if (!Touchable(go))
-				return go.name + " is not touchable (collider off)";
+				return label + " is not touchable (collider off)";
 			UICamera.hoveredObject = go;
 			go.SendMessage("OnPress", true);
 			go.SendMessage("OnClick");
 			go.SendMessage("OnPress", false);
 			UICamera.hoveredObject = null;
 			EngineHost.Step();
-			return "touched " + go.name;
+			return "touched " + label;
 		}
 
 		/// <summary>NGUI's drag: press on the first tile, OnDrag to it while hovering each next tile, release on the first.</summary>
@@ -147,11 +186,14 @@ namespace Host
 			UICamera.hoveredObject = pressed;
 			pressed.SendMessage("OnPress", true);
 			EngineHost.Step();
-			foreach (GameObject tile in tiles.Skip(1))
+			for (int i = 1; i < tiles.Count; i++)
 			{
+				GameObject tile = tiles[i], last = tiles[i - 1];
 				UICamera.hoveredObject = tile != null && Touchable(tile) ? tile : null;
+				Vector2 delta = tile == null || last == null ? Vector2.zero
+					: new Vector2(tile.transform.position.x - last.transform.position.x, tile.transform.position.y - last.transform.position.y);
 				if (pressed != null)
-					pressed.SendMessage("OnDrag", Vector2.zero);
+					pressed.SendMessage("OnDrag", delta);
 				EngineHost.Step();
 			}
 			if (pressed != null)
@@ -193,7 +235,7 @@ namespace Host
 		{
 			if (go == null || !go.activeInHierarchy)
 				return null;
-			if (go.name == name || path.EndsWith("/" + name, StringComparison.Ordinal) || path == name)
+			if (go.name == name || path.EndsWith("/" + name, StringComparison.Ordinal))
 				return go;
 			foreach (Transform child in go.transform)
 			{
@@ -216,28 +258,31 @@ namespace Host
 					if (!screen.gameObject.activeInHierarchy)
 						continue;
 					text.Append("\n  ").Append(screen.name);
-					Append(text, "buttons", screen.gameObject.GetComponentsInChildren<UIButton>().Select(b => b.name));
-					Append(text, "labels", screen.gameObject.GetComponentsInChildren<UILabel>().Where(l => l.enabled).Select(l => l.name + "=\"" + (l.text ?? "").Replace("\n", "\\n") + "\""));
-					Append(text, "sprites", screen.gameObject.GetComponentsInChildren<UISprite>().Where(s => s.enabled).Select(s => s.name + "=" + s.spriteName));
+					Append(text, "buttons", screen.gameObject.GetComponentsInChildren<UIButton>(), b => "");
+					Append(text, "labels", screen.gameObject.GetComponentsInChildren<UILabel>().Where(l => l.enabled), l => "=\"" + (l.text ?? "").Replace("\n", "\\n") + "\"");
+					Append(text, "sprites", screen.gameObject.GetComponentsInChildren<UISprite>().Where(s => s.enabled), s => string.IsNullOrEmpty(s.spriteName) ? "" : "=" + s.spriteName);
 				}
 			}
 			if (ManagerMono.Instance != null && ManagerMono.Instance.IsInALevel && ManagerMono.Tiles != null)
 			{
-				text.Append("\nboard (x across, y down; ^>v< = rotation of normal tiles):");
+				text.Append("\nboard (x across, y down; ^>v< = rotation of normal tiles, +effect):");
 				Tile[,] tiles = ManagerMono.Tiles;
 				for (int y = ManagerMono.ExtraTilesAboveCount; y < tiles.GetLength(1); y++)
 				{
 					text.Append("\n  y" + y + ":");
 					for (int x = 0; x < tiles.GetLength(0); x++)
-						text.Append(' ').Append(Cell(tiles[x, y]).PadRight(9));
+						text.Append(' ').Append(Cell(tiles[x, y]).PadRight(10));
 				}
 			}
 			return text.ToString();
 		}
 
-		static void Append(StringBuilder text, string title, IEnumerable<string> items)
+		/// <summary>Each widget by name (parent/name where the name repeats, so that `click` can tell them apart) and its value.</summary>
+		static void Append<T>(StringBuilder text, string title, IEnumerable<T> widgets, Func<T, string> value) where T : Component
 		{
-			string joined = string.Join(", ", items);
+			List<T> list = widgets.ToList();
+			string joined = string.Join(", ", list.Select(w =>
+				(list.Count(o => o.name == w.name) > 1 ? w.transform.parent.name + "/" : "") + w.name + value(w)));
 			if (joined.Length > 0)
 				text.Append("\n    ").Append(title).Append(": ").Append(joined);
 		}
@@ -251,6 +296,9 @@ namespace Host
 			string name = tile.GetSprite().spriteName;
 			if (tile.GetConfig() != null && tile.GetConfig().type == TileTypes.Normal)
 				name += "^>v<"[(int)tile.GetConfig().rotation & 3];
+			UISprite effects = tile.GetSpriteEffects();
+			if (effects != null && effects.enabled && !string.IsNullOrEmpty(effects.spriteName))
+				name += "+" + effects.spriteName;
 			return name;
 		}
 	}

@@ -110,7 +110,7 @@ namespace Host
 			// The logo's sprite flashes by the digit that ends its sprite name (SplashScreenLogoMono).
 			GameObject logo = Texture(root, "SplashScreenLogo").gameObject;
 			Build.Add<SplashScreenLogoMono>(Build.Sprite(logo, "SplashScreenLogoFlash", "SplashLogo1").gameObject);
-			Build.Label(root, "SplashScreenLoadingLabel");
+			Build.Label(root, "SplashScreenLoadingLabel", "loading... 100%");
 		}
 
 		static void Title(GameObject root)

@@ -30,8 +30,7 @@ namespace Host
 			B.Sprite(splash, "LoadingBarFg").width = 0;
 			B.Label(splash, "SplashScreenLoadingLabel", "loading... 0%");
 			LoadingPhrases phrases = B.Add<LoadingPhrases>(B.Label(splash, "LoadingPhraseLabel").gameObject);
-			phrases.Phrases = new[] { "Mixing the colours...", "Shuffling the tiles...", "Waking the enemies..." };
-			phrases.Loop = true;
+			phrases.Phrases = new string[0];
 
 			GameObject manager = B.Child(null, "Manager");
 			manager.tag = "Manager";

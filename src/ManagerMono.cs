@@ -1271,16 +1271,12 @@ public class ManagerMono : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// The inventory is rebuilt before the item count drops, so the grid can still show the old
-    /// amount until its next rebuild.
-    /// </summary>
     private IEnumerator DoDestroyerEffect(int color1, int color2) {
+        Player.Inventory.GetItems()[_currentPowerupNumberInUse].AddToAmount(-1);
         yield return StartCoroutine(RegenerateGameInventoryCo());
 
         ScreenManager.Instance.GameScreen.DisableGameInventory();
         AudioManagerMono.Instance.PlaySmashersSound();
-        Player.Inventory.GetItems()[_currentPowerupNumberInUse].AddToAmount(-1);
 
         List<Tile> tilesToRemove = new List<Tile>();
 

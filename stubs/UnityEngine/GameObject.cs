@@ -12,8 +12,6 @@ namespace UnityEngine
 		internal readonly bool isAsset;
 		readonly Transform m_Transform;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;

@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One start of the game in this process, as the host's start does it, with its own save folder; commands are the host's.
+/// </summary>
+class GameRun
+{
+	public static readonly string GameResources = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
+
+	public readonly string SaveDir;
+	readonly StringWriter log = new StringWriter();
+
+	public GameRun(string saveDir = null, string resources = null)
+	{
+		SaveDir = saveDir ?? NewFolder();
+		EngineHost.DataPath = SaveDir;
+		EngineHost.ResourcesPath = resources ?? GameResources;
+		AppStore.AnswersPaid = false;
+		Console.SetOut(log);
+		Program.Start();
+	}
+
+	public string Log { get { return log.ToString(); } }
+
+	public string Do(params string[] commands)
+	{
+		string result = null;
+		foreach (string command in commands)
+			result = Program.Execute(command);
+		return result;
+	}
+
+	/// <summary>From the title to level 1 with its tutorial: Play, world 0, level tile 0, Play.</summary>
+	public void PlayLevelOne()
+	{
+		Do("wait 8", "click PlayButton", "wait 1", "click WorldNumber0", "wait 1", "click LevelTile0", "wait 1", "click PlayButton", "wait 3");
+	}
+
+	public void Quit()
+	{
+		EngineHost.Quit();
+	}
+
+	public static string NewFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	/// <summary>A copy of the game's level files with Data1 replaced by the given lines.</summary>
+	public static string ResourcesWithLevelOne(params string[] dataLines)
+	{
+		string dir = NewFolder();
+		foreach (string file in Directory.GetFiles(GameResources, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(dir, file.Substring(GameResources.Length + 1));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		string[] lines = File.ReadAllLines(Path.Combine(GameResources, "LevelFiles/Data/Data1.txt"));
+		Array.Copy(dataLines, 0, lines, 1, dataLines.Length);
+		File.WriteAllText(Path.Combine(dir, "LevelFiles/Data/Data1.txt"), string.Join("\n", lines) + "\n");
+		return dir;
+	}
+}
