@@ -69,3 +69,45 @@ class GameRun
 		return dir;
 	}
 }
+
+/// <summary>
+/// Runs a test in an application domain of its own, so that each start of the game begins with fresh statics, as a new process would.
+/// </summary>
+[Serializable]
+class Isolated
+{
+	readonly Action test;
+
+	Isolated(Action test)
+	{
+		this.test = test;
+	}
+
+	public static void Run(Action test)
+	{
+		AppDomain domain = AppDomain.CreateDomain("game", null, AppDomain.CurrentDomain.SetupInformation);
+		try
+		{
+			domain.DoCallBack(new Isolated(test).RunInside);
+			string failure = (string)domain.GetData("failure");
+			if (failure != null)
+				throw new Xunit.Sdk.XunitException(failure);
+		}
+		finally
+		{
+			AppDomain.Unload(domain);
+		}
+	}
+
+	void RunInside()
+	{
+		try
+		{
+			test();
+		}
+		catch (Exception e)
+		{
+			AppDomain.CurrentDomain.SetData("failure", e.ToString());
+		}
+	}
+}
