@@ -26,8 +26,7 @@ public class InventoryItem
 
 	public void SetAmount(int amount)
 	{
-		// Never below zero.
-		this.amount = Mathf.Max(0, amount);
+		this.amount = amount;
 		PlayerPrefs.SetInt("SavedInventory:" + powerupID.ToString(), this.amount);
 	}
 

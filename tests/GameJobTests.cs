@@ -73,18 +73,16 @@ public class GameJobTests
 /// <summary>The ends of a level, on a level one whose last move comes with the tutorial's first drag.</summary>
 public class LevelEndTests
 {
-	const string TheOnlyMove = "click NextButton|wait 1|tap 3 3|wait 1|tap 3 4|wait 1|drag 3 3 3 4|wait 8";
-
 	[Fact]
 	public void ALevelEndsInSuccessWithStarsCoinsAndASaveThatANewStartKeeps()
 	{
 		Isolated.Run(() =>
 		{
-			string resources = GameRun.ResourcesWithLevelOne("leveltask|points|100|200|300", "tasktype|moves|1");
+			string resources = GameRun.ResourcesWithLevelOne(new[] { "leveltask|points|100|200|300", "tasktype|moves|1" });
 			var game = new GameRun(null, resources);
 			game.PlayLevelOne();
 			int coins = Player.Coins;
-			game.Do(TheOnlyMove.Split('|'));
+			game.DragTheTutorialsPair();
 			Assert.True(ScreenManager.Instance.EndLevelSuccessScreen.GameObject.activeInHierarchy);
 			Assert.Equal(1, Player.AllSavedLevelData[0].StarsEarned);
 			Assert.Equal(coins + 1, Player.Coins);
@@ -103,14 +101,85 @@ public class LevelEndTests
 	{
 		Isolated.Run(() =>
 		{
-			var game = new GameRun(null, GameRun.ResourcesWithLevelOne("leveltask|points|1000|2000|3000", "tasktype|moves|1"));
+			var game = new GameRun(null, GameRun.ResourcesWithLevelOne(new[] { "leveltask|points|1000|2000|3000", "tasktype|moves|1" }));
 			game.PlayLevelOne();
-			game.Do(TheOnlyMove.Split('|'));
+			game.DragTheTutorialsPair();
 			Assert.True(ScreenManager.Instance.ExtraMovesScreen.GameObject.activeInHierarchy);
 
 			game.Do("click EndLevelButton", "wait 3");
 			Assert.True(ScreenManager.Instance.EndLevelFailedScreen.GameObject.activeInHierarchy);
 			Assert.Equal(9, TimeManager.Instance.NumLives);
 		});
+	}
+}
+
+/// <summary>Rules that the level jobs rest on: extra moves, enemies' turns, the bonus for leftover moves, a tile's turn.</summary>
+public class LevelRuleTests
+{
+	[Fact]
+	public void ExtraMovesCostFiftyCoinsAndGiveSevenMoves()
+	{
+		Isolated.Run(() =>
+		{
+			var game = new GameRun(null, GameRun.ResourcesWithLevelOne(new[] { "leveltask|points|1000|2000|3000", "tasktype|moves|1" }));
+			game.PlayLevelOne();
+			int coins = Player.Coins;
+			game.DragTheTutorialsPair();
+			game.Do("click ContinueButton", "wait 1");
+			Assert.Equal(7, Player.MovesLeft);
+			Assert.Equal(coins - 50, Player.Coins);
+			Assert.False(ScreenManager.Instance.ExtraMovesScreen.GameObject.activeInHierarchy);
+		});
+	}
+
+	[Fact]
+	public void ABlackHoleTurnsANormalTileToBlackMatter()
+	{
+		Isolated.Run(() =>
+		{
+			string layout = "G,G,G,G,G,G,G\nB,o,o,o,o,o,o\n" + string.Concat(System.Linq.Enumerable.Repeat("o,o,o,o,o,o,o\n", 8));
+			var game = new GameRun(null, GameRun.ResourcesWithLevelOne(new[] { "leveltask|points|1000|2000|3000", "tasktype|moves|9" }, layout));
+			game.PlayLevelOne();
+			game.DragTheTutorialsPair();
+
+			Tile target = null;
+			foreach (Tile tile in ManagerMono.Tiles)
+				if (tile != null && tile.GetEffectStatus() == TileEffectStatus.BlackMatter)
+					target = tile;
+			Assert.NotNull(target);
+			UISprite effects = target.GetModel().transform.FindChild("Effects").GetComponent<UISprite>();
+			Assert.Equal("BlackMatter", effects.spriteName);
+			Assert.True(effects.enabled);
+		});
+	}
+
+	[Fact]
+	public void AGoalMetEarlyTurnsTheLeftoverMovesIntoPoints()
+	{
+		Isolated.Run(() =>
+		{
+			var game = new GameRun(null, GameRun.ResourcesWithLevelOne(new[] { "leveltask|killenemies|10|20|30", "tasktype|moves|5" }));
+			game.PlayLevelOne();
+			game.DragTheTutorialsPair();
+			game.Do("wait 10");
+			Assert.True(ScreenManager.Instance.EndLevelSuccessScreen.GameObject.activeInHierarchy);
+			Assert.True(Player.Points > 150);
+			Assert.Equal(0, Player.MovesLeft);
+		});
+	}
+
+	[Fact]
+	public void TurningATileClockwiseMovesEachColourToTheNextSide()
+	{
+		var colors = new[] { new TileColor(0), new TileColor(1), new TileColor(2), new TileColor(3) };
+		var config = new TileConfig(TileTypes.Normal, TileRotations.Left, colors);
+
+		config.RotateColorArray(true);
+		Assert.Equal(TileRotations.Up, config.rotation);
+		Assert.Equal(new[] { 3, 0, 1, 2 }, System.Array.ConvertAll(config.colors, c => c.id));
+
+		config.RotateColorArray(false);
+		Assert.Equal(TileRotations.Left, config.rotation);
+		Assert.Equal(new[] { 0, 1, 2, 3 }, System.Array.ConvertAll(config.colors, c => c.id));
 	}
 }

@@ -41,6 +41,12 @@ class GameRun
 		Do("wait 8", "click PlayButton", "wait 1", "click WorldNumber0", "wait 1", "click LevelTile0", "wait 1", "click PlayButton", "wait 3");
 	}
 
+	/// <summary>Level 1's tutorial: Next, the two taps that make its pair match, the drag that fuses them (a move).</summary>
+	public void DragTheTutorialsPair()
+	{
+		Do("click NextButton", "wait 1", "tap 3 3", "wait 1", "tap 3 4", "wait 1", "drag 3 3 3 4", "wait 8");
+	}
+
 	public void Quit()
 	{
 		EngineHost.Quit();
@@ -53,8 +59,8 @@ class GameRun
 		return dir;
 	}
 
-	/// <summary>A copy of the game's level files with Data1 replaced by the given lines.</summary>
-	public static string ResourcesWithLevelOne(params string[] dataLines)
+	/// <summary>A copy of the game's level files with lines 2 on of Data1 replaced by dataLines, and Layout1 by layout when given.</summary>
+	public static string ResourcesWithLevelOne(string[] dataLines, string layout = null)
 	{
 		string dir = NewFolder();
 		foreach (string file in Directory.GetFiles(GameResources, "*", SearchOption.AllDirectories))
@@ -66,6 +72,8 @@ class GameRun
 		string[] lines = File.ReadAllLines(Path.Combine(GameResources, "LevelFiles/Data/Data1.txt"));
 		Array.Copy(dataLines, 0, lines, 1, dataLines.Length);
 		File.WriteAllText(Path.Combine(dir, "LevelFiles/Data/Data1.txt"), string.Join("\n", lines) + "\n");
+		if (layout != null)
+			File.WriteAllText(Path.Combine(dir, "LevelFiles/Layouts/Layout1.txt"), layout);
 		return dir;
 	}
 }
