@@ -3,22 +3,20 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIWidgetContainer : MonoBehaviour
-{
-}
-
 /// <summary>
-/// Tints the target widget (tweenTarget, else this object) with pressed while pressed, and with defaultColor otherwise.
+/// Tints its widget with pressed while pressed and with defaultColor otherwise, and runs onClick when it gets the OnClick message
+/// while enabled (and its collider, if any, is enabled).
 /// </summary>
-public class UIButtonColor : UIWidgetContainer
+public class UIButton : MonoBehaviour
 {
-	public GameObject tweenTarget;
 	public Color pressed = new Color(0.72f, 0.72f, 0.72f, 1f);
-	[SerializeField] protected Color mDefaultColor;
-	[SerializeField] protected bool mInitDone;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+	[SerializeField] Color mDefaultColor;
+	[SerializeField] bool mInitDone;
+	[SerializeField] string mNormalSprite;
 
 	/// <summary>
-	/// The colour of the target when not pressed; starts as the widget's own colour. Setting it recolours the widget.
+	/// The colour of the widget when not pressed; starts as the widget's own colour. Setting it recolours the widget.
 	/// </summary>
 	public Color defaultColor
 	{
@@ -26,27 +24,40 @@ public class UIButtonColor : UIWidgetContainer
 		set { Init(); mDefaultColor = value; SetColor(value); }
 	}
 
-	public virtual bool isEnabled
+	/// <summary>
+	/// The sprite shown in the normal state; setting it also sets this object's UISprite.
+	/// </summary>
+	public string normalSprite
 	{
-		get { return enabled; }
+		get { return mNormalSprite; }
+		set
+		{
+			mNormalSprite = value;
+			UISprite sprite = GetComponent<UISprite>();
+			if (sprite != null) sprite.spriteName = value;
+		}
 	}
 
-	protected GameObject Target
+	bool isEnabled
 	{
-		get { return tweenTarget != null ? tweenTarget : gameObject; }
+		get
+		{
+			Collider col = GetComponent<Collider>();
+			return enabled && (col == null || col.enabled);
+		}
 	}
 
 	void Init()
 	{
 		if (mInitDone) return;
 		mInitDone = true;
-		UIWidget widget = Target.GetComponent<UIWidget>();
+		UIWidget widget = GetComponent<UIWidget>();
 		mDefaultColor = widget != null ? widget.color : Color.white;
 	}
 
 	void SetColor(Color c)
 	{
-		UIWidget widget = Target.GetComponent<UIWidget>();
+		UIWidget widget = GetComponent<UIWidget>();
 		if (widget != null) widget.color = c;
 	}
 
@@ -56,38 +67,6 @@ public class UIButtonColor : UIWidgetContainer
 		Init();
 		SetColor(isPressed ? pressed : mDefaultColor);
 	}
-}
-
-/// <summary>
-/// Runs onClick when it gets the OnClick message while enabled (and its collider, if any, is enabled).
-/// </summary>
-public class UIButton : UIButtonColor
-{
-	public List<EventDelegate> onClick = new List<EventDelegate>();
-	[SerializeField] string mNormalSprite;
-
-	public override bool isEnabled
-	{
-		get
-		{
-			Collider col = GetComponent<Collider>();
-			return enabled && (col == null || col.enabled);
-		}
-	}
-
-	/// <summary>
-	/// The sprite shown in the normal state; setting it also sets the target's UISprite.
-	/// </summary>
-	public string normalSprite
-	{
-		get { return mNormalSprite; }
-		set
-		{
-			mNormalSprite = value;
-			UISprite sprite = Target.GetComponent<UISprite>();
-			if (sprite != null) sprite.spriteName = value;
-		}
-	}
 
 	void OnClick()
 	{
@@ -96,32 +75,21 @@ public class UIButton : UIButtonColor
 }
 
 /// <summary>
-/// On click plays the target animation (else the first Animation in its children; clipName, else its default clip) and runs onFinished once the clip's length has passed (the next frame when there is no clip).
+/// On click plays the default clip of the first Animation in its children and runs onFinished once the clip's length has passed (the next frame when there is no clip).
 /// </summary>
 public class UIPlayAnimation : MonoBehaviour
 {
-	public Animation target;
-	public string clipName;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	void OnClick()
 	{
 		if (!enabled) return;
-		Animation anim = target != null ? target : GetComponentInChildren<Animation>();
+		Animation anim = GetComponentInChildren<Animation>();
 		float length = 0f;
 		if (anim != null)
 		{
-			if (string.IsNullOrEmpty(clipName))
-			{
-				anim.Play();
-				if (anim.clip != null) length = anim.clip.length;
-			}
-			else
-			{
-				anim.Play(clipName);
-				AnimationState state = anim[clipName];
-				if (state != null) length = state.length;
-			}
+			anim.Play();
+			if (anim.clip != null) length = anim.clip.length;
 		}
 		StartCoroutine(FinishCo(length));
 	}
@@ -137,37 +105,26 @@ public class UIPlayAnimation : MonoBehaviour
 }
 
 /// <summary>
-/// On click plays audioClip through an AudioSource on this object, unless it or its button is disabled.
+/// Plays a clip on click in NGUI; no clip can be given here, so a click plays nothing (the game only switches it on and off).
 /// </summary>
 public class UIPlaySound : MonoBehaviour
 {
-	public AudioClip audioClip;
-	public float volume = 1f;
-
-	void OnClick()
-	{
-		UIButton button = GetComponent<UIButton>();
-		if (!enabled || audioClip == null || (button != null && !button.isEnabled)) return;
-		AudioSource source = GetComponent<AudioSource>();
-		if (source == null) source = gameObject.AddComponent<AudioSource>();
-		source.PlayOneShot(audioClip, volume);
-	}
 }
 
 /// <summary>
-/// A 0..1 value; onChange runs when it changes while the bar is enabled and active.
+/// A 0..1 value; onChange runs when it changes while the slider is enabled and active.
 /// </summary>
-public class UIProgressBar : UIWidgetContainer
+public class UISlider : MonoBehaviour
 {
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	[SerializeField] protected float mValue = 1f;
+	[SerializeField] float mValue = 1f;
 
 	public float value
 	{
 		get { return mValue; }
 		set
 		{
-			float val = System.Math.Max(0f, System.Math.Min(1f, value));
+			float val = Mathf.Clamp01(value);
 			if (mValue == val) return;
 			mValue = val;
 			if (enabled && gameObject.activeInHierarchy) EventDelegate.Execute(onChange);
@@ -175,40 +132,22 @@ public class UIProgressBar : UIWidgetContainer
 	}
 }
 
-public class UISlider : UIProgressBar
-{
-}
-
 /// <summary>
-/// Reposition lays the active children out in cells, in child order: along x (Horizontal) or down y (Vertical), wrapping after maxPerLine (0 = never).
+/// Reposition lays the active children out in a row, in child order, one cell of 200 apart (NGUI's default cell, the only one used).
 /// </summary>
-public class UIGrid : UIWidgetContainer
+public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
+	const float CellWidth = 200f;
 
 	public void Reposition()
 	{
 		int x = 0;
-		int y = 0;
 		Transform t = transform;
 		for (int i = 0; i < t.childCount; i++)
 		{
 			Transform child = t.GetChild(i);
 			if (!child.gameObject.activeSelf) continue;
-			float z = child.localPosition.z;
-			child.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+			child.localPosition = new Vector3(CellWidth * x++, 0f, child.localPosition.z);
 		}
 	}
 }

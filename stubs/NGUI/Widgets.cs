@@ -1,12 +1,29 @@
-// Stand-in for NGUI 3: the widgets (UIRect, UIWidget, sprites, textures, labels, panels) and UIAtlas; nothing is drawn, their values are kept.
+// Stand-in for NGUI 3: the widgets (sprites, textures, labels), panels and UIAtlas; nothing is drawn, their values are kept.
 using UnityEngine;
 
 /// <summary>
-/// Base of widgets and panels. State lives in serialized fields so that Instantiate copies it.
+/// Base of the widgets. State lives in serialized fields so that Instantiate copies it.
 /// </summary>
-public abstract class UIRect : MonoBehaviour
+public class UIWidget : MonoBehaviour
 {
-	public abstract float alpha { get; set; }
+	[field: SerializeField] public Color color { get; set; } = Color.white;
+	[field: SerializeField] public int depth { get; set; }
+	[field: SerializeField] public int width { get; set; } = 100;
+	[field: SerializeField] public int height { get; set; } = 100;
+
+	/// <summary>
+	/// The alpha of the widget's colour (not clamped, as NGUI).
+	/// </summary>
+	public float alpha
+	{
+		get { return color.a; }
+		set
+		{
+			Color c = color;
+			c.a = value;
+			color = c;
+		}
+	}
 
 	/// <summary>
 	/// NGUI refreshes anchors and geometry here (the game calls it to force that); nothing is drawn, so there is nothing to rebuild.
@@ -16,50 +33,12 @@ public abstract class UIRect : MonoBehaviour
 	}
 }
 
-public class UIWidget : UIRect
+public class UISprite : UIWidget
 {
-	[SerializeField] protected Color mColor = Color.white;
-	[SerializeField] protected int mDepth;
-	[SerializeField] protected int mWidth = 100;
-	[SerializeField] protected int mHeight = 100;
+	[SerializeField] float mFillAmount = 1f;
 
-	public Color color
-	{
-		get { return mColor; }
-		set { mColor = value; }
-	}
-
-	/// <summary>
-	/// The alpha of the widget's colour (not clamped, as NGUI).
-	/// </summary>
-	public override float alpha
-	{
-		get { return mColor.a; }
-		set { mColor.a = value; }
-	}
-
-	public int depth
-	{
-		get { return mDepth; }
-		set { mDepth = value; }
-	}
-
-	public int width
-	{
-		get { return mWidth; }
-		set { mWidth = value; }
-	}
-
-	public int height
-	{
-		get { return mHeight; }
-		set { mHeight = value; }
-	}
-}
-
-public abstract class UIBasicSprite : UIWidget
-{
-	[SerializeField] protected float mFillAmount = 1f;
+	[field: SerializeField] public UIAtlas atlas { get; set; }
+	[field: SerializeField] public string spriteName { get; set; } = "";
 
 	/// <summary>
 	/// Filled part of the sprite, clamped to 0..1 as NGUI does.
@@ -67,93 +46,40 @@ public abstract class UIBasicSprite : UIWidget
 	public float fillAmount
 	{
 		get { return mFillAmount; }
-		set { mFillAmount = System.Math.Max(0f, System.Math.Min(1f, value)); }
+		set { mFillAmount = Mathf.Clamp01(value); }
 	}
 }
 
-public class UISprite : UIBasicSprite
+public class UITexture : UIWidget
 {
-	[SerializeField] UIAtlas mAtlas;
-	[SerializeField] string mSpriteName = "";
-
-	public UIAtlas atlas
-	{
-		get { return mAtlas; }
-		set { mAtlas = value; }
-	}
-
-	public string spriteName
-	{
-		get { return mSpriteName; }
-		set { mSpriteName = value; }
-	}
+	[field: SerializeField] public Texture mainTexture { get; set; }
 }
 
-public class UITexture : UIBasicSprite
+public class UI2DSprite : UIWidget
 {
-	[SerializeField] Texture mTexture;
-
-	public Texture mainTexture
-	{
-		get { return mTexture; }
-		set { mTexture = value; }
-	}
-}
-
-public class UI2DSprite : UIBasicSprite
-{
-	[SerializeField] Sprite mSprite;
-
-	public Sprite sprite2D
-	{
-		get { return mSprite; }
-		set { mSprite = value; }
-	}
+	[field: SerializeField] public Sprite sprite2D { get; set; }
 }
 
 public class UILabel : UIWidget
 {
-	[SerializeField] string mText = "";
-	[SerializeField] int mFontSize = 16;
-	[SerializeField] Color mEffectColor = Color.black;
-
-	public string text
-	{
-		get { return mText; }
-		set { mText = value; }
-	}
-
-	public int fontSize
-	{
-		get { return mFontSize; }
-		set { mFontSize = value; }
-	}
-
-	public Color effectColor
-	{
-		get { return mEffectColor; }
-		set { mEffectColor = value; }
-	}
+	[field: SerializeField] public string text { get; set; } = "";
+	[field: SerializeField] public int fontSize { get; set; } = 16;
+	[field: SerializeField] public Color effectColor { get; set; } = Color.black;
 }
 
-public class UIPanel : UIRect
+public class UIPanel : MonoBehaviour
 {
 	[SerializeField] float mAlpha = 1f;
-	[SerializeField] int mDepth;
+
+	[field: SerializeField] public int depth { get; set; }
 
 	/// <summary>
 	/// Alpha applied to every widget of the panel, clamped to 0..1 as NGUI does.
 	/// </summary>
-	public override float alpha
+	public float alpha
 	{
 		get { return mAlpha; }
-		set { mAlpha = System.Math.Max(0f, System.Math.Min(1f, value)); }
-	}
-
-	public int depth
-	{
-		get { return mDepth; }
-		set { mDepth = value; }
+		set { mAlpha = Mathf.Clamp01(value); }
 	}
 }
 

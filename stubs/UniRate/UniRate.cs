@@ -9,7 +9,7 @@ public class UniRate : MonoBehaviour
 	/// <summary>
 	/// Logged uses needed before the prompt is due.
 	/// </summary>
-	public const int UsesUntilPrompt = 10;
+	const int UsesUntilPrompt = 10;
 
 	const string UsesKey = "UniRate:Uses";
 	const string AnsweredKey = "UniRate:Answered";

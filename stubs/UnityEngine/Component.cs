@@ -12,28 +12,20 @@ namespace UnityEngine
 		public GameObject gameObject { get { return gameObjectRaw; } }
 		public Transform transform { get { return gameObjectRaw.transform; } }
 
-		public string tag
-		{
-			get { return gameObjectRaw.tag; }
-			set { gameObjectRaw.tag = value; }
-		}
-
 		internal override string GetName() { return gameObjectRaw != null ? gameObjectRaw.name : base.GetName(); }
 		internal override void SetName(string value) { if (gameObjectRaw != null) gameObjectRaw.name = value; else base.SetName(value); }
 
 		public T GetComponent<T>() where T : Component { return gameObjectRaw.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObjectRaw.GetComponent(type); }
 		public T GetComponentInChildren<T>() where T : Component { return gameObjectRaw.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObjectRaw.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName) { gameObjectRaw.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObjectRaw.SendMessage(methodName, value); }
 
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Renderer renderer { get { return gameObjectRaw.renderer; } }
+		public Collider collider { get { return gameObjectRaw.collider; } }
+		public Animation animation { get { return gameObjectRaw.animation; } }
+		public ParticleSystem particleSystem { get { return gameObjectRaw.particleSystem; } }
+		public Rigidbody rigidbody { get { return gameObjectRaw.rigidbody; } }
+		public Camera camera { get { return gameObjectRaw.camera; } }
 	}
 
 	public class Behaviour : Component

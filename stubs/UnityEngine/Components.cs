@@ -30,13 +30,7 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		[SerializeField] bool m_Enabled = true;
-
-		public bool enabled
-		{
-			get { return m_Enabled; }
-			set { m_Enabled = value; }
-		}
+		[field: SerializeField] public bool enabled { get; set; } = true;
 	}
 
 	public class BoxCollider : Collider
@@ -61,25 +55,19 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Nothing is simulated or drawn: Play and Stop have nothing to do.</summary>
 	public class ParticleSystem : Component
 	{
-		[SerializeField] float m_StartLifetime = 5f;
-		[SerializeField] float m_StartSize = 1f;
+		[field: SerializeField] public float startLifetime { get; set; } = 5f;
+		[field: SerializeField] public float startSize { get; set; } = 1f;
 
-		public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
-		public float startSize { get { return m_StartSize; } set { m_StartSize = value; } }
-		public bool isPlaying { get; private set; }
-
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	/// <summary>An orthographic camera: orthographicSize is half the view height in world units.</summary>
 	public class Camera : Behaviour
 	{
-		[SerializeField] Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
-		[SerializeField] float m_OrthographicSize = 5f;
-
 		/// <summary>The first enabled camera on an active object tagged "MainCamera", in hierarchy order.</summary>
 		public static Camera main
 		{
@@ -113,48 +101,43 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
-		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
+		[field: SerializeField] public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+		[field: SerializeField] public float orthographicSize { get; set; } = 5f;
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float width = m_Rect.width * Screen.width, height = m_Rect.height * Screen.height;
-			float halfHeight = m_OrthographicSize, halfWidth = halfHeight * width / height;
+			Rect r = rect;
+			float width = r.width * Screen.width, height = r.height * Screen.height;
+			float halfHeight = orthographicSize, halfWidth = halfHeight * width / height;
 			return new Vector3(
-				m_Rect.x * Screen.width + (local.x / halfWidth + 1f) * 0.5f * width,
-				m_Rect.y * Screen.height + (local.y / halfHeight + 1f) * 0.5f * height,
+				r.x * Screen.width + (local.x / halfWidth + 1f) * 0.5f * width,
+				r.y * Screen.height + (local.y / halfHeight + 1f) * 0.5f * height,
 				local.z);
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
-			float width = m_Rect.width * Screen.width, height = m_Rect.height * Screen.height;
-			float halfHeight = m_OrthographicSize, halfWidth = halfHeight * width / height;
+			Rect r = rect;
+			float width = r.width * Screen.width, height = r.height * Screen.height;
+			float halfHeight = orthographicSize, halfWidth = halfHeight * width / height;
 			Vector3 local = new Vector3(
-				((position.x - m_Rect.x * Screen.width) / width * 2f - 1f) * halfWidth,
-				((position.y - m_Rect.y * Screen.height) / height * 2f - 1f) * halfHeight,
+				((position.x - r.x * Screen.width) / width * 2f - 1f) * halfWidth,
+				((position.y - r.y * Screen.height) / height * 2f - 1f) * halfHeight,
 				position.z);
 			return transform.position + transform.rotation * local;
 		}
 	}
 
+	/// <summary>Nothing sounds: a one-shot clip is logged. No default clip can be given here, so Play has nothing to play.</summary>
 	public class AudioSource : Behaviour
 	{
-		[SerializeField] AudioClip m_Clip;
 		[SerializeField] float m_Volume = 1f;
 
-		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 
 		public void Play()
 		{
-			if (m_Clip != null) Debug.Log("AudioSource: play " + m_Clip.name);
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-			PlayOneShot(clip, 1f);
 		}
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)
@@ -166,13 +149,12 @@ namespace UnityEngine
 	/// <summary>Legacy animation: clips are registered by name; playing completes at once.</summary>
 	public class Animation : Behaviour
 	{
-		[SerializeField] AnimationClip m_Clip;
 		[SerializeField] List<AnimationClip> m_Clips = new List<AnimationClip>();
 		[SerializeField] List<string> m_ClipNames = new List<string>();
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
 		/// <summary>The default clip, played by Play().</summary>
-		public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; } }
+		[field: SerializeField] public AnimationClip clip { get; set; }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -194,26 +176,24 @@ namespace UnityEngine
 				if (states.TryGetValue(name, out state)) return state;
 				int index = m_ClipNames.IndexOf(name);
 				if (index < 0 || m_Clips[index] == null) return null;
-				return states[name] = new AnimationState(name, m_Clips[index]);
+				return states[name] = new AnimationState(m_Clips[index]);
 			}
 		}
 
 		/// <summary>Plays the default clip; false when there is none.</summary>
 		public bool Play()
 		{
-			if (m_Clip == null) return false;
-			int index = m_Clips.IndexOf(m_Clip);
-			if (index < 0) AddClip(m_Clip, m_Clip.name);
-			return Play(index >= 0 ? m_ClipNames[index] : m_Clip.name);
+			AnimationClip defaultClip = clip;
+			if (defaultClip == null) return false;
+			int index = m_Clips.IndexOf(defaultClip);
+			if (index < 0) AddClip(defaultClip, defaultClip.name);
+			return Play(index >= 0 ? m_ClipNames[index] : defaultClip.name);
 		}
 
 		/// <summary>Plays the named clip; false when the animation has no such state.</summary>
 		public bool Play(string animation)
 		{
-			AnimationState state = this[animation];
-			if (state == null) return false;
-			state.time = 0f;
-			return true;
+			return this[animation] != null;
 		}
 	}
 
@@ -221,16 +201,12 @@ namespace UnityEngine
 	{
 		readonly AnimationClip clip;
 
-		internal AnimationState(string name, AnimationClip clip)
+		internal AnimationState(AnimationClip clip)
 		{
-			this.name = name;
 			this.clip = clip;
-			speed = 1f;
 		}
 
-		public string name { get; private set; }
 		public float length { get { return clip.length; } }
-		public float speed { get; set; }
-		public float time { get; set; }
+		public float speed { get; set; } = 1f;
 	}
 }

@@ -400,7 +400,6 @@ namespace UnityEngine
 				try { RunLoad(load.build); }
 				catch (Exception e) { Debug.LogError(e.ToString()); }
 				load.operation.isDone = true;
-				load.operation.progress = 1f;
 			}
 			ResumeCoroutines();
 

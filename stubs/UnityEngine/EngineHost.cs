@@ -47,7 +47,7 @@ namespace UnityEngine
 			while (Engine.Now < end - 1e-5);
 		}
 
-		/// <summary>GetKeyDown/GetKey (GetMouseButton for Mouse0..2) are true during the next Step only.</summary>
+		/// <summary>GetKeyDown/GetKey (GetMouseButton for Mouse0 on) are true during the next Step only.</summary>
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 
 		public static void Pause(bool paused) { Engine.SendToScene("OnApplicationPause", paused, true); }

@@ -4,14 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Mouse0 = 323, Mouse1, Mouse2
-	}
+	/// <summary>The keys the game reads, with Unity's values; Mouse0 + n is mouse button n.</summary>
+	public enum KeyCode { Escape = 27, S = 115, W = 119, Mouse0 = 323 }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Moved = 1 }
 
 	public struct Touch
 	{
@@ -19,7 +15,7 @@ namespace UnityEngine
 		public Vector2 deltaPosition { get; internal set; }
 	}
 
-	/// <summary>Keys (and mouse buttons, as KeyCode.Mouse0..2) pressed with EngineHost.PressKey hold for one frame. There is no touch screen.</summary>
+	/// <summary>Keys (and the mouse buttons, from KeyCode.Mouse0 on) pressed with EngineHost.PressKey hold for one frame. There is no touch screen.</summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> pressedNext = new HashSet<KeyCode>();

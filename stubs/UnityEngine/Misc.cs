@@ -3,11 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-	/// <summary>Writes each message as it comes to Console.Out; warnings and errors are prefixed "Warning: " / "Error: ".</summary>
+	/// <summary>Writes each message as it comes to Console.Out; errors are prefixed "Error: ".</summary>
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
-		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + Text(message)); }
 		public static void LogError(object message) { Console.Out.WriteLine("Error: " + Text(message)); }
 
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
@@ -68,24 +67,14 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute
-	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-	}
-
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
 
+	/// <summary>Names the script in the editor's menu; there is no editor here.</summary>
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		public AddComponentMenu(string menuName) { this.menuName = menuName; }
-		public string menuName { get; private set; }
+		public AddComponentMenu(string menuName) { }
 	}
 
 	/// <summary>AddComponent adds the required component first when the object lacks it.</summary>

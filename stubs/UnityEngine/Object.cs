@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		string m_Name = "";
 		internal bool destroyed;
-		internal bool dontDestroyOnLoad;
 
 		public string name
 		{
@@ -45,9 +44,9 @@ namespace UnityEngine
 			Engine.DestroyQueue.Add(new Engine.PendingDestroy { obj = obj, due = Engine.Now + Math.Max(0f, t) });
 		}
 
+		/// <summary>Scenes are only ever loaded additively here, so nothing is unloaded and there is nothing to keep.</summary>
 		public static void DontDestroyOnLoad(Object target)
 		{
-			if ((object)target != null) target.dontDestroyOnLoad = true;
 		}
 
 		public static bool operator ==(Object x, Object y)
@@ -91,7 +90,6 @@ namespace UnityEngine
 			{
 				Object copy = (Object)original.MemberwiseClone();
 				copy.destroyed = false;
-				copy.dontDestroyOnLoad = false;
 				copy.m_Name = original.name + "(Clone)";
 				return copy;
 			}
