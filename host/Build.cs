@@ -52,5 +52,17 @@ namespace Host
 		{
 			return Child(parent, name).AddComponent<UIPanel>();
 		}
+
+		/// <summary>A legacy Animation on go whose default clip is clipName, length seconds long.</summary>
+		public static GameObject Animated(GameObject go, string clipName, float length = 0f)
+		{
+			Animation animation = go.AddComponent<Animation>();
+			AnimationClip clip = new AnimationClip();
+			clip.name = clipName;
+			clip.length = length;
+			animation.AddClip(clip, clipName);
+			animation.clip = clip;
+			return go;
+		}
 	}
 }

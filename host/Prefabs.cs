@@ -51,7 +51,7 @@ namespace Host
 			});
 			EngineHost.RegisterPrefab("Prefabs/Achievements/AchievementParent", () =>
 			{
-				GameObject go = Animated(B.Child(null, "AchievementParent"), "ShowAchievement", 2f);
+				GameObject go = B.Animated(B.Child(null, "AchievementParent"), "ShowAchievement", 2f);
 				B.Label(go, "TrophyName");
 				B.Label(go, "AchievementNumber");
 				B.Add<UITexture>(B.Child(go, "Icon"));
@@ -73,7 +73,7 @@ namespace Host
 			foreach (string name in PromptNames)
 			{
 				string prompt = name;
-				EngineHost.RegisterPrefab("Prefabs/Prompts/" + prompt, () => Animated(B.Add<UITexture>(B.Child(null, prompt)).gameObject, "ShowPrompt", 0.8f));
+				EngineHost.RegisterPrefab("Prefabs/Prompts/" + prompt, () => B.Animated(B.Add<UITexture>(B.Child(null, prompt)).gameObject, "ShowPrompt", 0.8f));
 			}
 			foreach (string name in HelpPanels)
 			{
@@ -136,17 +136,6 @@ namespace Host
 			});
 		}
 
-		static GameObject Animated(GameObject go, string clipName, float length)
-		{
-			Animation animation = B.Add<Animation>(go);
-			AnimationClip clip = new AnimationClip();
-			clip.name = clipName;
-			clip.length = length;
-			animation.AddClip(clip, clipName);
-			animation.clip = clip;
-			return go;
-		}
-
 		static GameObject HelpPanel(string subject)
 		{
 			GameObject panel = B.Child(null, "GuiStore" + subject + "HelpPanel");
@@ -162,7 +151,7 @@ namespace Host
 
 		static GameObject Tutorial(string name, string next, bool nextButton, bool closeButton)
 		{
-			GameObject panel = Animated(B.Child(null, name), "ShowTutorial", 1f);
+			GameObject panel = B.Animated(B.Child(null, name), "ShowTutorial", 1f);
 			B.Add<UIPanel>(panel);
 			TutorialAnimations animations = B.Add<TutorialAnimations>(panel);
 			animations.NextTutorialName = next;

@@ -82,18 +82,6 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A legacy Animation whose default clip is clipName, for widgets the code plays an animation on.
-		/// </summary>
-		static void Animated(Component widget, string clipName)
-		{
-			Animation animation = Build.Add<Animation>(widget.gameObject);
-			AnimationClip clip = new AnimationClip();
-			clip.name = clipName;
-			animation.AddClip(clip, clipName);
-			animation.clip = clip;
-		}
-
-		/// <summary>
 		/// Group_YourCoins/Label_Coins, the coin balance of the purchase panels.
 		/// </summary>
 		static void CoinsGroup(GameObject parent)
@@ -185,7 +173,7 @@ namespace Host
 			GuiGameScreenButtons handler = Build.Add<GuiGameScreenButtons>(root);
 			Sprites(root, "GameScreenBg", "GameScreenLightBg", "TaskObjectiveIcon");
 			Labels(root, "Moves", "TaskLimiterTitle", "Points", "TargetPoints", "TaskObjectiveDescription");
-			Animated(Build.Sprite(root, "StarsBarFg"), "StarsBarFg");
+			Build.Animated(Build.Sprite(root, "StarsBarFg").gameObject, "StarsBarFg");
 			// The Game screen reads these two by name.
 			Buttons(root, handler, "BuyButton", "SettingsButton");
 
@@ -214,7 +202,7 @@ namespace Host
 			GuiEndLevelSuccessScreenButtons handler = Build.Add<GuiEndLevelSuccessScreenButtons>(root);
 			Sprites(root, "EndLevelScreenFg", "StarsEarnedFg");
 			for (int i = 1; i <= 3; i++)
-				Animated(Build.Sprite(root, "StarsEarned" + i + "Fg"), "StarsEarned" + i + "Fg");
+				Build.Animated(Build.Sprite(root, "StarsEarned" + i + "Fg").gameObject, "StarsEarned" + i + "Fg");
 			Build.Label(root, "ScoreLabel");
 			Buttons(root, handler, "SuccessCloseButton:CloseButton");
 
