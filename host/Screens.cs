@@ -120,13 +120,12 @@ namespace Host
 			{
 				GameObject world = Build.Child(grid, "World" + i);
 				SelfButton<GuiWorldScreenButtons>(world, "WorldNumber" + i, "WorldButton");
-				// World 0 starts unlocked (and the panel names the world before the locked one); worlds from
-				// CurrentAvailableWorlds on are "coming soon" and cannot be bought.
-				if (i > 0 && i < ManagerMono.CurrentAvailableWorlds)
-					SelfButton<GuiWorldScreenButtons>(world, "WorldUnlockButton" + i, "WorldUnlockButton");
-				Build.Label(world, "WorldName" + i, GuiLevelScreen.WorldNames[i].Replace('\n', ' '));
+				// The question mark is touched to unlock the world; SetWorldScreenData hides it once the world is
+				// unlocked, and for the "coming soon" worlds.
+				Build.Add<UISprite>(SelfButton<GuiWorldScreenButtons>(world, "LockedQuestionMark" + i, "WorldUnlockButton").gameObject);
+				Build.Label(world, "WorldName" + i, GameFacebook.worldNames[i]);
 				Build.Label(world, "WorldLockedLabel" + i);
-				Sprites(world, "BackgroundSegments" + i, "LockedIcon" + i, "LockedQuestionMark" + i, "WorldStars" + i + "Bg", "WorldStars" + i + "Fg");
+				Sprites(world, "BackgroundSegments" + i, "LockedIcon" + i, "WorldStars" + i + "Bg", "WorldStars" + i + "Fg");
 			}
 		}
 
@@ -215,7 +214,9 @@ namespace Host
 			Build.Label(nextWorld, "NextWorldButtonLabel");
 
 			Build.Label(Texture(root, "Sprite_CoinsEarned", false).gameObject, "Label_CoinFlash");
-			Buttons(Build.Child(root, "Sprite_PostForCoins"), handler, "TwitterButton", "FacebookButton");
+			// The group is the "post for coins" offer, hidden once it is used up; the share buttons stand beside it.
+			Build.Child(root, "Sprite_PostForCoins");
+			Buttons(root, handler, "TwitterButton", "FacebookButton");
 		}
 
 		static void EndLevelFailed(GameObject root)

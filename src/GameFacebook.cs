@@ -9,9 +9,9 @@ public class GameFacebook : MonoBehaviour
 	public static GameFacebook instance;
 
 	/// <summary>
-	/// The world names, by world number: the level screen's own list.
+	/// The world names, by world number: the level screen's own list, each on one line.
 	/// </summary>
-	public static string[] worldNames { get { return GuiLevelScreen.WorldNames; } }
+	public static string[] worldNames { get { return System.Array.ConvertAll(GuiLevelScreen.WorldNames, name => name.Replace('\n', ' ')); } }
 
 	private const string Network = "Facebook";
 	private const string HasSharedKey = "HasSharedToFacebook";
@@ -59,6 +59,6 @@ public class GameFacebook : MonoBehaviour
 
 	private static string WorldName()
 	{
-		return worldNames[ManagerMono.Instance.CurrentWorld].Replace('\n', ' ');
+		return worldNames[ManagerMono.Instance.CurrentWorld];
 	}
 }

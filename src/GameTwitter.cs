@@ -36,7 +36,7 @@ public class GameTwitter : MonoBehaviour
 
 	private static string WorldName()
 	{
-		return GameFacebook.worldNames[ManagerMono.Instance.CurrentWorld].Replace('\n', ' ');
+		return GameFacebook.worldNames[ManagerMono.Instance.CurrentWorld];
 	}
 
 	private void Post(string status)

@@ -35,7 +35,7 @@ public class GuiGameScreen : GuiScreen
     
     /// <summary>
     /// One flag per countdown sound so each plays once; all five are cleared when the screen is
-    /// shown.
+    /// shown and when the level is retried.
     /// </summary>
     public bool[] HasPlayedCountdownSounds =  new bool[5];
     
@@ -543,7 +543,7 @@ public class GuiGameScreen : GuiScreen
     /// set to the current world bg color.
     /// If Timed Mode, the moves label is set to the time left.
     /// </summary>
-    void SetGameScreenData()
+    public void SetGameScreenData()
     {
         // Setting the bg color
         var color = GuiLevelScreen.GetWorldBackgroundColor(ManagerMono.Instance.CurrentWorld);

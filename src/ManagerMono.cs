@@ -1134,6 +1134,8 @@ public class ManagerMono : MonoBehaviour {
             StartCoroutine(DoDestroyerEffect((int)PowerupDestroyerValues[_currentPowerupNumberInUse - 5].x, (int)PowerupDestroyerValues[_currentPowerupNumberInUse - 5].y));
         }
         else if (_currentPowerupNumberInUse == 15) {
+            Player.Inventory.GetItems()[_currentPowerupNumberInUse].AddToAmount(-1);
+            RegenerateGameInventory(-1f);
             Player.UseMove();
             // Every enemy on the board is shielded, hidden rows included.
             foreach (Tile currentTile in Tiles) {
@@ -1145,11 +1147,11 @@ public class ManagerMono : MonoBehaviour {
                 }
             }
             AudioManagerMono.Instance.PlayShieldEnemiesSound();
-            Player.Inventory.GetItems()[_currentPowerupNumberInUse].AddToAmount(-1);
-            RegenerateGameInventory(-1f);
             InGameState = InGameStates.Normal;
         }
         else if (_currentPowerupNumberInUse == 18) {
+            Player.Inventory.GetItems()[_currentPowerupNumberInUse].AddToAmount(-1);
+            RegenerateGameInventory(-1f);
             Player.UseMove();
             if (currentLevelData.GetTask().GetTaskLimiter() == Task.TaskLimiter.Timed) {
                 // The coroutine is started by name so that StopCoroutine by name can cancel it.
@@ -1160,8 +1162,6 @@ public class ManagerMono : MonoBehaviour {
                 StartCoroutine("StopTimeEffectCo");
             }
             AudioManagerMono.Instance.PlayStopTimeSound();
-            Player.Inventory.GetItems()[_currentPowerupNumberInUse].AddToAmount(-1);
-            RegenerateGameInventory(-1f);
             InGameState = InGameStates.Normal;
         }
     }
@@ -1512,6 +1512,7 @@ public class ManagerMono : MonoBehaviour {
         yield return StartCoroutine(RemoveLevelObjectCo());
         yield return new WaitForEndOfFrame();
         LoadLevelData(CurrentLevel);
+        ScreenManager.Instance.GameScreen.SetGameScreenData();
         TimeManager.Instance.RemoveALife();
         AudioManagerMono.Instance.PlayLostLifeSound();
         ScreenManager.Instance.GameScreen.EnableGameInventory();

@@ -43,6 +43,7 @@ public class TimeManager : MonoBehaviour
             {
                 // Set time left
                 PlayerPrefs.SetFloat("TimeLeftTillNextLife", _timeLeftUntilNewLife);
+                SetTimeForLifeRegen();
             }
         }
         else
@@ -231,6 +232,7 @@ public class TimeManager : MonoBehaviour
         {
             // Set time left
             PlayerPrefs.SetFloat("TimeLeftTillNextLife", _timeLeftUntilNewLife);
+            SetTimeForLifeRegen();
         }
     }
 }

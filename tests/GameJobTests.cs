@@ -73,6 +73,14 @@ public class GameJobTests
 /// <summary>The ends of a level, on a level one whose last move comes with the tutorial's first drag.</summary>
 public class LevelEndTests
 {
+	static GameRun LevelOneLostToItsOneMove()
+	{
+		var game = new GameRun(null, GameRun.ResourcesWithLevelOne(new[] { "leveltask|points|1000|2000|3000", "tasktype|moves|1" }));
+		game.PlayLevelOne();
+		game.DragTheTutorialsPair();
+		return game;
+	}
+
 	[Fact]
 	public void ALevelEndsInSuccessWithStarsCoinsAndASaveThatANewStartKeeps()
 	{
@@ -101,14 +109,39 @@ public class LevelEndTests
 	{
 		Isolated.Run(() =>
 		{
-			var game = new GameRun(null, GameRun.ResourcesWithLevelOne(new[] { "leveltask|points|1000|2000|3000", "tasktype|moves|1" }));
-			game.PlayLevelOne();
-			game.DragTheTutorialsPair();
+			var game = LevelOneLostToItsOneMove();
 			Assert.True(ScreenManager.Instance.ExtraMovesScreen.GameObject.activeInHierarchy);
 
 			game.Do("click EndLevelButton", "wait 3");
 			Assert.True(ScreenManager.Instance.EndLevelFailedScreen.GameObject.activeInHierarchy);
 			Assert.Equal(9, TimeManager.Instance.NumLives);
+		});
+	}
+
+	[Fact]
+	public void ARetryStartsTheLevelAgainWithItsMovesOnTheScreen()
+	{
+		Isolated.Run(() =>
+		{
+			var game = LevelOneLostToItsOneMove();
+			game.Do("click EndLevelButton", "wait 3", "click RetryButton", "wait 3");
+			Assert.Equal("1", ScreenManager.Instance.GameScreen.Moves.text);
+			Assert.Equal(8, TimeManager.Instance.NumLives);
+		});
+	}
+
+	[Fact]
+	public void TimePlayedBeforeAPauseIsNotCountedAgainAsTimeAway()
+	{
+		Isolated.Run(() =>
+		{
+			var game = LevelOneLostToItsOneMove();
+			game.Do("click EndLevelButton", "wait 3", "wait 100");
+			// The clock of this machine moved on as far as the game's, as it does when the game plays in real time.
+			PlayerPrefs.SetString("TimeForLifeRegenBinary", System.DateTime.UtcNow.AddSeconds(-100).ToBinary().ToString());
+			game.Do("pause", "resume", "wait 1");
+			Assert.Equal(9, TimeManager.Instance.NumLives);
+			Assert.Equal(28, TimeManager.Instance.MinutesLeft);
 		});
 	}
 }
@@ -165,6 +198,21 @@ public class LevelRuleTests
 			Assert.True(ScreenManager.Instance.EndLevelSuccessScreen.GameObject.activeInHierarchy);
 			Assert.True(Player.Points > 150);
 			Assert.Equal(0, Player.MovesLeft);
+		});
+	}
+
+	[Fact]
+	public void AStopTimeUsedAsTheLastMoveIsSpent()
+	{
+		Isolated.Run(() =>
+		{
+			var game = new GameRun(null, GameRun.ResourcesWithLevelOne(new[] { "leveltask|points|100000|200000|300000", "tasktype|moves|5" }));
+			game.PlayLevelOne();
+			game.FinishTheTutorial();
+			int amount = Player.Inventory.GetItems()[18].GetAmount();
+			game.Do("click GameInventoryItem18/Button", "wait 1", "click UsePowerupYesButton", "wait 3");
+			Assert.Equal(amount - 1, Player.Inventory.GetItems()[18].GetAmount());
+			Assert.True(ScreenManager.Instance.ExtraMovesScreen.GameObject.activeInHierarchy);
 		});
 	}
 

@@ -47,6 +47,13 @@ class GameRun
 		Do("click NextButton", "wait 1", "tap 3 3", "wait 1", "tap 3 4", "wait 1", "drag 3 3 3 4", "wait 8");
 	}
 
+	/// <summary>The rest of level 1's tutorial after its pair: a two-colour fusion, the bomb's four tiles, the bomb's tap (four moves in all).</summary>
+	public void FinishTheTutorial()
+	{
+		DragTheTutorialsPair();
+		Do("drag 1 3 1 4", "wait 8", "drag 5 4 5 5 5 6 5 7", "wait 8", "tap 5 7", "wait 8");
+	}
+
 	public void Quit()
 	{
 		EngineHost.Quit();

@@ -48,7 +48,7 @@ public class ShopAndSocialTests
 		Isolated.Run(() =>
 		{
 			var game = new GameRun();
-			game.Do("wait 8", "click PlayButton", "wait 1", "click WorldUnlockButton1", "wait 1", "click BuyWithCoinsButton", "wait 1");
+			game.Do("wait 8", "click PlayButton", "wait 1", "click LockedQuestionMark1", "wait 1", "click BuyWithCoinsButton", "wait 1");
 			Assert.Equal(0, Player.AllSavedWorldData[1].IsUnlocked);
 			Assert.Contains("purchase coins_pack_2", game.Log);
 		});
