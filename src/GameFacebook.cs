@@ -11,7 +11,7 @@ public class GameFacebook : MonoBehaviour
 	/// <summary>
 	/// The world names, by world number: the level screen's own list, each on one line.
 	/// </summary>
-	public static string[] worldNames { get { return System.Array.ConvertAll(GuiLevelScreen.WorldNames, name => name.Replace('\n', ' ')); } }
+	public static readonly string[] worldNames = System.Array.ConvertAll(GuiLevelScreen.WorldNames, name => name.Replace('\n', ' '));
 
 	private const string Network = "Facebook";
 	private const string HasSharedKey = "HasSharedToFacebook";
@@ -57,7 +57,10 @@ public class GameFacebook : MonoBehaviour
 			string.Empty);
 	}
 
-	private static string WorldName()
+	/// <summary>
+	/// The current world's name, on one line.
+	/// </summary>
+	public static string WorldName()
 	{
 		return worldNames[ManagerMono.Instance.CurrentWorld];
 	}

@@ -25,18 +25,13 @@ public class GameTwitter : MonoBehaviour
 	public void PostFinishedLevel(int starsEarned)
 	{
 		PostStatus(string.Format("Got {0} {1} on level {2} of {3}!", starsEarned, starsEarned == 1 ? "star" : "stars",
-			ManagerMono.Instance.CurrentLevel + 1, WorldName()));
+			ManagerMono.Instance.CurrentLevel + 1, GameFacebook.WorldName()));
 	}
 
 	public void PostFinishedWorldStatus()
 	{
-		PostStatus(string.Format("Finished {0} with {1} stars!", WorldName(),
+		PostStatus(string.Format("Finished {0} with {1} stars!", GameFacebook.WorldName(),
 			Player.AllSavedWorldData[ManagerMono.Instance.CurrentWorld].StarsEarned));
-	}
-
-	private static string WorldName()
-	{
-		return GameFacebook.worldNames[ManagerMono.Instance.CurrentWorld];
 	}
 
 	private void Post(string status)
