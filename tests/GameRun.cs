@@ -35,23 +35,16 @@ class GameRun
 		return result;
 	}
 
-	/// <summary>From the title to level 1 with its tutorial: Play, world 0, level tile 0, Play.</summary>
-	public void PlayLevelOne()
+	/// <summary>From the title to a level of world 0 (level 1 comes with its tutorial): Play, world 0, the level's tile, Play.</summary>
+	public void PlayLevel(int level)
 	{
-		Do("wait 8", "click PlayButton", "wait 1", "click WorldNumber0", "wait 1", "click LevelTile0", "wait 1", "click PlayButton", "wait 3");
+		Do("wait 8", "click PlayButton", "wait 1", "click WorldNumber0", "wait 1", "click LevelTile" + (level - 1), "wait 1", "click PlayButton", "wait 3");
 	}
 
 	/// <summary>Level 1's tutorial: Next, the two taps that make its pair match, the drag that fuses them (a move).</summary>
 	public void DragTheTutorialsPair()
 	{
 		Do("click NextButton", "wait 1", "tap 3 3", "wait 1", "tap 3 4", "wait 1", "drag 3 3 3 4", "wait 8");
-	}
-
-	/// <summary>The rest of level 1's tutorial after its pair: a two-colour fusion, the bomb's four tiles, the bomb's tap (four moves in all).</summary>
-	public void FinishTheTutorial()
-	{
-		DragTheTutorialsPair();
-		Do("drag 1 3 1 4", "wait 8", "drag 5 4 5 5 5 6 5 7", "wait 8", "tap 5 7", "wait 8");
 	}
 
 	public void Quit()
@@ -66,8 +59,8 @@ class GameRun
 		return dir;
 	}
 
-	/// <summary>A copy of the game's level files with lines 2 on of Data1 replaced by dataLines, and Layout1 by layout when given.</summary>
-	public static string ResourcesWithLevelOne(string[] dataLines, string layout = null)
+	/// <summary>A copy of the game's level files with lines 2 on of the level's Data file replaced by dataLines, and its Layout by layout when given.</summary>
+	public static string ResourcesWithLevel(int level, string[] dataLines, string layout = null)
 	{
 		string dir = NewFolder();
 		foreach (string file in Directory.GetFiles(GameResources, "*", SearchOption.AllDirectories))
@@ -76,11 +69,12 @@ class GameRun
 			Directory.CreateDirectory(Path.GetDirectoryName(copy));
 			File.Copy(file, copy);
 		}
-		string[] lines = File.ReadAllLines(Path.Combine(GameResources, "LevelFiles/Data/Data1.txt"));
+		string data = "LevelFiles/Data/Data" + level + ".txt";
+		string[] lines = File.ReadAllLines(Path.Combine(GameResources, data));
 		Array.Copy(dataLines, 0, lines, 1, dataLines.Length);
-		File.WriteAllText(Path.Combine(dir, "LevelFiles/Data/Data1.txt"), string.Join("\n", lines) + "\n");
+		File.WriteAllText(Path.Combine(dir, data), string.Join("\n", lines) + "\n");
 		if (layout != null)
-			File.WriteAllText(Path.Combine(dir, "LevelFiles/Layouts/Layout1.txt"), layout);
+			File.WriteAllText(Path.Combine(dir, "LevelFiles/Layouts/Layout" + level + ".txt"), layout);
 		return dir;
 	}
 }
