@@ -208,10 +208,14 @@ public class LevelRuleTests
 		Isolated.Run(() =>
 		{
 			// A save in which levels 1 and 2, those with tutorials, are done; level 3 has one move.
-			string save = GameRun.NewFolder();
-			System.IO.File.WriteAllText(System.IO.Path.Combine(save, "PlayerPrefs.txt"),
-				"i\tAllSavedLevelData0StarsEarned\t1\ni\tAllSavedLevelData0IsUnlocked\t1\ni\tAllSavedLevelData1StarsEarned\t1\ni\tAllSavedLevelData1IsUnlocked\t1\n");
-			var game = new GameRun(save, GameRun.ResourcesWithLevel(3, new[] { "leveltask|points|100000|200000|300000", "tasktype|moves|1" }));
+			EngineHost.DataPath = GameRun.NewFolder();
+			for (int level = 0; level < 2; level++)
+			{
+				PlayerPrefs.SetInt("AllSavedLevelData" + level + "StarsEarned", 1);
+				PlayerPrefs.SetInt("AllSavedLevelData" + level + "IsUnlocked", 1);
+			}
+			PlayerPrefs.Save();
+			var game = new GameRun(EngineHost.DataPath, GameRun.ResourcesWithLevel(3, new[] { "leveltask|points|100000|200000|300000", "tasktype|moves|1" }));
 			game.PlayLevel(3);
 			int amount = Player.Inventory.GetItems()[18].GetAmount();
 			game.Do("click GameInventoryItem18/Button", "wait 1", "click UsePowerupYesButton", "wait 3");
