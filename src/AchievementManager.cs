@@ -176,9 +176,9 @@ public class AchievementManager  {
         
         isShowingAchievement = false;
 
-        // Chains the next waiting notice, so notices keep playing until the queue is empty.
+        // Chains the oldest waiting notice, so notices keep playing in order until the queue is empty.
         if (achievementQueue.Count > 0) {
-            ManagerMono.Instance.StartCoroutine(ShowPrompt(achievementQueue.Last().Value));
+            ManagerMono.Instance.StartCoroutine(ShowPrompt(achievementQueue[achievementQueue.Keys.Min()]));
         }
     }
 }

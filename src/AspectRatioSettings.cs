@@ -38,6 +38,16 @@ public class AspectRatioSettings : MonoBehaviour
         UpdateAspectRatio(AspectRatioHelper.GetAspectRatio((float)Screen.width/(float)Screen.height));
     }
 
+    void Update()
+    {
+        // The Save toggle acts as a button: ticking it stores the current position and scale.
+        if (Save)
+        {
+            Save = false;
+            SaveAspectRatio();
+        }
+    }
+
     private void SaveAspectRatio()
     {
         if (Application.isEditor && !Application.isPlaying)

@@ -361,9 +361,8 @@ public class GuiGameScreen : GuiScreen
     {
         set
         {
-            // The value shown so far becomes the start of the animation, so a new target resumes
+            // The value shown so far stays the start of the animation, so a new target resumes
             // from the current tally.
-            oldPoints = newPoints;
             newPoints = value;
         }
     }

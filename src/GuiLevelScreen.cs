@@ -75,19 +75,25 @@ public class GuiLevelScreen : GuiScreen
     
     public override void Hide()
     {
-        // Ends the pulse loop of any running ButtonMoves coroutine on its next step.
+        // Ends the pulse loop of any running ButtonMoves coroutine on its next step, and one still
+        // waiting never starts.
         _areButtonsMoving = false;
+        _buttonMovesStarted++;
         base.Hide();
     }
 
     bool _areButtonsMoving = false;
+    int _buttonMovesStarted;
     /// <summary>
     /// After 1.5 s, pulses the container in a 40-step cycle: grow, shrink, grow more, shrink, then
     /// rest for 20 steps.
     /// </summary>
     IEnumerator ButtonMoves(Transform levelContainer)
     {
+        int started = ++_buttonMovesStarted;
         yield return new WaitForSeconds(1.5f);
+        if (started != _buttonMovesStarted)
+            yield break;
 
         _areButtonsMoving = true;
 
@@ -118,8 +124,8 @@ public class GuiLevelScreen : GuiScreen
     override public void Show()
     {
         base.Show();
-        // Stops a previous pulse before SetLevelScreenData starts a new one; the old coroutine
-        // still waits out its 1.5 s first.
+        // Stops a previous pulse before SetLevelScreenData starts a new one; an old coroutine still
+        // waiting out its 1.5 s then ends without pulsing.
         _areButtonsMoving = false;
 
         SetLevelScreenData(ManagerMono.Instance.CurrentWorld);

@@ -14,6 +14,7 @@ public class GuiObjectivesScreen : GuiScreen
     /// next step.
     /// </summary>
     private bool _areButtonsMoving = false;
+    private int _buttonMovesStarted;
 
     private GameObject playButtonGroup;
     
@@ -51,6 +52,7 @@ public class GuiObjectivesScreen : GuiScreen
     public override void Hide()
     {
         _areButtonsMoving = false;
+        _buttonMovesStarted++;
         base.Hide();
     }
 
@@ -61,7 +63,13 @@ public class GuiObjectivesScreen : GuiScreen
     /// </summary>
     private IEnumerator ButtonMoves()
     {
+        // A later Show or a Hide during the wait ends this coroutine, so one pulse runs at most.
+        int started = ++_buttonMovesStarted;
         yield return new WaitForSeconds(1.5f);
+        if (started != _buttonMovesStarted)
+        {
+            yield break;
+        }
 
         _areButtonsMoving = true;
         int peakValue = 0;

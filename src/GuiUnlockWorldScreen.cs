@@ -133,6 +133,7 @@ public class GuiUnlockWorldScreen : GuiScreen
 			AudioManagerMono.Instance.PlayButtonClickedSound ();
 
 			Hide ();
+			ManagerMono.Instance.EnableScrolling (true);
 		}
 	}
 

@@ -26,15 +26,14 @@ public class LoadingPhrases : MonoBehaviour {
 	
 	private IEnumerator CyclePhrasesCo(){
 		phrasePos = 0;
-		// With an empty Phrases array the label keeps its text, and with Loop set the restart
-		// finishes at once each time.
+		// With an empty Phrases array the label keeps its text, and Loop does not restart the cycle.
 		while(phrasePos < Phrases.Length){
 			label_loadingPhrase.text = Phrases[phrasePos];
 			yield return new WaitForSeconds(2);
 			phrasePos++;
 		}
 		
-		if(Loop == true){
+		if(Loop == true && Phrases.Length > 0){
 			StartCoroutine("CyclePhrasesCo");	
 		}
 		

@@ -130,10 +130,10 @@ public class NGUIParticle
 
     private IEnumerator AnimateCo()
     {
-        while (true)
+        while (animatedSprites.Length > 0)
         {
-            // Wraps one step early, so the last sprite in the folder is never shown.
-            if (animatedIndex > animatedSprites.Length - 2)
+            // Wraps after the last sprite in the folder; an empty folder shows no animation.
+            if (animatedIndex > animatedSprites.Length - 1)
             {
                 animatedIndex = 0;
             }
@@ -166,9 +166,8 @@ public class NGUIParticle
             }
             else
             {
-                // Uses the normalized world position, not the offset from the emitter, so
-                // direction depends on where the emitter sits.
-                direction = newPos.normalized;
+                // Points away from the emitter, whose position the widget still holds here.
+                direction = (newPos - (Vector2)widget.transform.position).normalized;
             }
         }
         else if (emission == NGUIParticleSystem.EmissionType.Box)
@@ -208,11 +207,11 @@ public class NGUIParticle
 
     private IEnumerator MoveCo()
     {
+        float startTime = Time.time;
         while (true)
         {
-            // Adds frame time but loops every 0.02 s, so timeAlive grows slower than real time
-            // when frames are shorter than that.
-            timeAlive += Time.deltaTime;
+            // Measured from the start, since each pass waits 0.02 s whatever the frame time.
+            timeAlive = Time.time - startTime;
 
             // Movement part
             widget.transform.localPosition += new Vector3(direction.x, direction.y, 0) * speed;

@@ -66,7 +66,8 @@ public class PromptManagerMono : MonoBehaviour {
 
     void AddPromptToQueue(PromptContainer promptContainer)
     {
-        // If a prompt of this type is already queued, the new one is not queued or shown.
+        // If a prompt of this type is already queued, the new one is not queued or shown, and is
+        // destroyed.
         KeyValuePair<int, PromptContainer> keyValuePair = promptQueue.FirstOrDefault(p => p.Value.type == promptContainer.type);
 
         if (keyValuePair.Value == null)
@@ -79,6 +80,10 @@ public class PromptManagerMono : MonoBehaviour {
             {
                 StartCoroutine(ShowPrompt(promptContainer));
             }
+        }
+        else
+        {
+            Destroy(promptContainer.go);
         }
     }
 
@@ -98,8 +103,8 @@ public class PromptManagerMono : MonoBehaviour {
 
         if (promptQueue.Count > 0)
         {
-            // The next prompt is the last entry in the dictionary's enumeration order.
-            StartCoroutine(ShowPrompt(promptQueue.Last().Value));
+            // The next prompt is the oldest one waiting, the one with the lowest id.
+            StartCoroutine(ShowPrompt(promptQueue[promptQueue.Keys.Min()]));
         }
 
     }

@@ -58,6 +58,7 @@ public class ScreenManager : MonoBehaviour
     /// </summary>
     private List<GuiScreen> _activeScreens = new List<GuiScreen>();
     private bool _canClickButtons = true;
+    private int _buttonDisablesRunning;
 
     public bool CanClickButtons
     {
@@ -70,8 +71,8 @@ public class ScreenManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Overlapping calls each start their own coroutine, and the first one to finish re-enables
-    /// buttons even if a longer delay is still running.
+    /// Overlapping calls each start their own coroutine; buttons come back when the last one to
+    /// finish ends.
     /// </summary>
     public void DisableButtonsFor(float delay)
     {
@@ -81,8 +82,12 @@ public class ScreenManager : MonoBehaviour
     private System.Collections.IEnumerator DisableButtonsForCo(float delay)
     {
         _canClickButtons = false;
+        _buttonDisablesRunning++;
         yield return new WaitForSeconds(delay);
-        _canClickButtons = true;
+        if (--_buttonDisablesRunning == 0)
+        {
+            _canClickButtons = true;
+        }
     }
 
     #region To show
@@ -112,22 +117,29 @@ public class ScreenManager : MonoBehaviour
     }
 
     /// <summary>
-    /// With a delay, the callback is dropped and the screen goes through Show, not ShowPanel.
+    /// With a delay, the same call runs once the delay is over, callback included.
     /// </summary>
     public void ShowMoreLives(System.Action callback, float delay = -1)
     {
         if (delay > 0)
         {
-            StartCoroutine(ShowDelayCo(MoreLivesScreen, delay));
+            StartCoroutine(ShowMoreLivesDelayCo(callback, delay));
         }
         else
         {
             MoreLivesScreen.ShowPanel(callback);
             currentActiveScreen = MoreLivesScreen;
-            // Unlike Show, this adds without removing an existing entry, so repeated calls can
-            // list the screen more than once.
+            // As in Show, a re-shown screen moves to the top of the list instead of being listed
+            // twice.
+            _activeScreens.Remove(MoreLivesScreen);
             _activeScreens.Add(MoreLivesScreen);
         }
+    }
+
+    private System.Collections.IEnumerator ShowMoreLivesDelayCo(System.Action callback, float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        ShowMoreLives(callback);
     }
 
     public System.Collections.IEnumerator ShowDelayCo(GuiScreen screen, float delay)

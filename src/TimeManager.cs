@@ -23,10 +23,15 @@ public class TimeManager : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Replaces Instance with each new copy and survives scene loads, so one copy should exist.
+    /// The first copy survives scene loads; a copy woken by loading its scene again is destroyed.
     /// </summary>
     private void Awake()
     {
+        if (Instance != null && Instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         Instance = this;
         DontDestroyOnLoad(gameObject);
         UpdateLivesOnAwake();

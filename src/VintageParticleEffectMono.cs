@@ -27,13 +27,12 @@ public class VintageParticleEffectMono : MonoBehaviour
     IEnumerator DoEffectCo()
     {
         yield return new WaitForSeconds(1.0f);
-        // If the tile is missing or under an effect, nothing is greyed and the object is not
-        // destroyed here.
+        // If the tile is missing or under an effect, nothing is greyed.
         if (ManagerMono.Tiles[gridPos.x, gridPos.y] != null && ManagerMono.Tiles[gridPos.x, gridPos.y].IsNotUnderEffect())
         {
             ManagerMono.Tiles[gridPos.x, gridPos.y].GreyOutFromVintage(true);
-            Destroy(gameObject);
         }
+        Destroy(gameObject);
     }
 
     private void Update()

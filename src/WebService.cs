@@ -115,8 +115,20 @@ public class WebService : MonoBehaviour {
 		{
 			request.BeginGetResponse(new AsyncCallback((iar) =>
 			{
-				var response = (HttpWebResponse)((HttpWebRequest)iar.AsyncState).EndGetResponse(iar);
-				responseAction(response);
+				HttpWebResponse response;
+				try
+				{
+					response = (HttpWebResponse)((HttpWebRequest)iar.AsyncState).EndGetResponse(iar);
+				}
+				catch (WebException e)
+				{
+					// An error status or a failed connection still reaches the caller, as a failure.
+					response = e.Response as HttpWebResponse;
+				}
+				using (response)
+				{
+					responseAction(response);
+				}
 			}), request);
 		};
 		
@@ -131,7 +143,7 @@ public class WebService : MonoBehaviour {
 	{
 		responseString = string.Empty;
 
-		if(response.StatusCode != HttpStatusCode.OK)
+		if(response == null || response.StatusCode != HttpStatusCode.OK)
 		{
 			return false;
 		}

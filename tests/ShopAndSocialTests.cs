@@ -111,6 +111,11 @@ public class AccountTests
 				Assert.Contains("Register: True", game.Log);
 				Assert.Contains("Login: True", game.Log);
 				Assert.Contains("Login: False", game.Log);
+
+				// No server to answer: the login is reported as failed too.
+				server.Stop();
+				game.Do("login ann secret");
+				Assert.Equal(2, game.Log.Split(new[] { "Login: False" }, System.StringSplitOptions.None).Length - 1);
 			}
 			finally
 			{
