@@ -55,11 +55,12 @@ public class BlackDeathTile : Tile
 			}
 		}
 
-		// With two or fewer colours, every adjacent removed tile deals 2 damage. Otherwise only
-		// the first adjacent one deals 1. Since timesHitToKill is 1, any adjacent removal kills.
+		// With two or fewer colours, every adjacent removed tile deals 2 damage until the enemy is
+		// killed. Otherwise only the first adjacent one deals 1. Since timesHitToKill is 1, any
+		// adjacent removal kills.
 		if(setColors.Count <= 2)
 		{
-			for(int i = 0; i < tilesRemoved.Count; i++)
+			for(int i = 0; i < tilesRemoved.Count && timesHit < timesHitToKill; i++)
 			{
 				// The test counts orthogonal neighbours within one cell, and also this tile's own
 				// cell.

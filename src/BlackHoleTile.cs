@@ -73,7 +73,7 @@ public class BlackHoleTile : Tile
 		
 		if(setColors.Count <= 2)
 		{
-			for(int i = 0; i < tilesRemoved.Count; i++)
+			for(int i = 0; i < tilesRemoved.Count && timesHit < timesHitToKill; i++)
 			{
 				if(Mathf.Abs(tilesRemoved[i].GetPosition().x - position.x) <= 1 && tilesRemoved[i].GetPosition().y == position.y ||
 				   Mathf.Abs(tilesRemoved[i].GetPosition().y - position.y) <= 1 && tilesRemoved[i].GetPosition().x == position.x)

@@ -115,7 +115,7 @@ public class Helper : MonoBehaviour
 		
 		{ 36, new GridPosition(4, 9) },
 		
-		{ 45, new GridPosition(5, 8) }
+		{ 45, new GridPosition(5, 9) }
 	};
 
 	#endregion

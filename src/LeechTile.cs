@@ -108,7 +108,7 @@ public class LeechTile : Tile
     // 2 + 2 = 4 damage.
     if (usedColors.Count <= 2 && tilesRemoved.Count > 1)
     {
-      for (int i = 0; i < tilesRemoved.Count; i++)
+      for (int i = 0; i < tilesRemoved.Count && timesHit < timesHitToKill; i++)
       {
         // Adjacency is orthogonal only; the leech's own cell also passes this test.
         if ((Mathf.Abs(tilesRemoved[i].GetPosition().x - position.x) <= 1 && tilesRemoved[i].GetPosition().y == position.y)

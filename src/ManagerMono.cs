@@ -1784,6 +1784,15 @@ public class ManagerMono : MonoBehaviour {
             }
             if (currentLevelData.GetTask().GetTaskLimiter() == Task.TaskLimiter.Moves) {
                 while (Player.MovesLeft > 0) {
+                    // Once every candidate has been changed, the list is refilled from the board, as
+                    // the laser bonus does, so no draw is made from an empty list.
+                    if (tilesToChange.Count == 0) {
+                        foreach (var tile in Tiles) {
+                            if (tile != null && tile.GetConfig().type != TileTypes.Generator && tile.GetConfig().type != TileTypes.None && tile.GetConfig().type != TileTypes.Empty) {
+                                tilesToChange.Add(tile);
+                            }
+                        }
+                    }
                     float randValue = UnityEngine.Random.value;
                     int randomPos = UnityEngine.Random.Range(0, tilesToChange.Count - 1);
                     // The split is 20% thunder, 30% bomb and 50% thunder-shoot. The direction is
@@ -1830,6 +1839,15 @@ public class ManagerMono : MonoBehaviour {
             }
             else if (currentLevelData.GetTask().GetTaskLimiter() == Task.TaskLimiter.Timed) {
                 while (Player.TimeLeft > 0) {
+                    // Once every candidate has been changed, the list is refilled from the board, as
+                    // the laser bonus does, so no draw is made from an empty list.
+                    if (tilesToChange.Count == 0) {
+                        foreach (var tile in Tiles) {
+                            if (tile != null && tile.GetConfig().type != TileTypes.Generator && tile.GetConfig().type != TileTypes.None && tile.GetConfig().type != TileTypes.Empty) {
+                                tilesToChange.Add(tile);
+                            }
+                        }
+                    }
                     float randValue = UnityEngine.Random.value;
                     int randomPos = UnityEngine.Random.Range(0, tilesToChange.Count - 1);
                     if (randValue < 0.2f) {
@@ -2156,8 +2174,8 @@ public class ManagerMono : MonoBehaviour {
                 }
                 string swap = Tile.TileLayoutArray[i, j];
                 // The integer Range excludes its upper bound.
-                int randomX = UnityEngine.Random.Range(0, Tile.TileLayoutArray.GetLength(0) - 1);
-                int randomY = UnityEngine.Random.Range(0, Tile.TileLayoutArray.GetLength(1) - ExtraTilesAboveCount - 1);
+                int randomX = UnityEngine.Random.Range(0, Tile.TileLayoutArray.GetLength(0));
+                int randomY = UnityEngine.Random.Range(0, Tile.TileLayoutArray.GetLength(1) - ExtraTilesAboveCount);
 
                 if (Tile.TileLayoutArray[randomX, randomY] != "-" &&
                 Tile.TileLayoutArray[randomX, randomY] != "F1" &&
@@ -2203,7 +2221,7 @@ public class ManagerMono : MonoBehaviour {
             string[] segments = allDataLines[j].Split('|');
 
             if (segments[0].Equals("spawn")) {
-                normalTileSpawnProbabilities[OO++] = Single.Parse(segments[2]);
+                normalTileSpawnProbabilities[OO++] = Single.Parse(segments[2], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 

@@ -145,7 +145,7 @@ public class ThunderShootTile : Tile
 			}
 			else if(direction.x > 0f)
 			{
-				int k = 0;
+				int k = GetPosition().x;
 				for(int x = GetPosition().x + 1; x < Tile.MaxCount.x; x++)
 				{
 					if(x < Tile.MaxCount.x)
@@ -168,7 +168,7 @@ public class ThunderShootTile : Tile
 			}
 			else if(direction.y < 0f)
 			{
-				int k = 0;
+				int k = GetPosition().y;
 				// Scanning with decreasing y stops at ExtraTilesAboveCount, which leaves out the
 				// hidden rows above the visible board.
 				for(int y = GetPosition().y - 1; y >= ManagerMono.ExtraTilesAboveCount; y--)
@@ -193,7 +193,7 @@ public class ThunderShootTile : Tile
 			}
 			else if(direction.y > 0f)
 			{
-				int k = 0;
+				int k = GetPosition().y;
 				// With a zero direction none of the four branches runs, the list stays empty and
 				// no bolt is started.
 				for(int y = GetPosition().y + 1; y < Tile.MaxCount.y; y++)

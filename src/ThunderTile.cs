@@ -100,7 +100,7 @@ public class ThunderTile : Tile
 			}
 			thunderEffect3.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[k, GetPosition().y]);
 			
-			int l = 0;
+			int l = GetPosition().x;
 			// This loop variable walks x despite its name; it scans the right half of the row.
 			for(int y = GetPosition().x + 1; y < Tile.MaxCount.x; y++)
 			{
@@ -122,7 +122,7 @@ public class ThunderTile : Tile
 			}
 			thunderEffect4.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[l, GetPosition().y]);
 			
-			int m = 0;
+			int m = GetPosition().y;
 			// This arm stops at ExtraTilesAboveCount, leaving out the hidden rows above the board.
 			for(int y = GetPosition().y - 1; y >= ManagerMono.ExtraTilesAboveCount; y--)
 			{
@@ -144,7 +144,7 @@ public class ThunderTile : Tile
 			}
 			thunderEffect1.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[GetPosition().x, m]);
 			
-			int p = 0;
+			int p = GetPosition().y;
 			// This loop variable walks y despite its name; it scans toward higher y up to the
 			// board bottom.
 			for(int x = GetPosition().y + 1; x < Tile.MaxCount.y; x++)

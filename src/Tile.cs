@@ -426,7 +426,7 @@ public class Tile
         // exists per tile.
         if (shieldObjectOnEnemy != null)
         {
-            GameObject.Destroy(shieldObjectOnEnemy);
+            GameObject.Destroy(shieldObjectOnEnemy.gameObject);
         }
 
         shieldObjectOnEnemy = (GameObject.Instantiate(spriteEffects.gameObject, spriteEffects.gameObject.transform.position, Quaternion.identity) as GameObject).GetComponent<UISprite>();
@@ -466,7 +466,7 @@ public class Tile
             shieldObjectOnEnemy.transform.localScale -= new Vector3(0.2f, 0.2f, 0);
             yield return new WaitForFixedUpdate();
         }
-        GameObject.Destroy(shieldObjectOnEnemy);
+        GameObject.Destroy(shieldObjectOnEnemy.gameObject);
     }
 
     IEnumerator GotHitCo()
@@ -1002,11 +1002,12 @@ public class Tile
                 if (shouldMakeNewTile)
                 {
                     // The new tiles fill the cells above the fallen tile, starting at fallAmount -
-                    // 1, and are spawned at the generator's position.
+                    // 1, and are spawned at the generator's position; as under a generator, each
+                    // falls as fast as the cells it drops.
                     for (int i = 0; i <= tilesWaiting; i++)
                     {
                         ManagerMono.Tiles[position.x, fallAmount - 1 - i] = new NormalTile(ManagerMono.TileWorldPositions[saveTilePosition.x, saveTilePosition.y - 1], Quaternion.identity, 1f, new GridPosition(position.x, fallAmount - 1 - i), true);
-                        ManagerMono.Tiles[position.x, fallAmount - 1 - i].InternalFallSpeed = Mathf.Abs(position.y - (fallAmount - 1 - i));
+                        ManagerMono.Tiles[position.x, fallAmount - 1 - i].InternalFallSpeed = Mathf.Abs(saveTilePosition.y - 1 - (fallAmount - 1 - i));
                         ManagerMono.Tiles[saveTilePosition.x, fallAmount - 1 - i].GetModel().name = "NewTile";
                         ManagerMono.WaitForFalling();
                         ManagerMono.Tiles[saveTilePosition.x, fallAmount - 1 - i].IsFalling = true;

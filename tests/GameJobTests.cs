@@ -44,11 +44,15 @@ public class GameJobTests
 		Isolated.Run(() =>
 		{
 			var game = new GameRun();
+			// A device whose locale writes decimals with a comma.
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 			game.PlayLevel(1);
 			Assert.True(Shown(ScreenManager.Instance.GameScreen));
 			Assert.Equal(0, ManagerMono.Instance.CurrentLevel);
 			Assert.NotNull(GameObject.Find("GuiTutorialOverlayPanel(Clone)"));
 			Assert.NotNull(ManagerMono.Tiles[3, 3].GetModel());
+			// The ten spawn odds of 0.1 add up to one.
+			Assert.Equal(1f, ManagerMono.TileSpawnProbabilities[9], 4);
 		});
 	}
 
@@ -64,7 +68,12 @@ public class GameJobTests
 			game.Do("tap 3 3", "wait 1");
 			Assert.NotEqual(before, ManagerMono.Tiles[3, 3].GetConfig().rotation);
 
-			game.Do("tap 3 4", "wait 1", "drag 3 3 3 4", "wait 2");
+			game.Do("tap 3 4", "wait 1", "drag 3 3 3 4", "wait 0.3");
+			// Under the generator, the tile spawned two cells away falls twice as fast as the one next to it.
+			Assert.Equal(2f, ManagerMono.Tiles[3, 2].InternalFallSpeed);
+			Assert.Equal(1f, ManagerMono.Tiles[3, 1].InternalFallSpeed);
+
+			game.Do("wait 2");
 			// 150 for the pair; tiles that land may fuse too and add theirs.
 			Assert.True(Player.Points >= 150);
 		});
@@ -184,6 +193,26 @@ public class LevelRuleTests
 			UISprite effects = target.GetModel().transform.FindChild("Effects").GetComponent<UISprite>();
 			Assert.Equal("BlackMatter", effects.spriteName);
 			Assert.True(effects.enabled);
+		});
+	}
+
+	[Fact]
+	public void AnEnemyNextToTwoRemovedTilesOfTwoColoursIsKilledOnce()
+	{
+		Isolated.Run(() =>
+		{
+			string layout = "G,G,G,G,G,G,G\n" + string.Concat(System.Linq.Enumerable.Repeat("o,o,o,o,o,o,o\n", 8)) + "o,D,o,o,B,o,o\n";
+			var game = new GameRun(null, GameRun.ResourcesWithLevel(1, new[] { "leveltask|points|1000|2000|3000", "tasktype|moves|9" }, layout));
+			game.PlayLevel(1);
+			foreach (int x in new[] { 1, 4 })
+			{
+				Tile left = ManagerMono.Tiles[x - 1, 9], right = ManagerMono.Tiles[x + 1, 9];
+				right.GetConfig().colors = left.GetConfig().colors;
+				int points = Player.Points;
+				ManagerMono.CheckForEnemyBeingDestroyed(new System.Collections.Generic.List<Tile> { left, right });
+				Assert.Equal(points + (x == 1 ? ManagerMono.ScoreForKillingBlackDeath : ManagerMono.ScoreForKillingBlackHole), Player.Points);
+				Assert.Null(ManagerMono.Tiles[x, 9]);
+			}
 		});
 	}
 
