@@ -70,7 +70,7 @@ public class WildOneTile : Tile
 		
 		if(cornerColors.Count <= 2)
 		{
-			for (int i = 0; i < tilesRemoved.Count; i++)
+			for (int i = 0; i < tilesRemoved.Count && timesHit < timesHitToKill; i++)
 			{
 				if((Mathf.Abs(tilesRemoved[i].GetPosition().x - this.position.x) <= 1 && tilesRemoved[i].GetPosition().y == this.position.y)
 				   || (Mathf.Abs(tilesRemoved[i].GetPosition().y - this.position.y) <= 1 && tilesRemoved[i].GetPosition().x == this.position.x))
