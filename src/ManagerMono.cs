@@ -883,6 +883,11 @@ public class ManagerMono : MonoBehaviour {
     }
 
     private void BeginPlayingLevel() {
+        // A powerup still chosen when the last attempt was restarted or quit is not carried over.
+        _currentPowerupNumberInUse = -1;
+        _selectedTileForChanger = null;
+        InGameState = InGameStates.Normal;
+        ScreenManager.Instance.GameScreen.UsePowerupPanel.SetActive(false);
         // A timed level holds input until its countdown ends. A moves level is playable at once,
         // and the extra-moves offer is re-armed.
         if (Instance.currentLevelData.GetTask().GetTaskLimiter() == Task.TaskLimiter.Timed) {

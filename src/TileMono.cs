@@ -253,6 +253,8 @@ public class TileMono : MonoBehaviour
             MoveTileTowardsPosition(tiles[i], tiles[tiles.Count - 1].GetPosition());
             tiles[i].GetSprite().spriteName += "Glow";
         }
+        // A super tile holds no colours, so a chain that starts on it takes them from the next tile.
+        Tile colorTile = tiles[0].IsSuperTile() ? tiles[1] : tiles[0];
         if (tiles.Count > 5)
         {
             ManagerMono.OverrideTile(TileTypes.Thunder, lastPos);
@@ -262,15 +264,15 @@ public class TileMono : MonoBehaviour
         {
             // A colours[0] id of -1 means the tile holds its colours in slots 1 and 3, so those
             // slots are read instead of 0 and 2.
-            if (tiles[0].GetConfig().colors[0].id == -1)
+            if (colorTile.GetConfig().colors[0].id == -1)
             {
-                color1 = tiles[0].GetConfig().colors[1].id;
-                color2 = tiles[0].GetConfig().colors[3].id;
+                color1 = colorTile.GetConfig().colors[1].id;
+                color2 = colorTile.GetConfig().colors[3].id;
             }
             else
             {
-                color1 = tiles[0].GetConfig().colors[0].id;
-                color2 = tiles[0].GetConfig().colors[2].id;
+                color1 = colorTile.GetConfig().colors[0].id;
+                color2 = colorTile.GetConfig().colors[2].id;
             }
             ManagerMono.Instance.ActivateDoublePoints(tiles[tiles.Count - 1], color1, color2);
 
@@ -282,15 +284,15 @@ public class TileMono : MonoBehaviour
         }
         else if (tiles.Count > 3)
         {
-            if (tiles[0].GetConfig().colors[0].id == -1)
+            if (colorTile.GetConfig().colors[0].id == -1)
             {
-                color1 = tiles[0].GetConfig().colors[1].id;
-                color2 = tiles[0].GetConfig().colors[3].id;
+                color1 = colorTile.GetConfig().colors[1].id;
+                color2 = colorTile.GetConfig().colors[3].id;
             }
             else
             {
-                color1 = tiles[0].GetConfig().colors[0].id;
-                color2 = tiles[0].GetConfig().colors[2].id;
+                color1 = colorTile.GetConfig().colors[0].id;
+                color2 = colorTile.GetConfig().colors[2].id;
             }
             ManagerMono.OverrideTileWithBomb(lastPos, color1, color2);
             shouldClearMoves = false;

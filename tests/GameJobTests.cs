@@ -231,21 +231,67 @@ public class LevelRuleTests
 		});
 	}
 
+	/// <summary>Level 3, whose start has no tutorial, from a save in which levels 1 and 2, those with tutorials, are done.</summary>
+	static GameRun PlayLevelThree(string[] dataLines, string layout = null)
+	{
+		EngineHost.DataPath = GameRun.NewFolder();
+		for (int level = 0; level < 2; level++)
+		{
+			PlayerPrefs.SetInt("AllSavedLevelData" + level + "StarsEarned", 1);
+			PlayerPrefs.SetInt("AllSavedLevelData" + level + "IsUnlocked", 1);
+		}
+		PlayerPrefs.Save();
+		var game = new GameRun(EngineHost.DataPath, GameRun.ResourcesWithLevel(3, dataLines, layout));
+		game.PlayLevel(3);
+		return game;
+	}
+
+	[Fact]
+	public void AChainOfFourFromTheSuperTileIsRemovedAndLeavesABomb()
+	{
+		Isolated.Run(() =>
+		{
+			string layout = "G,G,G,G,G,G,G\no,o,o,o,o,o,o\no,o,o,S,o,o,o\n" + string.Concat(System.Linq.Enumerable.Repeat("o,o,o,o,o,o,o\n", 7));
+			var game = PlayLevelThree(new[] { "leveltask|points|100000|200000|300000", "tasktype|moves|9" }, layout);
+			// Below the super tile, three upright tiles with the same two colours, which link in a column.
+			for (int y = 3; y < 6; y++)
+			{
+				ManagerMono.Tiles[3, y].GetConfig().colors = new[] { new TileColor(-1), new TileColor(0), new TileColor(-1), new TileColor(1) };
+				ManagerMono.Tiles[3, y].GetConfig().rotation = TileRotations.Up;
+			}
+			ManagerMono.CheckAllTilesForPatterns();
+			game.Do("drag 3 2 3 3 3 4 3 5", "wait 3");
+			bool bomb = false;
+			foreach (Tile tile in ManagerMono.Tiles)
+			{
+				Assert.False(tile != null && tile.IsSuperTile());
+				bomb |= tile != null && tile.GetConfig().type == TileTypes.BombRemover;
+			}
+			Assert.True(bomb);
+		});
+	}
+
+	[Fact]
+	public void AColourChangerChosenBeforeARestartIsNotUsedByTheNextTaps()
+	{
+		Isolated.Run(() =>
+		{
+			var game = PlayLevelThree(new[] { "leveltask|points|100000|200000|300000", "tasktype|moves|9" });
+			int amount = Player.Inventory.GetItems()[0].GetAmount();
+			game.Do("click GameInventoryItem0/Button", "wait 1", "click SettingsButton", "wait 1", "click RestartLevelButton", "wait 3");
+			game.Do("tap 1 5", "wait 1", "tap 1 5", "wait 1");
+			Assert.Equal(amount, Player.Inventory.GetItems()[0].GetAmount());
+			Assert.Equal(9, Player.MovesLeft);
+		});
+	}
+
 	[Fact]
 	public void AStopTimeUsedAsTheLastMoveIsSpent()
 	{
 		Isolated.Run(() =>
 		{
-			// A save in which levels 1 and 2, those with tutorials, are done; level 3 has one move.
-			EngineHost.DataPath = GameRun.NewFolder();
-			for (int level = 0; level < 2; level++)
-			{
-				PlayerPrefs.SetInt("AllSavedLevelData" + level + "StarsEarned", 1);
-				PlayerPrefs.SetInt("AllSavedLevelData" + level + "IsUnlocked", 1);
-			}
-			PlayerPrefs.Save();
-			var game = new GameRun(EngineHost.DataPath, GameRun.ResourcesWithLevel(3, new[] { "leveltask|points|100000|200000|300000", "tasktype|moves|1" }));
-			game.PlayLevel(3);
+			// Level 3 has one move.
+			var game = PlayLevelThree(new[] { "leveltask|points|100000|200000|300000", "tasktype|moves|1" });
 			int amount = Player.Inventory.GetItems()[18].GetAmount();
 			game.Do("click GameInventoryItem18/Button", "wait 1", "click UsePowerupYesButton", "wait 3");
 			Assert.Equal(amount - 1, Player.Inventory.GetItems()[18].GetAmount());
