@@ -1169,6 +1169,8 @@ public class ManagerMono : MonoBehaviour {
             AudioManagerMono.Instance.PlayStopTimeSound();
             InGameState = InGameStates.Normal;
         }
+        // Spent, so choosing the same powerup again starts it instead of cancelling it.
+        _currentPowerupNumberInUse = -1;
     }
 
     private IEnumerator StopTimeEffectCo() {
@@ -1215,6 +1217,7 @@ public class ManagerMono : MonoBehaviour {
                 RegenerateGameInventory(-1f);
                 Player.UseMove();
                 _selectedTileForChanger = null;
+                _currentPowerupNumberInUse = -1;
             }
             else {
                 StartCoroutine(ShrinkTileAfterChangerPowerup(_selectedTileForChanger.GetPosition(), false));
@@ -1240,6 +1243,7 @@ public class ManagerMono : MonoBehaviour {
         AudioManagerMono.Instance.PlayThunderPlaceSound();
         Player.Inventory.GetItems()[_currentPowerupNumberInUse].AddToAmount(-1);
         RegenerateGameInventory(-1f);
+        _currentPowerupNumberInUse = -1;
 
     }
 

@@ -286,6 +286,20 @@ public class LevelRuleTests
 	}
 
 	[Fact]
+	public void AThunderPlacedThenChosenAgainPlacesASecondOne()
+	{
+		Isolated.Run(() =>
+		{
+			var game = PlayLevelThree(new[] { "leveltask|points|100000|200000|300000", "tasktype|moves|9" });
+			int amount = Player.Inventory.GetItems()[16].GetAmount();
+			game.Do("click GameInventoryItem16/Button", "wait 1", "tap 1 5", "wait 2");
+			game.Do("click GameInventoryItem16/Button", "wait 1", "tap 5 5", "wait 2");
+			Assert.Equal(amount - 2, Player.Inventory.GetItems()[16].GetAmount());
+			Assert.Equal(TileTypes.Thunder, ManagerMono.Tiles[5, 5].GetConfig().type);
+		});
+	}
+
+	[Fact]
 	public void AStopTimeUsedAsTheLastMoveIsSpent()
 	{
 		Isolated.Run(() =>
