@@ -272,30 +272,22 @@ public class LevelRuleTests
 	}
 
 	[Fact]
-	public void AColourChangerChosenBeforeARestartIsNotUsedByTheNextTaps()
+	public void APowerupIsInUseOnlyUntilItIsSpentOrTheLevelRestarts()
 	{
 		Isolated.Run(() =>
 		{
 			var game = PlayLevelThree(new[] { "leveltask|points|100000|200000|300000", "tasktype|moves|9" });
-			int amount = Player.Inventory.GetItems()[0].GetAmount();
-			game.Do("click GameInventoryItem0/Button", "wait 1", "click SettingsButton", "wait 1", "click RestartLevelButton", "wait 3");
-			game.Do("tap 1 5", "wait 1", "tap 1 5", "wait 1");
-			Assert.Equal(amount, Player.Inventory.GetItems()[0].GetAmount());
-			Assert.Equal(9, Player.MovesLeft);
-		});
-	}
-
-	[Fact]
-	public void AThunderPlacedThenChosenAgainPlacesASecondOne()
-	{
-		Isolated.Run(() =>
-		{
-			var game = PlayLevelThree(new[] { "leveltask|points|100000|200000|300000", "tasktype|moves|9" });
-			int amount = Player.Inventory.GetItems()[16].GetAmount();
+			int thunders = Player.Inventory.GetItems()[16].GetAmount(), changers = Player.Inventory.GetItems()[0].GetAmount();
 			game.Do("click GameInventoryItem16/Button", "wait 1", "tap 1 5", "wait 2");
 			game.Do("click GameInventoryItem16/Button", "wait 1", "tap 5 5", "wait 2");
-			Assert.Equal(amount - 2, Player.Inventory.GetItems()[16].GetAmount());
+			Assert.Equal(thunders - 2, Player.Inventory.GetItems()[16].GetAmount());
 			Assert.Equal(TileTypes.Thunder, ManagerMono.Tiles[5, 5].GetConfig().type);
+
+			// A colour changer chosen, then the level restarted: the next two taps turn a tile.
+			game.Do("click GameInventoryItem0/Button", "wait 1", "click SettingsButton", "wait 1", "click RestartLevelButton", "wait 3");
+			game.Do("tap 1 5", "wait 1", "tap 1 5", "wait 1");
+			Assert.Equal(changers, Player.Inventory.GetItems()[0].GetAmount());
+			Assert.Equal(9, Player.MovesLeft);
 		});
 	}
 
