@@ -47,26 +47,26 @@ public class ThunderShootTile : Tile
 		
 		// Only the sign of each component matters and x is tested first, so a diagonal such as (1,
 		// 1) counts as right. A zero vector leaves the rotation at 0, the same as down.
-		float rots = 0f;
+		float angle = 0f;
 		if(direction.x > 0f)
 		{
-			rots = 270;
+			angle = 270;
 		}
 		else if(direction.x < 0f)
 		{
-			rots = 90f;
+			angle = 90f;
 		}
 		else if(direction.y > 0f)
 		{
-			rots = 180f;
+			angle = 180f;
 		}
 		else if(direction.y < 0f)
 		{
-			rots = 0f;
+			angle = 0f;
 		}
 		// This rotates the tile's own model to point the arrow; the spawned effect only follows
 		// the model's transform.
-		model.transform.eulerAngles = new Vector3(0f, 0f, rots);
+		model.transform.eulerAngles = new Vector3(0f, 0f, angle);
 	}
 	
 	private IEnumerator PulseCo()
@@ -120,7 +120,7 @@ public class ThunderShootTile : Tile
 			List<Tile> tempTileList = new List<Tile>();
 			if(direction.x < 0f)
 			{
-				int k = 0;
+				int endX = 0;
 				for(int x = GetPosition().x - 1; x >= 0; x--)
 				{
 					if(x >= 0)
@@ -132,20 +132,20 @@ public class ThunderShootTile : Tile
 								if(ManagerMono.Tiles[x, GetPosition().y].GetConfig().type != TileTypes.None)
 								{
 									tempTileList.Add(ManagerMono.Tiles[x, GetPosition().y]);
-									k = x;
+									endX = x;
 								}
 							}
 						}
 					}
-					// k ends on the last cell scanned, the board edge, whatever that cell holds,
+					// endX ends on the last cell scanned, the board edge, whatever that cell holds,
 					// so the bolt always reaches the edge.
-					k = x;
+					endX = x;
 				}
-				thunderEffect.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[k, GetPosition().y]);
+				thunderEffect.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[endX, GetPosition().y]);
 			}
 			else if(direction.x > 0f)
 			{
-				int k = GetPosition().x;
+				int endX = GetPosition().x;
 				for(int x = GetPosition().x + 1; x < Tile.MaxCount.x; x++)
 				{
 					if(x < Tile.MaxCount.x)
@@ -157,18 +157,18 @@ public class ThunderShootTile : Tile
 								if(ManagerMono.Tiles[x, GetPosition().y].GetConfig().type != TileTypes.None)
 								{
 									tempTileList.Add(ManagerMono.Tiles[x, GetPosition().y]);
-									k = x;
+									endX = x;
 								}
 							}
 						}
 					}
-					k = x;
+					endX = x;
 				}
-				thunderEffect.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[k, GetPosition().y]);
+				thunderEffect.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[endX, GetPosition().y]);
 			}
 			else if(direction.y < 0f)
 			{
-				int k = GetPosition().y;
+				int endY = GetPosition().y;
 				// Scanning with decreasing y stops at ExtraTilesAboveCount, which leaves out the
 				// hidden rows above the visible board.
 				for(int y = GetPosition().y - 1; y >= ManagerMono.ExtraTilesAboveCount; y--)
@@ -182,18 +182,18 @@ public class ThunderShootTile : Tile
 								if(ManagerMono.Tiles[GetPosition().x, y].GetConfig().type != TileTypes.None)
 								{
 									tempTileList.Add(ManagerMono.Tiles[GetPosition().x, y]);
-									k = y;
+									endY = y;
 								}
 							}
 						}
 					}
-					k = y;
+					endY = y;
 				}
-				thunderEffect.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[GetPosition().x, k]);
+				thunderEffect.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[GetPosition().x, endY]);
 			}
 			else if(direction.y > 0f)
 			{
-				int k = GetPosition().y;
+				int endY = GetPosition().y;
 				// With a zero direction none of the four branches runs, the list stays empty and
 				// no bolt is started.
 				for(int y = GetPosition().y + 1; y < Tile.MaxCount.y; y++)
@@ -207,14 +207,14 @@ public class ThunderShootTile : Tile
 								if(ManagerMono.Tiles[GetPosition().x, y].GetConfig().type != TileTypes.None)
 								{
 									tempTileList.Add(ManagerMono.Tiles[GetPosition().x, y]);
-									k = y;
+									endY = y;
 								}
 							}
 						}
 					}
-					k = y;
+					endY = y;
 				}
-				thunderEffect.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[GetPosition().x, k]);
+				thunderEffect.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[GetPosition().x, endY]);
 			}
 			
 			GameObject thunderEffectTile = Object.Instantiate(ManagerMono.PlacePowerupEffectPrefab, ManagerMono.TileWorldPositions[GetPosition().x, GetPosition().y], Quaternion.identity) as GameObject;

@@ -65,11 +65,11 @@ public class ThunderTile : Tile
 			
 			ManagerMono.Instance.ShakeCamera();
 
-			// One bolt per arm: 3 goes left, 4 right, 1 toward lower y, 2 toward higher y.
-			GameObject thunderEffect1 =  ManagerMono.PoolManager.SpawnThunderParticle(ManagerMono.TileWorldPositions[GetPosition().x, GetPosition().y], Quaternion.identity, 2, false);
-			GameObject thunderEffect2 =  ManagerMono.PoolManager.SpawnThunderParticle(ManagerMono.TileWorldPositions[GetPosition().x, GetPosition().y], Quaternion.identity, 2, false);
-			GameObject thunderEffect3 =  ManagerMono.PoolManager.SpawnThunderParticle(ManagerMono.TileWorldPositions[GetPosition().x, GetPosition().y], Quaternion.identity, 2, false);
-			GameObject thunderEffect4 =  ManagerMono.PoolManager.SpawnThunderParticle(ManagerMono.TileWorldPositions[GetPosition().x, GetPosition().y], Quaternion.identity, 2, false);
+			// One bolt per arm: Up goes toward lower y, Down toward higher y.
+			GameObject thunderEffectUp =  ManagerMono.PoolManager.SpawnThunderParticle(ManagerMono.TileWorldPositions[GetPosition().x, GetPosition().y], Quaternion.identity, 2, false);
+			GameObject thunderEffectDown =  ManagerMono.PoolManager.SpawnThunderParticle(ManagerMono.TileWorldPositions[GetPosition().x, GetPosition().y], Quaternion.identity, 2, false);
+			GameObject thunderEffectLeft =  ManagerMono.PoolManager.SpawnThunderParticle(ManagerMono.TileWorldPositions[GetPosition().x, GetPosition().y], Quaternion.identity, 2, false);
+			GameObject thunderEffectRight =  ManagerMono.PoolManager.SpawnThunderParticle(ManagerMono.TileWorldPositions[GetPosition().x, GetPosition().y], Quaternion.identity, 2, false);
 			
 			List<Tile> tempTileList = new List<Tile>();
 			List<Tile> tempTileListLeft = new List<Tile>();
@@ -77,7 +77,7 @@ public class ThunderTile : Tile
 			List<Tile> tempTileListUp = new List<Tile>();
 			List<Tile> tempTileListDown = new List<Tile>();
 			
-			int k = 0;
+			int leftEndX = 0;
 			for(int x = GetPosition().x - 1; x >= 0; x--)
 			{
 				if(x >= 0)
@@ -89,40 +89,40 @@ public class ThunderTile : Tile
 							if(ManagerMono.Tiles[x, GetPosition().y].GetConfig().type != TileTypes.None)
 							{
 								tempTileListLeft.Add(ManagerMono.Tiles[x, GetPosition().y]);
-								k = x;
+								leftEndX = x;
 							}
 						}
 					}
 				}
-				// k ends on the edge cell scanned, so the bolt reaches the board edge even where
+				// leftEndX ends on the edge cell scanned, so the bolt reaches the board edge even where
 				// the cells are empty.
-				k = x;
+				leftEndX = x;
 			}
-			thunderEffect3.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[k, GetPosition().y]);
+			thunderEffectLeft.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[leftEndX, GetPosition().y]);
 			
-			int l = GetPosition().x;
-			// This loop variable walks x despite its name; it scans the right half of the row.
-			for(int y = GetPosition().x + 1; y < Tile.MaxCount.x; y++)
+			int rightEndX = GetPosition().x;
+			// This loop scans the right half of the row.
+			for(int x = GetPosition().x + 1; x < Tile.MaxCount.x; x++)
 			{
-				if(y < Tile.MaxCount.x)
+				if(x < Tile.MaxCount.x)
 				{
-					if(ManagerMono.Tiles[y, GetPosition().y] != null)
+					if(ManagerMono.Tiles[x, GetPosition().y] != null)
 					{
-						if(ManagerMono.Tiles[y, GetPosition().y].GetConfig().type != TileTypes.Generator)
+						if(ManagerMono.Tiles[x, GetPosition().y].GetConfig().type != TileTypes.Generator)
 						{
-							if(ManagerMono.Tiles[y, GetPosition().y].GetConfig().type != TileTypes.None)
+							if(ManagerMono.Tiles[x, GetPosition().y].GetConfig().type != TileTypes.None)
 							{
-								tempTileListRight.Add(ManagerMono.Tiles[y, GetPosition().y]);
-								l = y;
+								tempTileListRight.Add(ManagerMono.Tiles[x, GetPosition().y]);
+								rightEndX = x;
 							}
 						}
 					}
 				}
-				l = y;
+				rightEndX = x;
 			}
-			thunderEffect4.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[l, GetPosition().y]);
+			thunderEffectRight.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[rightEndX, GetPosition().y]);
 			
-			int m = GetPosition().y;
+			int upEndY = GetPosition().y;
 			// This arm stops at ExtraTilesAboveCount, leaving out the hidden rows above the board.
 			for(int y = GetPosition().y - 1; y >= ManagerMono.ExtraTilesAboveCount; y--)
 			{
@@ -135,37 +135,36 @@ public class ThunderTile : Tile
 							if(ManagerMono.Tiles[GetPosition().x, y].GetConfig().type != TileTypes.None)
 							{
 								tempTileListUp.Add(ManagerMono.Tiles[GetPosition().x, y]);
-								m = y;
+								upEndY = y;
 							}
 						}
 					}
 				}
-				m = y;
+				upEndY = y;
 			}
-			thunderEffect1.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[GetPosition().x, m]);
+			thunderEffectUp.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[GetPosition().x, upEndY]);
 			
-			int p = GetPosition().y;
-			// This loop variable walks y despite its name; it scans toward higher y up to the
-			// board bottom.
-			for(int x = GetPosition().y + 1; x < Tile.MaxCount.y; x++)
+			int downEndY = GetPosition().y;
+			// This loop scans toward higher y up to the board bottom.
+			for(int y = GetPosition().y + 1; y < Tile.MaxCount.y; y++)
 			{
-				if(x < Tile.MaxCount.y)
+				if(y < Tile.MaxCount.y)
 				{
-					if(ManagerMono.Tiles[GetPosition().x, x] != null)
+					if(ManagerMono.Tiles[GetPosition().x, y] != null)
 					{
-						if(ManagerMono.Tiles[GetPosition().x, x].GetConfig().type != TileTypes.Generator)
+						if(ManagerMono.Tiles[GetPosition().x, y].GetConfig().type != TileTypes.Generator)
 						{
-							if(ManagerMono.Tiles[GetPosition().x, x].GetConfig().type != TileTypes.None)
+							if(ManagerMono.Tiles[GetPosition().x, y].GetConfig().type != TileTypes.None)
 							{
-								tempTileListDown.Add(ManagerMono.Tiles[GetPosition().x, x]);
-								p = x;
+								tempTileListDown.Add(ManagerMono.Tiles[GetPosition().x, y]);
+								downEndY = y;
 							}
 						}
 					}
 				}
-				p = x;
+				downEndY = y;
 			}
-			thunderEffect2.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[GetPosition().x, p]);
+			thunderEffectDown.GetComponent<ThunderEffectMono>().StartThunderEffect(ManagerMono.TileWorldPositions[GetPosition().x, downEndY]);
 			
 			ManagerMono.CreateThunderPlacedEffectAtPos(this);
 			

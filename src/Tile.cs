@@ -583,48 +583,46 @@ public class Tile
         // tile with no match ends with an empty list.
         ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Clear();
 
-        // The loops reuse the names y and x the other way round: y walks gridPos.x (column) and x
-        // walks gridPos.y (row), and Tiles is indexed [y, x] to match.
-        for (int y = gridPos.x - 1; y <= gridPos.x + 1; y++)
+        for (int x = gridPos.x - 1; x <= gridPos.x + 1; x++)
         {
-            for (int x = gridPos.y - 1; x <= gridPos.y + 1; x++)
+            for (int y = gridPos.y - 1; y <= gridPos.y + 1; y++)
             {
                 // Diagonal cells are skipped, so only the four orthogonal neighbours are checked
                 // for links.
-                if (y == gridPos.x - 1 && x == gridPos.y - 1 ||
-                    y == gridPos.x + 1 && x == gridPos.y - 1 ||
-                    y == gridPos.x - 1 && x == gridPos.y + 1 ||
-                    y == gridPos.x + 1 && x == gridPos.y + 1)
+                if (x == gridPos.x - 1 && y == gridPos.y - 1 ||
+                    x == gridPos.x + 1 && y == gridPos.y - 1 ||
+                    x == gridPos.x - 1 && y == gridPos.y + 1 ||
+                    x == gridPos.x + 1 && y == gridPos.y + 1)
                 {
                     continue;
                 }
 
-                if (y == gridPos.x && x == gridPos.y)
+                if (x == gridPos.x && y == gridPos.y)
                 {
                     continue;
                 }
 
-                if (y < 0 || y >= MaxCount.x || x < 0 || x >= MaxCount.y)
+                if (x < 0 || x >= MaxCount.x || y < 0 || y >= MaxCount.y)
                 {
                     continue;
                 }
 
-                if (ManagerMono.Tiles[y, x] == null || (ManagerMono.Tiles[y, x].config.type != TileTypes.Normal && ManagerMono.Tiles[y, x].config.type != TileTypes.SuperTile))
+                if (ManagerMono.Tiles[x, y] == null || (ManagerMono.Tiles[x, y].config.type != TileTypes.Normal && ManagerMono.Tiles[x, y].config.type != TileTypes.SuperTile))
                 {
                     continue;
                 }
 
                 // Tiles of different orientation cannot link unless either of them is a super
                 // tile, which links with any Normal or SuperTile neighbour regardless of colours.
-                if (!ManagerMono.Tiles[y, x].HasSameOrientationAs(ManagerMono.Tiles[gridPos.x, gridPos.y]) && !ManagerMono.Tiles[y, x].IsSuperTile() && !ManagerMono.Tiles[gridPos.x, gridPos.y].IsSuperTile())
+                if (!ManagerMono.Tiles[x, y].HasSameOrientationAs(ManagerMono.Tiles[gridPos.x, gridPos.y]) && !ManagerMono.Tiles[x, y].IsSuperTile() && !ManagerMono.Tiles[gridPos.x, gridPos.y].IsSuperTile())
                 {
                     continue;
                 }
 
-                if (ManagerMono.Tiles[y, x].IsSuperTile() || ManagerMono.Tiles[gridPos.x, gridPos.y].IsSuperTile())
+                if (ManagerMono.Tiles[x, y].IsSuperTile() || ManagerMono.Tiles[gridPos.x, gridPos.y].IsSuperTile())
                 {
                     ManagerMono.Tiles[gridPos.x, gridPos.y].script.Glow();
-                    ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[y, x]);
+                    ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[x, y]);
                     foundPair = true;
                     continue;
                 }
@@ -634,13 +632,13 @@ public class Tile
                     // For a horizontal tile, neighbours in the same row of tiles (other column)
                     // sit beside it: a link needs an equal left half or an equal right half on
                     // both tiles.
-                    if (y < gridPos.x || y > gridPos.x)
+                    if (x < gridPos.x || x > gridPos.x)
                     {
-                        if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[0].id == ManagerMono.Tiles[y, x].config.colors[0].id ||
-                            ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[2].id == ManagerMono.Tiles[y, x].config.colors[2].id)
+                        if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[0].id == ManagerMono.Tiles[x, y].config.colors[0].id ||
+                            ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[2].id == ManagerMono.Tiles[x, y].config.colors[2].id)
                         {
                             ManagerMono.Tiles[gridPos.x, gridPos.y].script.Glow();
-                            ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[y, x]);
+                            ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[x, y]);
                             foundPair = true;
                         }
                     }
@@ -649,23 +647,23 @@ public class Tile
                         // A neighbour in the same column but a smaller row index meets this tile
                         // on colour slot 0, so this tile's slot 0 must equal the neighbour's slot
                         // 2.
-                        if (x < gridPos.y)
+                        if (y < gridPos.y)
                         {
-                            if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[0].id == ManagerMono.Tiles[y, x].config.colors[2].id)
+                            if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[0].id == ManagerMono.Tiles[x, y].config.colors[2].id)
                             {
                                 ManagerMono.Tiles[gridPos.x, gridPos.y].script.Glow();
-                                ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[y, x]);
+                                ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[x, y]);
                                 foundPair = true;
                             }
                         }
                         else
                         {
-                            if (x > gridPos.y)
+                            if (y > gridPos.y)
                             {
-                                if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[2].id == ManagerMono.Tiles[y, x].config.colors[0].id)
+                                if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[2].id == ManagerMono.Tiles[x, y].config.colors[0].id)
                                 {
                                     ManagerMono.Tiles[gridPos.x, gridPos.y].script.Glow();
-                                    ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[y, x]);
+                                    ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[x, y]);
                                     foundPair = true;
                                 }
                             }
@@ -677,35 +675,35 @@ public class Tile
                     // For a vertical tile the rule mirrors the horizontal case: neighbours in
                     // another row compare slot 3 with 3 and slot 1 with 1, while column neighbours
                     // compare the facing slots 3 against 1.
-                    if (x < gridPos.y || x > gridPos.y)
+                    if (y < gridPos.y || y > gridPos.y)
                     {
-                        if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[3].id == ManagerMono.Tiles[y, x].config.colors[3].id ||
-                            ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[1].id == ManagerMono.Tiles[y, x].config.colors[1].id)
+                        if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[3].id == ManagerMono.Tiles[x, y].config.colors[3].id ||
+                            ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[1].id == ManagerMono.Tiles[x, y].config.colors[1].id)
                         {
                             ManagerMono.Tiles[gridPos.x, gridPos.y].script.Glow();
-                            ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[y, x]);
+                            ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[x, y]);
                             foundPair = true;
                         }
                     }
                     else
                     {
-                        if (y < gridPos.x)
+                        if (x < gridPos.x)
                         {
-                            if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[3].id == ManagerMono.Tiles[y, x].config.colors[1].id)
+                            if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[3].id == ManagerMono.Tiles[x, y].config.colors[1].id)
                             {
                                 ManagerMono.Tiles[gridPos.x, gridPos.y].script.Glow();
-                                ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[y, x]);
+                                ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[x, y]);
                                 foundPair = true;
                             }
                         }
                         else
                         {
-                            if (y > gridPos.x)
+                            if (x > gridPos.x)
                             {
-                                if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[1].id == ManagerMono.Tiles[y, x].config.colors[3].id)
+                                if (ManagerMono.Tiles[gridPos.x, gridPos.y].config.colors[1].id == ManagerMono.Tiles[x, y].config.colors[3].id)
                                 {
                                     ManagerMono.Tiles[gridPos.x, gridPos.y].script.Glow();
-                                    ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[y, x]);
+                                    ManagerMono.Tiles[gridPos.x, gridPos.y].script.LinkedTo.Add(ManagerMono.Tiles[x, y]);
                                     foundPair = true;
                                 }
                             }
@@ -746,38 +744,38 @@ public class Tile
             return false;
         }
 
-        for (int y = gridPos.x - 1; y <= gridPos.x + 1; y++)
+        for (int x = gridPos.x - 1; x <= gridPos.x + 1; x++)
         {
-            for (int x = gridPos.y - 1; x <= gridPos.y + 1; x++)
+            for (int y = gridPos.y - 1; y <= gridPos.y + 1; y++)
             {
-                if (y == gridPos.x - 1 && x == gridPos.y - 1 ||
-                    y == gridPos.x + 1 && x == gridPos.y - 1 ||
-                    y == gridPos.x - 1 && x == gridPos.y + 1 ||
-                    y == gridPos.x + 1 && x == gridPos.y + 1)
+                if (x == gridPos.x - 1 && y == gridPos.y - 1 ||
+                    x == gridPos.x + 1 && y == gridPos.y - 1 ||
+                    x == gridPos.x - 1 && y == gridPos.y + 1 ||
+                    x == gridPos.x + 1 && y == gridPos.y + 1)
                 {
                     continue;
                 }
 
-                if (y == gridPos.x && x == gridPos.y)
+                if (x == gridPos.x && y == gridPos.y)
                 {
                     continue;
                 }
 
-                if (y < 0 || y >= MaxCount.x || x < 0 || x >= MaxCount.y)
+                if (x < 0 || x >= MaxCount.x || y < 0 || y >= MaxCount.y)
                 {
                     continue;
                 }
 
-                if (ManagerMono.Tiles[y, x] == null || 
-                    ManagerMono.Tiles[y, x].config.type != TileTypes.Normal || 
-                    ManagerMono.Tiles[y, x].effectStatus != TileEffectStatus.Normal)
+                if (ManagerMono.Tiles[x, y] == null || 
+                    ManagerMono.Tiles[x, y].config.type != TileTypes.Normal || 
+                    ManagerMono.Tiles[x, y].effectStatus != TileEffectStatus.Normal)
                 {
                     continue;
                 }
 
                 // This super-tile branch is only reached if a neighbour passes the Normal-type
                 // filter above, so with that filter it never fires.
-                if (ManagerMono.Tiles[y, x].IsSuperTile() || ManagerMono.Tiles[gridPos.x, gridPos.y].IsSuperTile())
+                if (ManagerMono.Tiles[x, y].IsSuperTile() || ManagerMono.Tiles[gridPos.x, gridPos.y].IsSuperTile())
                 {
                     moveFound = true;
                 }
@@ -786,14 +784,14 @@ public class Tile
                     // Counts every colour id across both tiles' four slots; any id seen twice
                     // counts as a move. Ids must lie in 0..4 or the index overflows; -1 marks an
                     // empty slot and is skipped. For example slots (2,-1,3,-1) and (-1,3,-1,0)
-                    // give arr[3] = 2, so a move is found.
-                    int[] arr = new int[5];
-                    TileColor[] colorArray = ManagerMono.Tiles[y, x].GetConfig().colors;
+                    // give colorCounts[3] = 2, so a move is found.
+                    int[] colorCounts = new int[5];
+                    TileColor[] colorArray = ManagerMono.Tiles[x, y].GetConfig().colors;
                     for (int i = 0; i < colorArray.Length; i++)
                     {
                         if (colorArray[i].id != -1)
                         {
-                            arr[colorArray[i].id]++;
+                            colorCounts[colorArray[i].id]++;
                         }                 
                     }
 
@@ -802,13 +800,13 @@ public class Tile
                     {
                         if (colorArray[i].id != -1)
                         {
-                            arr[colorArray[i].id]++;
+                            colorCounts[colorArray[i].id]++;
                         }                 
                     }
 
-                    for (int i = 0; i < arr.Length; i++)
+                    for (int i = 0; i < colorCounts.Length; i++)
                     {
-                        if (arr[i] > 1)
+                        if (colorCounts[i] > 1)
                         {
                             moveFound = true;
                         }

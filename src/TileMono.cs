@@ -86,22 +86,22 @@ public class TileMono : MonoBehaviour
             }
             return false;
         }
-        public int GetHashCode(List<Vector2> vx)
+        public int GetHashCode(List<Vector2> steps)
         {
             // Hash for a list of drag steps. A single step hashes to (int)x ^ (int)y, so right
             // (1,0) and left (-1,0) give 1 and -1, and up (0,1) and down (0,-1) also give 1 and
             // -1. Lookups then fall through to Equals to tell them apart.
             int calculatedHash = 0;
-            if (vx.Count == 1)
+            if (steps.Count == 1)
             {
-                calculatedHash = (int)vx[0].x ^ (int)vx[0].y;
+                calculatedHash = (int)steps[0].x ^ (int)steps[0].y;
             }
             else
             {
-                for (int i = 0; i < vx.Count; i++)
+                for (int i = 0; i < steps.Count; i++)
                 {
                     //This for even placing
-                    if (vx[i].x < 0)
+                    if (steps[i].x < 0)
                     {
                         // Before each step is added, the running hash is scaled by a factor picked
                         // from the signs of x and y, so the same steps in another order usually
@@ -112,7 +112,7 @@ public class TileMono : MonoBehaviour
                     {
                         calculatedHash *= -4;
                     }
-                    if (vx[i].y < 0)
+                    if (steps[i].y < 0)
                     {
                         calculatedHash *= 5;
                     }
@@ -123,7 +123,7 @@ public class TileMono : MonoBehaviour
 
                     // Precedence makes this x ^ (y * 12), not (x ^ y) * 12. For a step of (1,0)
                     // the term adds 1 ^ 0 = 1.
-                    calculatedHash += (int)vx[i].x ^ (int)vx[i].y * 12;
+                    calculatedHash += (int)steps[i].x ^ (int)steps[i].y * 12;
                 }
             }
 
@@ -212,8 +212,8 @@ public class TileMono : MonoBehaviour
                 List<Tile> fusedTilesList = fusedTiles.ToList();
                 // A random fused tile sets the spawn position for any power-up, and the same index
                 // is passed on to RemoveTiles.
-                int rand = Random.Range(0, fusedTilesList.Count);
-                bool shouldClearMoves = SpawnPowerupsFromTileFusing(fusedTilesList[rand].GetPosition(), fusedTilesList);
+                int randomIndex = Random.Range(0, fusedTilesList.Count);
+                bool shouldClearMoves = SpawnPowerupsFromTileFusing(fusedTilesList[randomIndex].GetPosition(), fusedTilesList);
 
 
                 AchievementManager.AddToMergedAchievementTotal(fusedTilesList);
@@ -225,7 +225,7 @@ public class TileMono : MonoBehaviour
                     Player.AddPoints(Random.Range(50, 100), true, ManagerMono.TileWorldPositions[fusedTilesList[i].GetPosition().x, fusedTilesList[i].GetPosition().y]);
                 }
 
-                ManagerMono.RemoveTiles(fusedTilesList, 0.25f, shouldClearMoves, rand);
+                ManagerMono.RemoveTiles(fusedTilesList, 0.25f, shouldClearMoves, randomIndex);
             }
         }
 
@@ -544,7 +544,7 @@ public class TileMono : MonoBehaviour
                 case SimplePatternTypes.R:
                 case SimplePatternTypes.L:
                     // Sets the direction the break particles fly for a left or right drag.
-                    Vector2 centerOfDrag = simplePattern == SimplePatternTypes.R ? new Vector2(200, 200) : new Vector2(-200, 200);
+                    Vector2 particleVelocity = simplePattern == SimplePatternTypes.R ? new Vector2(200, 200) : new Vector2(-200, 200);
                     if (TilesDraggedOver[0].GetConfig().colors[0].id == TilesDraggedOver[1].GetConfig().colors[0].id &&
                         TilesDraggedOver[0].GetConfig().colors[2].id == TilesDraggedOver[1].GetConfig().colors[2].id)
                     {
@@ -573,7 +573,7 @@ public class TileMono : MonoBehaviour
                         AchievementManager.AddToMergedAchievementTotal(TilesDraggedOver);
 
 
-                        PoolManagerMono.Instance.SpawnBreakTileParticles(TilesDraggedOver[0].GetSpriteBaseName(), ManagerMono.TileWorldPositions[TilesDraggedOver[0].GetPosition().x, TilesDraggedOver[0].GetPosition().y], centerOfDrag);
+                        PoolManagerMono.Instance.SpawnBreakTileParticles(TilesDraggedOver[0].GetSpriteBaseName(), ManagerMono.TileWorldPositions[TilesDraggedOver[0].GetPosition().x, TilesDraggedOver[0].GetPosition().y], particleVelocity);
                         AudioManagerMono.Instance.PlayCreateNewTileSound();
                         MoveTilesDraggedOverTowardsEndTile();
 
@@ -595,7 +595,7 @@ public class TileMono : MonoBehaviour
                         int colorToAdd = TilesDraggedOver[0].GetConfig().colors[0].id;
                         AchievementManager.AddToMergedAchievementTotal(TilesDraggedOver);
 
-                        PoolManagerMono.Instance.SpawnBreakTileParticles(TilesDraggedOver[0].GetSpriteBaseName(), ManagerMono.TileWorldPositions[TilesDraggedOver[0].GetPosition().x, TilesDraggedOver[0].GetPosition().y], centerOfDrag);
+                        PoolManagerMono.Instance.SpawnBreakTileParticles(TilesDraggedOver[0].GetSpriteBaseName(), ManagerMono.TileWorldPositions[TilesDraggedOver[0].GetPosition().x, TilesDraggedOver[0].GetPosition().y], particleVelocity);
                         AudioManagerMono.Instance.PlayCreateNewTileSound();
                         MoveTilesDraggedOverTowardsEndTile();
 

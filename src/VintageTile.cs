@@ -89,7 +89,7 @@ public class VintageTile : Tile
 		
 		if(timesHit >= timesHitToKill)
 		{
-			Player.AddPoints(ManagerMono.ScoreForKillingTheVintage, true, ManagerMono.TileWorldPositions[(int) position.x, (int) position.y]);
+			Player.AddPoints(ManagerMono.ScoreForKillingTheVintage, true, ManagerMono.TileWorldPositions[position.x, position.y]);
 			AchievementManager.AddToBreakEnemyAchievementTotal();
 			Remove(true);
 		}
@@ -150,11 +150,11 @@ public class VintageTile : Tile
 				{
 					if(this.position.x + xOffset >= 0 && this.position.x + xOffset < Tile.MaxCount.x 
 					   && this.position.y + yOffset >= ManagerMono.ExtraTilesAboveCount && this.position.y + yOffset < Tile.MaxCount.y 
-					   && ManagerMono.Tiles[(int) this.position.x + xOffset, (int) this.position.y + yOffset] != null
-					   && ManagerMono.Tiles[(int) this.position.x + xOffset, (int) this.position.y + yOffset].IsNormalTile()
-					   && ManagerMono.Tiles[(int) this.position.x + xOffset, (int) this.position.y + yOffset].IsNotUnderEffect())
+					   && ManagerMono.Tiles[this.position.x + xOffset, this.position.y + yOffset] != null
+					   && ManagerMono.Tiles[this.position.x + xOffset, this.position.y + yOffset].IsNormalTile()
+					   && ManagerMono.Tiles[this.position.x + xOffset, this.position.y + yOffset].IsNotUnderEffect())
 					{
-						surroundingTiles.Add(new GridPosition((int) (this.position.x + xOffset), (int) (this.position.y + yOffset)));
+						surroundingTiles.Add(new GridPosition(this.position.x + xOffset, this.position.y + yOffset));
 					}
 				}
 			}

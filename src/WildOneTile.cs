@@ -101,7 +101,7 @@ public class WildOneTile : Tile
 		
 		if(timesHit >= timesHitToKill)
 		{
-			Player.AddPoints(ManagerMono.ScoreForKillingWildOne, true, ManagerMono.TileWorldPositions[(int) position.x, (int) position.y]);
+			Player.AddPoints(ManagerMono.ScoreForKillingWildOne, true, ManagerMono.TileWorldPositions[position.x, position.y]);
 			AchievementManager.AddToBreakEnemyAchievementTotal();
 			// Add a color helper prompt when you break a wild one
 			PromptManagerMono.Instance.CreatePromptFromPath("Prefabs/Prompts/RgbBaby", PromptManagerMono.PromptType.RgbBaby);
