@@ -124,14 +124,14 @@ public class Helper : MonoBehaviour
 
 	public static TileColor[] GetRandomTileColors ()
 	{
-		int rng = Random.Range (0, TileFormations.GetLength(0));
+		int formationIndex = Random.Range (0, TileFormations.GetLength(0));
 
 		// Slots 0 and 2 are always -1; only slots 1 and 3 take the picked pair.
 		return new TileColor[] { 
 			new TileColor(-1), 
-			new TileColor(TileFormations[rng, 0]), 
+			new TileColor(TileFormations[formationIndex, 0]), 
 			new TileColor(-1), 
-			new TileColor(TileFormations[rng, 1])
+			new TileColor(TileFormations[formationIndex, 1])
 		};
 	}
 
@@ -148,7 +148,7 @@ public class Helper : MonoBehaviour
 	public static TileColor[] GetRandomTileColorsFromPercentage ()
 	{
 		float rng = Random.value;
-		int colorId = -1;
+		int formationIndex = -1;
 
 		for (int i = 0; i < Tile.TileTypesCount; ++i)
 		{
@@ -156,18 +156,18 @@ public class Helper : MonoBehaviour
 			// threshold exceeds rng picks the formation row.
 			if (rng < ManagerMono.TileSpawnProbabilities[i])
 			{
-				// If no threshold exceeds rng, colorId stays -1 and the TileFormations lookup
+				// If no threshold exceeds rng, formationIndex stays -1 and the TileFormations lookup
 				// throws.
-				colorId = i;
+				formationIndex = i;
 				break;
 			}
 		}
 
 		return new TileColor[] { 
 			new TileColor(-1), 
-			new TileColor(TileFormations[colorId, 0]), 
+			new TileColor(TileFormations[formationIndex, 0]), 
 			new TileColor(-1), 
-			new TileColor(TileFormations[colorId, 1])
+			new TileColor(TileFormations[formationIndex, 1])
 		};
 	}
 
@@ -201,10 +201,10 @@ public class Helper : MonoBehaviour
 	{
 		// Step count is the fade time in fixed steps, for example 1 s at 0.02 s gives 50 steps of
 		// 0.02 alpha each.
-		int length = (int)(fadeLength / Time.fixedDeltaTime);
-		// If fadeLength is shorter than one fixed step, length is 0 and increment is infinite, but
+		int stepCount = (int)(fadeLength / Time.fixedDeltaTime);
+		// If fadeLength is shorter than one fixed step, stepCount is 0 and increment is infinite, but
 		// the loop does not run.
-		float increment = 1f / length;
+		float increment = 1f / stepCount;
 		List<UIWidget> widgets = new List<UIWidget> ();
 		UIPanel panel = go.GetComponent<UIPanel> ();
 
@@ -212,7 +212,7 @@ public class Helper : MonoBehaviour
 			widgets.Add (widget);
 		}
 
-		for (int i = 0; i < length; ++i) 
+		for (int i = 0; i < stepCount; ++i) 
 		{
 			foreach (UIWidget widget in widgets) {
 				// Alpha is added to rather than set, so the fade starts from the current alpha of

@@ -314,8 +314,8 @@ public class ManagerMono : MonoBehaviour {
 
     public void ActivateDoublePoints(Tile lastTile, int color1, int color2) {
         AudioManagerMono.Instance.PlayActivateDoublePoints();
-        var tempObject = Instantiate(Resources.Load("Prefabs/Particles/ActivateDoublePointsEffect"), TileWorldPositions[lastTile.GetPosition().x, lastTile.GetPosition().y], Quaternion.identity) as GameObject;
-        tempObject.renderer.material.mainTexture = (Texture)Resources.Load("Sources/NewSources/GameTiles/" + lastTile.GetSprite().spriteName);
+        var effect = Instantiate(Resources.Load("Prefabs/Particles/ActivateDoublePointsEffect"), TileWorldPositions[lastTile.GetPosition().x, lastTile.GetPosition().y], Quaternion.identity) as GameObject;
+        effect.renderer.material.mainTexture = (Texture)Resources.Load("Sources/NewSources/GameTiles/" + lastTile.GetSprite().spriteName);
 
         // Every Normal tile on the board is scanned, hidden rows included.
         for (int j = Tile.MaxCount.y - 1; j >= 0; j--) {
@@ -481,10 +481,10 @@ public class ManagerMono : MonoBehaviour {
     }
 
     public static void CreatePowerupPlacedEffectAtPos(Tile tile) {
-        var tempObject = Instantiate(PlacePowerupEffectPrefab, TileWorldPositions[tile.GetPosition().x, tile.GetPosition().y], Quaternion.identity) as GameObject;
-        tempObject.renderer.material.shader = Shader.Find("Mobile/Particles/Additive");
-        tempObject.renderer.material.mainTexture = (Texture)Resources.Load("Sources/NewSources/GameTiles/" + tile.GetSprite().spriteName);
-        tempObject.GetComponent<PlacePowerupEffectMono>().TransformToFollow = tile.GetModel().transform;
+        var effect = Instantiate(PlacePowerupEffectPrefab, TileWorldPositions[tile.GetPosition().x, tile.GetPosition().y], Quaternion.identity) as GameObject;
+        effect.renderer.material.shader = Shader.Find("Mobile/Particles/Additive");
+        effect.renderer.material.mainTexture = (Texture)Resources.Load("Sources/NewSources/GameTiles/" + tile.GetSprite().spriteName);
+        effect.GetComponent<PlacePowerupEffectMono>().TransformToFollow = tile.GetModel().transform;
     }
 
     public void EnemyGotHit(UISprite sprite) {
@@ -509,9 +509,9 @@ public class ManagerMono : MonoBehaviour {
     }
 
     public static void CreateThunderPlacedEffectAtPos(Tile tile) {
-        var tempObject = Instantiate(PlacePowerupEffectPrefab, TileWorldPositions[tile.GetPosition().x, tile.GetPosition().y], Quaternion.identity) as GameObject;
-        tempObject.renderer.material.shader = Shader.Find("Mobile/Particles/Additive");
-        tempObject.renderer.material.mainTexture = Instance.ThunderTileTex;
+        var effect = Instantiate(PlacePowerupEffectPrefab, TileWorldPositions[tile.GetPosition().x, tile.GetPosition().y], Quaternion.identity) as GameObject;
+        effect.renderer.material.shader = Shader.Find("Mobile/Particles/Additive");
+        effect.renderer.material.mainTexture = Instance.ThunderTileTex;
     }
 
     /// <summary>
@@ -523,7 +523,7 @@ public class ManagerMono : MonoBehaviour {
             for (int j = Tile.MaxCount.y - 1; j >= 0; j--) {
 
                 if (Tiles[i, j] != null) {
-                    if (Tiles[i, j].GetConfig().type != TileTypes.None && Tiles[i, j].GetConfig().type != TileTypes.None)
+                    if (Tiles[i, j].GetConfig().type != TileTypes.None)
                         Tiles[i, j].CheckTileBelow();
                 }
             }
@@ -752,8 +752,7 @@ public class ManagerMono : MonoBehaviour {
             }
 
             // Set savedWorldData object and save to array
-            SavedWorldData swd = new SavedWorldData(PlayerPrefs.GetInt("AllSavedWorldData" + i + "StarsEarned"), PlayerPrefs.GetInt("AllSavedWorldData" + i + "IsUnlocked"), PlayerPrefs.GetInt("AllSavedWorldData" + i + "LevelUpTo"));
-            Player.AllSavedWorldData[i] = swd;
+            Player.AllSavedWorldData[i] = new SavedWorldData(PlayerPrefs.GetInt("AllSavedWorldData" + i + "StarsEarned"), PlayerPrefs.GetInt("AllSavedWorldData" + i + "IsUnlocked"), PlayerPrefs.GetInt("AllSavedWorldData" + i + "LevelUpTo"));
 
             yield return null;
         }
@@ -785,12 +784,11 @@ public class ManagerMono : MonoBehaviour {
                 PlayerPrefs.SetInt("AllSavedLevelData" + i + "IsUnlocked", 1);
             }
             
-            SavedLevelData sld = new SavedLevelData(
+            Player.AllSavedLevelData[i] = new SavedLevelData(
                 PlayerPrefs.GetInt("AllSavedLevelData" + i + "StarsEarned"), 
                 PlayerPrefs.GetInt("AllSavedLevelData" + i + "IsUnlocked"), 
                 PlayerPrefs.GetInt("AllSavedLevelData" + i + "BestPoints"), 
                 PlayerPrefs.GetInt("AllSavedLevelData" + i + "BestMovesToSpare"));
-            Player.AllSavedLevelData[i] = sld;
             yield return null;
         }
 
@@ -806,12 +804,11 @@ public class ManagerMono : MonoBehaviour {
                 PlayerPrefs.SetInt("AllSavedLevelData" + i + "IsUnlocked", 1);
             }
 
-            SavedLevelData sld = new SavedLevelData(
+            Player.AllSavedLevelData[i] = new SavedLevelData(
                 PlayerPrefs.GetInt("AllSavedLevelData" + i + "StarsEarned"),
                 PlayerPrefs.GetInt("AllSavedLevelData" + i + "IsUnlocked"),
                 PlayerPrefs.GetInt("AllSavedLevelData" + i + "BestPoints"),
                 PlayerPrefs.GetInt("AllSavedLevelData" + i + "BestMovesToSpare"));
-            Player.AllSavedLevelData[i] = sld;
             yield return null;
         }
     }
@@ -875,8 +872,8 @@ public class ManagerMono : MonoBehaviour {
 
         int starCount = 0;
         for (int i = 0; i < 25; i++) {
-            int levelCount = (CurrentWorld * 25) + i;
-            starCount += Player.AllSavedLevelData[levelCount].StarsEarned;
+            int levelIndex = (CurrentWorld * 25) + i;
+            starCount += Player.AllSavedLevelData[levelIndex].StarsEarned;
         }
         Player.AllSavedWorldData[CurrentWorld].StarsEarned = starCount;
         PlayerPrefs.SetInt("AllSavedWorldData" + CurrentWorld + "StarsEarned", starCount);
@@ -1652,7 +1649,7 @@ public class ManagerMono : MonoBehaviour {
         for (int i = 0; i < Tile.MaxCount.x; i++) {
             for (int j = ExtraTilesAboveCount; j < Tile.MaxCount.y; j++) {
                 if (Tiles[i, j] != null && Tiles[i, j].GetModel() != null) {
-                    Tiles[i, j].GetModel().gameObject.collider.enabled = true;
+                    Tiles[i, j].GetModel().collider.enabled = true;
                 }
             }
         }
@@ -1662,7 +1659,7 @@ public class ManagerMono : MonoBehaviour {
         for (int i = 0; i < Tile.MaxCount.x; i++) {
             for (int j = ExtraTilesAboveCount; j < Tile.MaxCount.y; j++) {
                 if (Tiles[i, j] != null && Tiles[i, j].GetModel() != null) {
-                    Tiles[i, j].GetModel().gameObject.collider.enabled = false;
+                    Tiles[i, j].GetModel().collider.enabled = false;
                 }
             }
         }
@@ -1703,9 +1700,9 @@ public class ManagerMono : MonoBehaviour {
     }
 
     private void ShootColorBonus(GridPosition targetPos) {
-        var tempObject = Instantiate(EndLevelBonusLaserPrefab, new Vector3(-220f, -240f), Quaternion.identity) as GameObject;
-        tempObject.renderer.material.shader = Shader.Find("Mobile/Particles/Additive");
-        tempObject.GetComponent<EndLevelBonusLaserMono>().SetScriptVariables(targetPos, 4000f, 12, 22f);
+        var laser = Instantiate(EndLevelBonusLaserPrefab, new Vector3(-220f, -240f), Quaternion.identity) as GameObject;
+        laser.renderer.material.shader = Shader.Find("Mobile/Particles/Additive");
+        laser.GetComponent<EndLevelBonusLaserMono>().SetScriptVariables(targetPos, 4000f, 12, 22f);
     }
 
     private IEnumerator FinishedLevelBonusCo() {
@@ -2132,22 +2129,22 @@ public class ManagerMono : MonoBehaviour {
 
         // The board is fixed at 7 columns by 10 rows. The layout file must have no more than 10
         // lines and no more than 7 comma-separated cells per line.
-        GridPosition layoutPre = new GridPosition(7, 10);
+        GridPosition layoutSize = new GridPosition(7, 10);
 
-        string[] allLayoutLines = new string[layoutPre.y];
+        string[] allLayoutLines = new string[layoutSize.y];
 
-        int l = 0;
+        int layoutLineIndex = 0;
         for (int j = 0; j < layoutData.text.Length; j++) {
             if (layoutData.text[j] == '\n') {
-                l++;
+                layoutLineIndex++;
             }
             else {
                 // Unlike the data parser, this one drops '\n' from each line.
-                allLayoutLines[l] += layoutData.text[j];
+                allLayoutLines[layoutLineIndex] += layoutData.text[j];
             }
         }
 
-        Tile.TileLayoutArray = new string[layoutPre.x, layoutPre.y];
+        Tile.TileLayoutArray = new string[layoutSize.x, layoutSize.y];
 
         List<string> allLayoutLinesList = new List<string>(allLayoutLines);
         // Lines are reversed here and flipped again by MaxCount.y - j - 1 when tiles are placed.
@@ -2209,17 +2206,17 @@ public class ManagerMono : MonoBehaviour {
         }
 
         string[] allDataLines = new string[LevelDataLinesCounts];
-        int k = 0;
+        int dataLineIndex = 0;
         for (int j = 0; j < taData.text.Length; j++) {
-            allDataLines[k] += taData.text[j];
+            allDataLines[dataLineIndex] += taData.text[j];
             if (taData.text[j] == '\n') {
-                k++;
+                dataLineIndex++;
             }
         }
 
         // At most ten spawn lines are read, and each line's probability is in its third field.
         float[] normalTileSpawnProbabilities = new float[10];
-        int OO = 0;
+        int spawnLineCount = 0;
 
         for (int j = 0; j < allDataLines.Length; j++) {
             
@@ -2230,25 +2227,25 @@ public class ManagerMono : MonoBehaviour {
             string[] segments = allDataLines[j].Split('|');
 
             if (segments[0].Equals("spawn")) {
-                normalTileSpawnProbabilities[OO++] = Single.Parse(segments[2], System.Globalization.CultureInfo.InvariantCulture);
+                normalTileSpawnProbabilities[spawnLineCount++] = Single.Parse(segments[2], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 
         TileSpawnProbabilities = new float[Tile.TileTypesCount];
         // Probabilities become running totals for picking by a random draw. For example, 0.3, 0.2
         // and 0.5 become 0.3, 0.5 and 1.0. TileTypesCount must be at least 10.
-        float lol = 0;
+        float runningTotal = 0;
         for (int i = 0; i < normalTileSpawnProbabilities.Length; i++) {
-            lol += normalTileSpawnProbabilities[i];
-            TileSpawnProbabilities[i] = lol;
+            runningTotal += normalTileSpawnProbabilities[i];
+            TileSpawnProbabilities[i] = runningTotal;
         }
 
-        Tiles = new Tile[layoutPre.x, layoutPre.y];
-        TileWorldPositions = new Vector3[layoutPre.x, layoutPre.y];
+        Tiles = new Tile[layoutSize.x, layoutSize.y];
+        TileWorldPositions = new Vector3[layoutSize.x, layoutSize.y];
 
         // A tile falls one cell per step: its size plus the vertical gap.
         Tile.FallDistance = Tile.TileDimensions + Tile.TileOffset.y;
-        Tile.MaxCount = new GridPosition(layoutPre.x, layoutPre.y);
+        Tile.MaxCount = new GridPosition(layoutSize.x, layoutSize.y);
     }
 
     public void LoadLevelTiles(float delay = -1) {

@@ -73,7 +73,7 @@ public class PoolManagerMono : MonoBehaviour {
         {
             GameObject go = Instantiate(_scorePrefab, _offScreenPosition, _scorePrefab.transform.rotation) as GameObject;
             go.transform.parent = _scorePoolParentObject.transform;
-            go.gameObject.SetActive(false);
+            go.SetActive(false);
 
             _scorePoolObjects.Add(go);
 
@@ -90,7 +90,7 @@ public class PoolManagerMono : MonoBehaviour {
             GameObject go = Instantiate(_thunderParticlePrefab, _offScreenPosition, _thunderParticlePrefab.transform.rotation) as GameObject;
             go.transform.parent = _thunderParticlesPoolParentObject.transform;
             go.renderer.material.mainTexture = ManagerMono.Instance.ThunderTex;
-            go.gameObject.SetActive(false);
+            go.SetActive(false);
 
             _thunderParticlesPoolObjects.Add(go);
 
@@ -102,7 +102,7 @@ public class PoolManagerMono : MonoBehaviour {
     {
         for (int i = 0; i < _thunderParticlesPoolObjects.Count; i++)
         {
-            if (!_thunderParticlesPoolObjects[i].gameObject.activeInHierarchy)
+            if (!_thunderParticlesPoolObjects[i].activeInHierarchy)
             {
                 // Stops before moving so that Play restarts the emission at the new position.
                 _thunderParticlesPoolObjects[i].particleSystem.Stop();
@@ -128,7 +128,7 @@ public class PoolManagerMono : MonoBehaviour {
         go.transform.localPosition = position;
         go.renderer.material.mainTexture = isShootingThunder ? ManagerMono.Instance.ThunderShootTex : ManagerMono.Instance.ThunderTex;
         go.particleSystem.Play();
-        Destroy(go.gameObject, go.particleSystem.startLifetime);
+        Destroy(go, go.particleSystem.startLifetime);
 
         return go;
     }
@@ -137,7 +137,7 @@ public class PoolManagerMono : MonoBehaviour {
     {
         for (int i = 0; i < _scorePoolObjects.Count; i++)
         {
-            if (!_scorePoolObjects[i].gameObject.activeInHierarchy)
+            if (!_scorePoolObjects[i].activeInHierarchy)
             {
                 // Score
                 UILabel label = _scorePoolObjects[i].GetComponent<UILabel>();

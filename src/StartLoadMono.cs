@@ -56,11 +56,11 @@ public class StartLoadMono : MonoBehaviour
 
 		foreach (var screenName in screenNames)
 		{
-			var ao = Application.LoadLevelAdditiveAsync(screenName);
+			var loadOperation = Application.LoadLevelAdditiveAsync(screenName);
 
 			// Each load must finish before RegisterScreen, since it looks up the new scene objects
 			// by name.
-			while(!ao.isDone)
+			while(!loadOperation.isDone)
 			{
 				yield return null;
 			}
@@ -71,8 +71,7 @@ public class StartLoadMono : MonoBehaviour
 			// label shows 25%.
 			var loadedPercentage = (float)numberOfScreensLoaded / (float)numberOfScreensToLoad;
 
-			var loadingBarValue = (int)(loadingBarFullValue * loadedPercentage);
-			loadingBarFg.width = loadingBarValue;
+			loadingBarFg.width = (int)(loadingBarFullValue * loadedPercentage);
 			loadingLabel.text = string.Format("loading... {0:0}%", loadedPercentage * 100);
 
 			ScreenManager.Instance.RegisterScreen(screenName);
