@@ -93,8 +93,7 @@ public class GuiAchievementsScreen : GuiScreen
         for (int i = 0; i < ManagerMono.NumberOfWorlds; i++)
         {
             // A bar is full at 75 stars; at 50 stars it is two thirds full.
-            float fg = (float) Player.AllSavedWorldData[i].StarsEarned / 75;
-            Sprites[worldNames[i] + "BarFg"].fillAmount = fg;
+            Sprites[worldNames[i] + "BarFg"].fillAmount = (float) Player.AllSavedWorldData[i].StarsEarned / 75;
         }
     }
 

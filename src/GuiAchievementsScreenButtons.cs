@@ -35,7 +35,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
         // such as "Master Merger|1" this gives "Master Merger". A name with no '|' comes back
         // whole. The same name is used later to look up progress state, so it has to match the
         // name the state is stored under.
-        string MERGER = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         // The trophy counts as earned only when the tier at index 8 is completed. The array
         // therefore needs at least nine tiers, or this line throws IndexOutOfRangeException.
         if (achievements[LAST_TIER].Completed)
@@ -47,41 +47,41 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
                 string.Format("{0:n0} {1}!" + " Just got the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievements[LAST_TIER].amount,
                     BLOCKS_MERGED,
-                    MERGER));
+                    trophyName));
         }
         else
         {
             // When the trophy is not yet earned, the count comes from the player's progress state,
             // looked up by display name. If that lookup returns null, reading amount throws.
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(MERGER);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " On my way to getting the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievementState.amount,
                     BLOCKS_MERGED,
-                    MERGER));
+                    trophyName));
         }
     }
 
     public void ChainMageTwitter()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[CHAIN_MAGE];
-        string MAGE = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " Just got the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievements[LAST_TIER].amount,
                     CHAIN_FUSES,
-                    MAGE));
+                    trophyName));
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(MAGE);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " On my way to getting the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievementState.amount,
                     CHAIN_FUSES,
-                    MAGE));
+                    trophyName));
         }
     }
 
@@ -90,7 +90,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[COLD_HEARTED];
         // This trophy's post uses the FREEDOM title rather than the split tier name. The split
         // name is still needed here because it is the key for the progress lookup.
-        string HEARTED = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameTwitter.instance.PostStatus(
@@ -101,7 +101,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(HEARTED);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " On my way to getting the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievementState.amount,
@@ -115,7 +115,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[BREAK_ENEMY];
         // As with the other trophy, the post shows the TONES title, while the split name is used
         // only for the state lookup.
-        string ENEMY = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameTwitter.instance.PostStatus(
@@ -126,7 +126,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(ENEMY);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " On my way to getting the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievementState.amount,
@@ -138,138 +138,138 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     public void PointMasterTwitter()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[POINT_MASTER];
-        string POINTS = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " Just got the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievements[LAST_TIER].amount,
                     POINTS_EARNED,
-                    POINTS));
+                    trophyName));
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(POINTS);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " On my way to getting the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievementState.amount,
                     POINTS_EARNED,
-                    POINTS));
+                    trophyName));
         }
     }
 
     public void LordRedTwitter()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[LORD_RED];
-        string RED = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " Just got the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievements[LAST_TIER].amount,
                     RED_FUSES,
-                    RED));
+                    trophyName));
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(RED);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " On my way to getting the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievementState.amount,
                     RED_FUSES,
-                    RED));
+                    trophyName));
         }
     }
 
     public void RoyalPurpleTwitter()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[ROYAL_PURPLE];
-        string PURPLE = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " Just got the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievements[LAST_TIER].amount,
                     PURPLE_FUSES,
-                    PURPLE));
+                    trophyName));
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(PURPLE);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " On my way to getting the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievementState.amount,
                     PURPLE_FUSES,
-                    PURPLE));
+                    trophyName));
         }
     }
 
     public void BlueQueenTwitter()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[BLUE_QUEEN];
-        string QUEEN = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " Just got the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievements[LAST_TIER].amount,
                     BLUE_FUSES,
-                    QUEEN));
+                    trophyName));
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(QUEEN);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " On my way to getting the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievementState.amount,
                     BLUE_FUSES,
-                    QUEEN));
+                    trophyName));
         }
     }
 
     public void YellowCrownTwitter()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[YELLOW_CROWN];
-        string CROWN = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " Just got the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievements[LAST_TIER].amount,
                     YELLOW_FUSES,
-                    CROWN));
+                    trophyName));
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(CROWN);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " On my way to getting the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievementState.amount,
                     YELLOW_FUSES,
-                    CROWN));
+                    trophyName));
         }
     }
 
     public void PrinceOfGreenTwitter()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[PRINCE_OF_GREEN];
-        string PRINCE = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " Just got the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievements[LAST_TIER].amount,
                     GREEN_FUSES,
-                    PRINCE));
+                    trophyName));
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(PRINCE);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameTwitter.instance.PostStatus(
                 string.Format("{0:n0} {1}!" + " On my way to getting the \"{2}\" Trophy in #Coolorino @coolorino",
                     achievementState.amount,
                     GREEN_FUSES,
-                    PRINCE));
+                    trophyName));
         }
     }
 
@@ -414,23 +414,23 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     public void MasterMergerFacebook()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[MASTER_MERGER];
-        string MERGER = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievements[LAST_TIER].amount, BLOCKS_MERGED),
-                string.Format("Just got the \"{0}\" Trophy!", MERGER),
+                string.Format("Just got the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/mastermerger.png"
 			);
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(MERGER);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameFacebook.instance.PostStatus
 			(
 				string.Format("{0:n0} {1}!", achievementState.amount, BLOCKS_MERGED),
-				string.Format("On my way to getting the \"{0}\" Trophy!", MERGER),
+				string.Format("On my way to getting the \"{0}\" Trophy!", trophyName),
 				"http://media.example/games/colorino/socialmedia/mastermergerhalf.png"
 			);
         }
@@ -439,23 +439,23 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     public void ChainMageFacebook()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[CHAIN_MAGE];
-        string MAGE = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameFacebook.instance.PostStatus
 			(
 				string.Format("{0:n0} {1}!", achievements[LAST_TIER].amount, CHAIN_FUSES),
-				string.Format("Just got the \"{0}\" Trophy!", MAGE),
+				string.Format("Just got the \"{0}\" Trophy!", trophyName),
 				"http://media.example/games/colorino/socialmedia/chainmage.png"
 			);
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(MAGE);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
 			GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievementState.amount, CHAIN_FUSES),
-                string.Format("On my way to getting the \"{0}\" Trophy!", MAGE),
+                string.Format("On my way to getting the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/chainmagehalf.png"
 			);
         }
@@ -464,7 +464,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     public void ColdHeartedFacebook()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[COLD_HEARTED];
-        string HEARTED = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameFacebook.instance.PostStatus
@@ -476,7 +476,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(HEARTED);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
 			GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievementState.amount, BLOCKS_LIBERATED),
@@ -489,7 +489,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     public void BreakEnemyFacebook()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[BREAK_ENEMY];
-        string ENEMY = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameFacebook.instance.PostStatus
@@ -501,7 +501,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(ENEMY);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievementState.amount, ENEMIES_BROKEN),
@@ -514,23 +514,23 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     public void PointMasterFacebook()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[POINT_MASTER];
-        string POINTS = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievements[LAST_TIER].amount, POINTS_EARNED),
-                string.Format("Just got the \"{0}\" Trophy!", POINTS),
+                string.Format("Just got the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/pointmaster.png"
 			);
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(POINTS);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievementState.amount, POINTS_EARNED),
-                string.Format("On my way to getting the \"{0}\" Trophy!", POINTS),
+                string.Format("On my way to getting the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/pointmasterhalf.png"
 			);
         }
@@ -539,23 +539,23 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     public void LordRedFacebook()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[LORD_RED];
-        string RED = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievements[LAST_TIER].amount, RED_FUSES),
-                string.Format("Just got the \"{0}\" Trophy!", RED),
+                string.Format("Just got the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/lordred.png"
 			);
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(RED);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievementState.amount, RED_FUSES),
-                string.Format("On my way to getting the \"{0}\" Trophy!", RED),
+                string.Format("On my way to getting the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/lordredhalf.png"
 			);
         }
@@ -564,23 +564,23 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     public void RoyalPurpleFacebook()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[ROYAL_PURPLE];
-        string PURPLE = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievements[LAST_TIER].amount, PURPLE_FUSES),
-                string.Format("Just got the \"{0}\" Trophy!", PURPLE),
+                string.Format("Just got the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/royalpurple.png"
 			);
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(PURPLE);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievementState.amount, PURPLE_FUSES),
-                string.Format("On my way to getting the \"{0}\" Trophy!", PURPLE),
+                string.Format("On my way to getting the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/royalpurplehalf.png"
 			);
         }
@@ -589,23 +589,23 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     public void BlueQueenFacebook()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[BLUE_QUEEN];
-        string QUEEN = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievements[LAST_TIER].amount, BLUE_FUSES),
-                string.Format("Just got the \"{0}\" Trophy!", QUEEN),
+                string.Format("Just got the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/bluequeen.png"
 			);
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(QUEEN);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievementState.amount, BLUE_FUSES),
-                string.Format("On my way to getting the \"{0}\" Trophy!", QUEEN),
+                string.Format("On my way to getting the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/bluequeenhalf.png"
 			);
         }
@@ -614,23 +614,23 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     public void YellowCrownFacebook()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[YELLOW_CROWN];
-        string CROWN = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievements[LAST_TIER].amount, YELLOW_FUSES),
-                string.Format("Just got the \"{0}\" Trophy!", CROWN),
+                string.Format("Just got the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/yellowcrown.png"
 			);
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(CROWN);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievementState.amount, YELLOW_FUSES),
-                string.Format("On my way to getting the \"{0}\" Trophy!", CROWN),
+                string.Format("On my way to getting the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/yellowcrownhalf.png"
 			);
         }
@@ -639,23 +639,23 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     public void PrinceOfGreenFacebook()
     {
         Achievement[] achievements = AchievementManagerHelper.AllAchievementsArraysDict[PRINCE_OF_GREEN];
-        string PRINCE = achievements[FIRST_TIER].name.Split(new char[] { FIRST_TIER_END })[0];
+        string trophyName = achievements[FIRST_TIER].name.Split(new char[] { NAME_SEPARATOR })[0];
         if (achievements[LAST_TIER].Completed)
         {
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievements[LAST_TIER].amount, GREEN_FUSES),
-                string.Format("Just got the \"{0}\" Trophy!", PRINCE),
+                string.Format("Just got the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/princegreen.png"
 			);
         }
         else
         {
-            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(PRINCE);
+            AchievementState achievementState = AchievementManagerHelper.GetAchievementStateByName(trophyName);
             GameFacebook.instance.PostStatus
 			(
                 string.Format("{0:n0} {1}!", achievementState.amount, GREEN_FUSES),
-                string.Format("On my way to getting the \"{0}\" Trophy!", PRINCE),
+                string.Format("On my way to getting the \"{0}\" Trophy!", trophyName),
                 "http://media.example/games/colorino/socialmedia/princegreenhalf.png"
 			);
         }
@@ -670,7 +670,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
 			(
 			    "I'm a BIG LOVER!",
                 "Got " + GET_3_STARS + " " + RED_LOVE + "!",
-                GET_BIG_LOVER
+                BIG_LOVER_IMAGE_URL
 			);
         }
         else
@@ -923,7 +923,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
     /// <summary>
     /// Separator between the shared trophy name and the tier suffix inside each tier's name.
     /// </summary>
-    const char FIRST_TIER_END = '|';
+    const char NAME_SEPARATOR = '|';
 
     /// <summary>
     /// These are the lookup keys into AllAchievementsArraysDict and must match the keys used there.
@@ -965,7 +965,7 @@ public class GuiAchievementsScreenButtons : MonoBehaviour
 
     const string FREEDOM = "Colorful Freedom";
     const string TONES = "Killer Tones";
-    const string GET_BIG_LOVER = "http://media.example/games/colorino/socialmedia/biglover.png";
+    const string BIG_LOVER_IMAGE_URL = "http://media.example/games/colorino/socialmedia/biglover.png";
 
     #endregion
     #endregion

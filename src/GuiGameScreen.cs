@@ -58,10 +58,10 @@ public class GuiGameScreen : GuiScreen
         colliderWholeScreen = go.transform.FindChild("Panel_WholeScreenCollider").gameObject;
 
         // To all buttons in this screen, add a button click  event sound!
-        foreach (var b in buttonsDict.Values)
+        foreach (var button in buttonsDict.Values)
         {
-            var o = b.gameObject.AddComponent<ButtonClickEventMono>();
-            o.ClickedEvent += () => { AudioManagerMono.Instance.PlayButtonClickedSound(); };
+            var buttonClickEvent = button.gameObject.AddComponent<ButtonClickEventMono>();
+            buttonClickEvent.ClickedEvent += () => { AudioManagerMono.Instance.PlayButtonClickedSound(); };
         }
 
         // The Ready/Set/Go groups and the powerup panel start hidden; other code shows them
@@ -118,9 +118,9 @@ public class GuiGameScreen : GuiScreen
     {
         // Requires an "InventoryScrollView" entry and a UIPlaySound on every button inside it, or
         // this throws.
-        InventoryScollView.enabled = false;
+        InventoryScrollView.enabled = false;
 
-        foreach (UIButton btn in InventoryScollView.GetComponentsInChildren<UIButton>())
+        foreach (UIButton btn in InventoryScrollView.GetComponentsInChildren<UIButton>())
         {
             btn.enabled = false;
             btn.GetComponent<UIPlaySound>().enabled = false;
@@ -145,9 +145,9 @@ public class GuiGameScreen : GuiScreen
     /// </summary>
     public void EnableGameInventory()
     {
-        InventoryScollView.enabled = true;
+        InventoryScrollView.enabled = true;
 
-        foreach (UIButton btn in InventoryScollView.GetComponentsInChildren<UIButton>())
+        foreach (UIButton btn in InventoryScrollView.GetComponentsInChildren<UIButton>())
         {
             btn.enabled = true;
             btn.GetComponent<UIPlaySound>().enabled = true;
@@ -330,8 +330,8 @@ public class GuiGameScreen : GuiScreen
     /// <summary>
     /// Gets the inventory scrollview.
     /// </summary>
-    /// <value>The InventoryScollView.</value>
-    public UIScrollView InventoryScollView
+    /// <value>The InventoryScrollView.</value>
+    public UIScrollView InventoryScrollView
     {
         get
         {
@@ -421,15 +421,15 @@ public class GuiGameScreen : GuiScreen
                 HasDoneTwoStarReward = true;
             }
 
-            float a = 2f / 3f;
+            float twoStarsFill = 2f / 3f;
 
-            float b = ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[1];
-            float c = ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[2] - ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[1];
-            float d = oldPoints - b;
+            float twoStarsPoints = ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[1];
+            float pointsFromTwoToThreeStars = ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[2] - ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[1];
+            float pointsPastTwoStars = oldPoints - twoStarsPoints;
 
             // Each star fills a third of the bar; with thresholds 1000/2000/3000 and 2500 points
             // this is 2/3 + 500/1000/3 ≈ 0.83.
-            StarBarFg.fillAmount = a + (d / c / 3f);
+            StarBarFg.fillAmount = twoStarsFill + (pointsPastTwoStars / pointsFromTwoToThreeStars / 3f);
         }
         else if (oldPoints >= ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[0])
         {
@@ -441,13 +441,13 @@ public class GuiGameScreen : GuiScreen
                 HasDoneOneStarReward = true;
             }
 
-            float e = 1f / 3f;
-            float f = ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[0];
-            float g = ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[1] - ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[0];
-            float h = oldPoints - f;
+            float oneStarFill = 1f / 3f;
+            float oneStarPoints = ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[0];
+            float pointsFromOneToTwoStars = ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[1] - ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[0];
+            float pointsPastOneStar = oldPoints - oneStarPoints;
             
             // With thresholds 1000 and 2000 and 1500 points this gives 1/3 + 500/1000/3 = 0.5.
-            StarBarFg.fillAmount = e + (h / g / 3f);
+            StarBarFg.fillAmount = oneStarFill + (pointsPastOneStar / pointsFromOneToTwoStars / 3f);
         }
         else if (oldPoints < ManagerMono.Instance.currentLevelData.GetTask().GetPointsToClear()[0])
         {
@@ -470,68 +470,68 @@ public class GuiGameScreen : GuiScreen
     {
         // Four digits in the order up, right, bottom, left; "1" means that neighbour is "x", "G"
         // or off the layout, for example "1010".
-        string test = string.Empty;
+        string gridLineSuffix = string.Empty;
 
         //Up
         if (y + 1 < Tile.MaxCount.y)
         {
             if (Tile.TileLayoutArray[x, y + 1] == "x" || Tile.TileLayoutArray[x, y + 1] == "G")
-                test += "1";
+                gridLineSuffix += "1";
             else
-                test += "0";
+                gridLineSuffix += "0";
         }
         else
-            test += "1";
+            gridLineSuffix += "1";
 
         //Right
         if (x + 1 < Tile.MaxCount.x)
         {
             if(Tile.TileLayoutArray[x + 1, y] == "x" || Tile.TileLayoutArray[x + 1, y] == "G")
-                test += "1";
+                gridLineSuffix += "1";
             else
-                test += "0";
+                gridLineSuffix += "0";
         }
         else
-            test += "1";
+            gridLineSuffix += "1";
 
         //Bottom
         if (y - 1 >= 0)
         {
             if(Tile.TileLayoutArray[x, y - 1] == "x" || Tile.TileLayoutArray[x, y - 1] == "G")
-                test += "1";
+                gridLineSuffix += "1";
             else
-                test += "0";
+                gridLineSuffix += "0";
         }
         else
-            test += "1";
+            gridLineSuffix += "1";
 
         //Left
         if (x - 1 >= 0)
         {
             if(Tile.TileLayoutArray[x - 1, y] == "x" || Tile.TileLayoutArray[x - 1, y] == "G")
-                test += "1";
+                gridLineSuffix += "1";
             else
-                test += "0";
+                gridLineSuffix += "0";
         }
         else
-            test += "1";
+            gridLineSuffix += "1";
         
         // The prefab must carry a UISprite, and the atlas needs a sprite for each of the 16
         // suffixes this can build.
-        GameObject xGo = Object.Instantiate(Resources.Load("Prefabs/Level/GameBgGridLine")) as GameObject;
-        UISprite xSprite = xGo.GetComponent<UISprite>();
+        GameObject gridLineGo = Object.Instantiate(Resources.Load("Prefabs/Level/GameBgGridLine")) as GameObject;
+        UISprite gridLineSprite = gridLineGo.GetComponent<UISprite>();
 
         
         // Negative depth draws the grid line behind the tiles of the level object.
-        xSprite.depth = -4;
-        xSprite.spriteName = "GameBgGridLine" + test;
-        xSprite.width = 85;
-        xSprite.height = 85;
+        gridLineSprite.depth = -4;
+        gridLineSprite.spriteName = "GameBgGridLine" + gridLineSuffix;
+        gridLineSprite.width = 85;
+        gridLineSprite.height = 85;
         // The parent is set before the local scale and position so those apply in the level
         // object's space.
-        xGo.transform.parent = ManagerMono.Instance.currentLevelObject.transform;
-        xGo.transform.localScale = Vector3.one;
-        xGo.transform.localPosition = pos;
+        gridLineGo.transform.parent = ManagerMono.Instance.currentLevelObject.transform;
+        gridLineGo.transform.localScale = Vector3.one;
+        gridLineGo.transform.localPosition = pos;
     }
     
     #region Game Screen Initial State
@@ -569,7 +569,7 @@ public class GuiGameScreen : GuiScreen
         else if (ManagerMono.Instance.currentLevelData.GetTask().GetTaskLimiter() == Task.TaskLimiter.Timed)
         {
             // In timed mode the label starts at the whole seconds left, rounded down.
-            Moves.text = string.Format("{0}", Mathf.FloorToInt(Player.TimeLeft).ToString());
+            Moves.text = Mathf.FloorToInt(Player.TimeLeft).ToString();
             TaskLimiterTitle.text = "time left";
         }
 
@@ -599,9 +599,9 @@ public class GuiGameScreen : GuiScreen
             // The colour index is kept on Player so UpdateObjectiveInfo reads the same colour
             // later.
             Player.CurrentColorToMerge = ManagerMono.Instance.currentLevelData.GetTask().GetNumberOfColorToMerge();
-            string s = GetColorToMergeName(Player.CurrentColorToMerge);
+            string colorName = GetColorToMergeName(Player.CurrentColorToMerge);
 
-            TaskObjectiveDescription.text = "Merge " + ManagerMono.Instance.currentLevelData.GetTask().GetMergesToClear() + " " + s;
+            TaskObjectiveDescription.text = "Merge " + ManagerMono.Instance.currentLevelData.GetTask().GetMergesToClear() + " " + colorName;
             TaskObjectiveIcon.spriteName = "MergesIcon";
         }
     }
@@ -655,13 +655,13 @@ public class GuiGameScreen : GuiScreen
         }
         else if (ManagerMono.Instance.currentLevelData.GetTask().GetTaskType() == Task.TaskType.Merges)
         {
-            string s = GetColorToMergeName(Player.CurrentColorToMerge);
+            string colorName = GetColorToMergeName(Player.CurrentColorToMerge);
 
             int mergesLeft = ManagerMono.Instance.GetMergesLeftToCompleteLevel();
             if (mergesLeft > 0)
             {
                 TaskObjectiveDescription.fontSize = 28;
-                TaskObjectiveDescription.text = "Merge " + mergesLeft + " " + s;
+                TaskObjectiveDescription.text = "Merge " + mergesLeft + " " + colorName;
             }
             else
             {
@@ -671,7 +671,7 @@ public class GuiGameScreen : GuiScreen
         }
         else if (ManagerMono.Instance.currentLevelData.GetTask().GetTaskType() == Task.TaskType.BreakFrost)
         {
-            bool isThereFrost = true;
+            bool isFrostCleared = true;
             // Rows below ExtraTilesAboveCount are skipped; the break leaves only the inner loop,
             // which is enough to set the flag.
             for (int x = 0; x < Tile.MaxCount.x; x++)
@@ -679,12 +679,12 @@ public class GuiGameScreen : GuiScreen
                 {
                     if (ManagerMono.Tiles[x, y] != null && ManagerMono.Tiles[x, y].GetEffectStatus() == TileEffectStatus.Frosted)
                     {
-                        isThereFrost = false;
+                        isFrostCleared = false;
                         break;
                     }
                 }
 
-            if (isThereFrost)
+            if (isFrostCleared)
             {
                 TaskObjectiveDescription.fontSize = 22;
                 TaskObjectiveDescription.text = "Objective\nComplete";
@@ -692,7 +692,7 @@ public class GuiGameScreen : GuiScreen
         }
         else if (ManagerMono.Instance.currentLevelData.GetTask().GetTaskType() == Task.TaskType.KillEnemies)
         {
-            bool isThereEnemies = true;
+            bool areEnemiesCleared = true;
             // Same scan as for frost: a single enemy found on the visible rows keeps the objective
             // open.
             for (int x = 0; x < Tile.MaxCount.x; x++)
@@ -700,12 +700,12 @@ public class GuiGameScreen : GuiScreen
                 {
                     if (ManagerMono.Tiles[x, y] != null && ManagerMono.IsTileAnEnemy(ManagerMono.Tiles[x, y]))
                     {
-                        isThereEnemies = false;
+                        areEnemiesCleared = false;
                         break;
                     }
                 }
 
-            if (isThereEnemies)
+            if (areEnemiesCleared)
             {
                 TaskObjectiveDescription.fontSize = 22;
                 TaskObjectiveDescription.text = "Objective\nComplete";

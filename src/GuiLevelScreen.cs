@@ -63,10 +63,10 @@ public class GuiLevelScreen : GuiScreen
         : base(go, buttonsDict, spritesDict, labelsDict)
     {
         // To all buttons in this screen, add a button click  event sound!
-        foreach (var b in buttonsDict.Values)
+        foreach (var button in buttonsDict.Values)
         {
-            var o = b.gameObject.AddComponent<ButtonClickEventMono>();
-            o.ClickedEvent += () => { AudioManagerMono.Instance.PlayButtonClickedSound(); };
+            var buttonClickEvent = button.gameObject.AddComponent<ButtonClickEventMono>();
+            buttonClickEvent.ClickedEvent += () => { AudioManagerMono.Instance.PlayButtonClickedSound(); };
         }
 
         Hide();
@@ -327,21 +327,21 @@ public class GuiLevelScreen : GuiScreen
         WorldStarsEarnedFg.fillAmount = (float)Player.AllSavedWorldData[world].StarsEarned / 75f;
 
         int lastLevelUnlocked = 0;
-        bool isEveryLevelUnlocked = false;
+        bool isLockedLevelFound = false;
         for (int i = 0; i < 25; i++)
         {
             // Levels are numbered across worlds: level i of world 2 is save slot 50 + i and is
             // shown as 51 + i.
-            int card = world * 25 + i;
+            int levelIndex = world * 25 + i;
 
-            LevelNumberLabel(i).text = (card + 1).ToString();
+            LevelNumberLabel(i).text = (levelIndex + 1).ToString();
 
-            if (Player.AllSavedLevelData[card].IsUnlocked == 1)
+            if (Player.AllSavedLevelData[levelIndex].IsUnlocked == 1)
             { // If Level is unlocked, must display the number of stars earned
 
                 LevelButton(i).collider.enabled = true;
                 LevelSpriteButton(i).normalSprite = "StageScreenTileWorld" + world;
-                LevelStarsFgSprite(i).fillAmount = (float)Player.AllSavedLevelData[card].StarsEarned / 3f;
+                LevelStarsFgSprite(i).fillAmount = (float)Player.AllSavedLevelData[levelIndex].StarsEarned / 3f;
                 LevelNumberLabel(i).color = Color.black;
                 LevelSprite(i).depth = 1;
                 LevelNumberLabel(i).depth = 2;
@@ -350,18 +350,17 @@ public class GuiLevelScreen : GuiScreen
 
                 LevelStarsFgSprite(i).gameObject.SetActive(true);
                 LevelStarsFgSprite(i).transform.localPosition = new Vector3(
-                                                                _starPositions[Player.AllSavedLevelData[card].StarsEarned],
+                                                                _starPositions[Player.AllSavedLevelData[levelIndex].StarsEarned],
                                                                 LevelStarsFgSprite(i).transform.localPosition.y,
                                                                 LevelStarsFgSprite(i).transform.localPosition.z);
             }
             else
             { // If Level is NOT unlocked, must block the Level Button
-                // Only the first locked level is taken; despite its name the flag means a locked
-                // level was found.
-                if (!isEveryLevelUnlocked)
+                // Only the first locked level is taken.
+                if (!isLockedLevelFound)
                 {
                     lastLevelUnlocked = i;
-                    isEveryLevelUnlocked = true;
+                    isLockedLevelFound = true;
                 }
 
                 LevelButton(i).collider.enabled = false;
@@ -381,13 +380,13 @@ public class GuiLevelScreen : GuiScreen
         }
 
         // With no locked level, the last tile (24) pulses instead.
-        if (!isEveryLevelUnlocked)
+        if (!isLockedLevelFound)
         {
             lastLevelUnlocked = 24;
             ManagerMono.Instance.StartCoroutine(ButtonMoves(LevelContainer(lastLevelUnlocked)));
         }
 
-        if (isEveryLevelUnlocked)
+        if (isLockedLevelFound)
         {
             // The first locked level is opened as the next to play, drawn above its neighbours,
             // and pulsed.

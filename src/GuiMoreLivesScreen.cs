@@ -26,10 +26,10 @@ public class GuiMoreLivesScreen : GuiScreen
         label_coins = go.transform.FindChild("Group_YourCoins/Label_Coins").GetComponent<UILabel>();
 
         // To all buttons in this screen, add a button click  event sound!
-        foreach (var b in buttonsDict.Values)
+        foreach (var button in buttonsDict.Values)
         {
-            var o = b.gameObject.AddComponent<ButtonClickEventMono>();
-            o.ClickedEvent += () => { AudioManagerMono.Instance.PlayButtonClickedSound(); };
+            var buttonClickEvent = button.gameObject.AddComponent<ButtonClickEventMono>();
+            buttonClickEvent.ClickedEvent += () => { AudioManagerMono.Instance.PlayButtonClickedSound(); };
         }
 
         Hide();

@@ -26,10 +26,10 @@ public class GuiNewWorldUnlockedScreen : GuiScreen
         button_unlockedButton = Buttons["Button_NewWorldUnlockedPlay"];
 
         // To all buttons in this screen, add a button click  event sound!
-        foreach (var b in buttonsDict.Values)
+        foreach (var button in buttonsDict.Values)
         {
-            var o = b.gameObject.AddComponent<ButtonClickEventMono>();
-            o.ClickedEvent += () => { AudioManagerMono.Instance.PlayButtonClickedSound(); };
+            var buttonClickEvent = button.gameObject.AddComponent<ButtonClickEventMono>();
+            buttonClickEvent.ClickedEvent += () => { AudioManagerMono.Instance.PlayButtonClickedSound(); };
         }
 
         Hide();

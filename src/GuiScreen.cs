@@ -36,9 +36,9 @@ public class GuiScreen
     /// to the frame's end, and go is no longer its child, so the screen survives.
     /// </summary>
     private void RemoveScreenCamera(GameObject go){
-        GameObject a = go.transform.parent.gameObject;
+        GameObject oldParent = go.transform.parent.gameObject;
         go.transform.parent = UICamera.mainCamera.transform;
-        UnityEngine.Object.Destroy(a);
+        UnityEngine.Object.Destroy(oldParent);
     }
 
 	// Methods

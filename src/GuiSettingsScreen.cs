@@ -76,15 +76,15 @@ public class GuiSettingsScreen : GuiScreen
 			// The taller background fits the quit and restart groups; 652 is the height without
 			// them.
 			Background.height = 920;
-			quitLevelGroup.gameObject.SetActive(true);
-			restartLevelGroup.gameObject.SetActive(true);
+			quitLevelGroup.SetActive(true);
+			restartLevelGroup.SetActive(true);
 		}
 
 		else
 		{
 			Background.height = 652;
-			quitLevelGroup.gameObject.SetActive(false);
-			restartLevelGroup.gameObject.SetActive(false);
+			quitLevelGroup.SetActive(false);
+			restartLevelGroup.SetActive(false);
 		}
     }
 

@@ -57,8 +57,8 @@ public class GuiStoreScreen : GuiScreen
 		// must not play it again.
 		foreach (UIButton button in buttonsDict.Values)
 		{
-			ButtonClickEventMono biem = button.gameObject.AddComponent<ButtonClickEventMono>();
-			biem.ClickedEvent += delegate
+			ButtonClickEventMono buttonClickEvent = button.gameObject.AddComponent<ButtonClickEventMono>();
+			buttonClickEvent.ClickedEvent += delegate
 			{
 				AudioManagerMono.Instance.PlayButtonClickedSound();
 			};
@@ -90,7 +90,7 @@ public class GuiStoreScreen : GuiScreen
 	{
 		group_readyToPowerup.SetActive(true);
 
-		label_readySure.text = string.Format("continue the fun\nwith more lives");
+		label_readySure.text = "continue the fun\nwith more lives";
 
 		// Scrolling is turned back on only when the Yes or No animation finishes, or in Hide().
 		// Closing the dialog any other way leaves scrolling off.
@@ -126,7 +126,7 @@ public class GuiStoreScreen : GuiScreen
 	{
 		group_readyToPowerup.SetActive(true);
 
-		label_readySure.text = string.Format("ready to\npowerup with");
+		label_readySure.text = "ready to\npowerup with";
 
 		ManagerMono.Instance.EnableScrolling(false);
 
@@ -180,7 +180,7 @@ public class GuiStoreScreen : GuiScreen
 	{
 		group_readyToPowerup.SetActive(true);
 
-		label_readySure.text = string.Format("ready to\npowerup with");
+		label_readySure.text = "ready to\npowerup with";
 
 		ManagerMono.Instance.EnableScrolling(false);
 

@@ -329,7 +329,7 @@ public class GuiStoreScreenButtons : MonoBehaviour
 	/// time.
 	/// </summary>
 	public void CloseHelpPanel( ){
-		Destroy(GameObject.FindGameObjectWithTag("HelpPanel").gameObject);
+		Destroy(GameObject.FindGameObjectWithTag("HelpPanel"));
 		ManagerMono.Instance.EnableScrolling(true);
 	}
 }

@@ -22,8 +22,8 @@ public class GuiTitleScreen : GuiScreen
 		{
 			button.pressed = Color.grey;
 
-			ButtonClickEventMono biem = button.gameObject.AddComponent<ButtonClickEventMono>();
-			biem.ClickedEvent += delegate
+			ButtonClickEventMono buttonClickEvent = button.gameObject.AddComponent<ButtonClickEventMono>();
+			buttonClickEvent.ClickedEvent += delegate
 			{
 				AudioManagerMono.Instance.PlayButtonClickedSound();
 			};

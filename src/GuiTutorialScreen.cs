@@ -213,8 +213,8 @@ public class GuiTutorialScreen : GuiScreen
 		// fixed step. The new lesson's board setup therefore runs while the old overlay still
 		// exists.
 		lastTutorialGo = currentTutorialGo;
-		TutorialAnimations ta = lastTutorialGo.GetComponent<TutorialAnimations>();
-		currentTutorialGo = GetTutorialFromName(ta.NextTutorialName);
+		TutorialAnimations tutorialAnimations = lastTutorialGo.GetComponent<TutorialAnimations>();
+		currentTutorialGo = GetTutorialFromName(tutorialAnimations.NextTutorialName);
 
 		yield return new WaitForFixedUpdate();
 

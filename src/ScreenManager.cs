@@ -311,7 +311,7 @@ public class ScreenManager : MonoBehaviour
     {
         // GameObject.Find returns only active objects and null when nothing matches, which throws
         // here.
-        return GameObject.Find(screenName).gameObject;
+        return GameObject.Find(screenName);
     }
 
     private Dictionary<string, UIButton> GetButtonsFromScreen(string screenName)

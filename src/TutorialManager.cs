@@ -14,7 +14,7 @@ public class TutorialManager : MonoBehaviour
 
     #region PRIVATE
 
-    private float timeSinceLastTutorial; // calculte if 0.5 seconds has passed
+    private float bombClickCheckTime; // calculte if 0.5 seconds has passed
 
     #endregion
 
@@ -28,7 +28,7 @@ public class TutorialManager : MonoBehaviour
     {
         tutorialState = state;
         // Any state other than Nothing counts as being in the tutorial.
-        isInTutorial = state == TutorialState.Nothing ? false : true;
+        isInTutorial = state != TutorialState.Nothing;
     }
 
     /// <summary>
@@ -99,7 +99,7 @@ public class TutorialManager : MonoBehaviour
                 ScreenManager.Instance.TutorialScreen.LoadNextTutorialScreen();
                 // Delays the bomb-click check by 0.5 s so a cell still empty from the fusion does
                 // not end the step at once.
-                timeSinceLastTutorial = Time.time + 0.5f;
+                bombClickCheckTime = Time.time + 0.5f;
             }
         }
         else if (tutorialState == TutorialState.ClickingBomb)
@@ -112,7 +112,7 @@ public class TutorialManager : MonoBehaviour
                 ManagerMono.Tiles[5, 7].GetModel().collider.enabled = true;
             }
 
-            if (timeSinceLastTutorial < Time.time)
+            if (bombClickCheckTime < Time.time)
             {
                 if (ManagerMono.Tiles[5, 7] == null || ManagerMono.Tiles[5, 7].GetModel() == null)
                 {
