@@ -247,15 +247,15 @@ public class AchievementManagerHelper
         // 0 for that key, so that tier simply loads as not done.
         if (PlayerPrefs.HasKey("Achievements-" + "Lord Red|1|9"))
         {
-            _allMerge0Achievements[0] = new Achievement("Lord Red|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Lord Red|1|9") == 1 ? true : false, "Lord RedIcon");
-            _allMerge0Achievements[1] = new Achievement("Lord Red|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Lord Red|2|9") == 1 ? true : false, "Lord RedIcon");
-            _allMerge0Achievements[2] = new Achievement("Lord Red|3|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|3|9") == 1 ? true : false, "Lord RedIcon");
-            _allMerge0Achievements[3] = new Achievement("Lord Red|4|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|4|9") == 1 ? true : false, "Lord RedIcon");
-            _allMerge0Achievements[4] = new Achievement("Lord Red|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|5|9") == 1 ? true : false, "Lord RedIcon");
-            _allMerge0Achievements[5] = new Achievement("Lord Red|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|6|9") == 1 ? true : false, "Lord RedIcon");
-            _allMerge0Achievements[6] = new Achievement("Lord Red|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|7|9") == 1 ? true : false, "Lord RedIcon");
-            _allMerge0Achievements[7] = new Achievement("Lord Red|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|8|9") == 1 ? true : false, "Lord RedIcon");
-            _allMerge0Achievements[8] = new Achievement("Lord Red|9|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|9|9") == 1 ? true : false, "Lord RedIcon");
+            _allMerge0Achievements[0] = new Achievement("Lord Red|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Lord Red|1|9") == 1, "Lord RedIcon");
+            _allMerge0Achievements[1] = new Achievement("Lord Red|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Lord Red|2|9") == 1, "Lord RedIcon");
+            _allMerge0Achievements[2] = new Achievement("Lord Red|3|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|3|9") == 1, "Lord RedIcon");
+            _allMerge0Achievements[3] = new Achievement("Lord Red|4|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|4|9") == 1, "Lord RedIcon");
+            _allMerge0Achievements[4] = new Achievement("Lord Red|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|5|9") == 1, "Lord RedIcon");
+            _allMerge0Achievements[5] = new Achievement("Lord Red|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|6|9") == 1, "Lord RedIcon");
+            _allMerge0Achievements[6] = new Achievement("Lord Red|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|7|9") == 1, "Lord RedIcon");
+            _allMerge0Achievements[7] = new Achievement("Lord Red|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|8|9") == 1, "Lord RedIcon");
+            _allMerge0Achievements[8] = new Achievement("Lord Red|9|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Lord Red|9|9") == 1, "Lord RedIcon");
 
         }
         else
@@ -288,15 +288,15 @@ public class AchievementManagerHelper
         _allMerge1Achievements = new Achievement[9];
         if (PlayerPrefs.HasKey("Achievements-" + "Yellow Crown|1|9"))
         {
-            _allMerge1Achievements[0] = new Achievement("Yellow Crown|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|1|9") == 1 ? true : false, "Yellow CrownIcon");
-            _allMerge1Achievements[1] = new Achievement("Yellow Crown|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|2|9") == 1 ? true : false, "Yellow CrownIcon");
-            _allMerge1Achievements[2] = new Achievement("Yellow Crown|3|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|3|9") == 1 ? true : false, "Yellow CrownIcon");
-            _allMerge1Achievements[3] = new Achievement("Yellow Crown|4|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|4|9") == 1 ? true : false, "Yellow CrownIcon");
-            _allMerge1Achievements[4] = new Achievement("Yellow Crown|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|5|9") == 1 ? true : false, "Yellow CrownIcon");
-            _allMerge1Achievements[5] = new Achievement("Yellow Crown|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|6|9") == 1 ? true : false, "Yellow CrownIcon");
-            _allMerge1Achievements[6] = new Achievement("Yellow Crown|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|7|9") == 1 ? true : false, "Yellow CrownIcon");
-            _allMerge1Achievements[7] = new Achievement("Yellow Crown|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|8|9") == 1 ? true : false, "Yellow CrownIcon");
-            _allMerge1Achievements[8] = new Achievement("Yellow Crown|9|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|9|9") == 1 ? true : false, "Yellow CrownIcon");
+            _allMerge1Achievements[0] = new Achievement("Yellow Crown|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|1|9") == 1, "Yellow CrownIcon");
+            _allMerge1Achievements[1] = new Achievement("Yellow Crown|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|2|9") == 1, "Yellow CrownIcon");
+            _allMerge1Achievements[2] = new Achievement("Yellow Crown|3|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|3|9") == 1, "Yellow CrownIcon");
+            _allMerge1Achievements[3] = new Achievement("Yellow Crown|4|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|4|9") == 1, "Yellow CrownIcon");
+            _allMerge1Achievements[4] = new Achievement("Yellow Crown|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|5|9") == 1, "Yellow CrownIcon");
+            _allMerge1Achievements[5] = new Achievement("Yellow Crown|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|6|9") == 1, "Yellow CrownIcon");
+            _allMerge1Achievements[6] = new Achievement("Yellow Crown|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|7|9") == 1, "Yellow CrownIcon");
+            _allMerge1Achievements[7] = new Achievement("Yellow Crown|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|8|9") == 1, "Yellow CrownIcon");
+            _allMerge1Achievements[8] = new Achievement("Yellow Crown|9|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Yellow Crown|9|9") == 1, "Yellow CrownIcon");
 
         }
         else
@@ -326,15 +326,15 @@ public class AchievementManagerHelper
         _allMerge2Achievements = new Achievement[9];
         if (PlayerPrefs.HasKey("Achievements-" + "Prince Of Green|1|9"))
         {
-            _allMerge2Achievements[0] = new Achievement("Prince Of Green|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|1|9") == 1 ? true : false, "Prince Of GreenIcon");
-            _allMerge2Achievements[1] = new Achievement("Prince Of Green|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|2|9") == 1 ? true : false, "Prince Of GreenIcon");
-            _allMerge2Achievements[2] = new Achievement("Prince Of Green|3|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|3|9") == 1 ? true : false, "Prince Of GreenIcon");
-            _allMerge2Achievements[3] = new Achievement("Prince Of Green|4|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|4|9") == 1 ? true : false, "Prince Of GreenIcon");
-            _allMerge2Achievements[4] = new Achievement("Prince Of Green|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|5|9") == 1 ? true : false, "Prince Of GreenIcon");
-            _allMerge2Achievements[5] = new Achievement("Prince Of Green|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|6|9") == 1 ? true : false, "Prince Of GreenIcon");
-            _allMerge2Achievements[6] = new Achievement("Prince Of Green|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|7|9") == 1 ? true : false, "Prince Of GreenIcon");
-            _allMerge2Achievements[7] = new Achievement("Prince Of Green|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|8|9") == 1 ? true : false, "Prince Of GreenIcon");
-            _allMerge2Achievements[8] = new Achievement("Prince Of Green|9|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|9|9") == 1 ? true : false, "Prince Of GreenIcon");
+            _allMerge2Achievements[0] = new Achievement("Prince Of Green|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|1|9") == 1, "Prince Of GreenIcon");
+            _allMerge2Achievements[1] = new Achievement("Prince Of Green|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|2|9") == 1, "Prince Of GreenIcon");
+            _allMerge2Achievements[2] = new Achievement("Prince Of Green|3|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|3|9") == 1, "Prince Of GreenIcon");
+            _allMerge2Achievements[3] = new Achievement("Prince Of Green|4|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|4|9") == 1, "Prince Of GreenIcon");
+            _allMerge2Achievements[4] = new Achievement("Prince Of Green|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|5|9") == 1, "Prince Of GreenIcon");
+            _allMerge2Achievements[5] = new Achievement("Prince Of Green|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|6|9") == 1, "Prince Of GreenIcon");
+            _allMerge2Achievements[6] = new Achievement("Prince Of Green|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|7|9") == 1, "Prince Of GreenIcon");
+            _allMerge2Achievements[7] = new Achievement("Prince Of Green|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|8|9") == 1, "Prince Of GreenIcon");
+            _allMerge2Achievements[8] = new Achievement("Prince Of Green|9|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Prince Of Green|9|9") == 1, "Prince Of GreenIcon");
 
         }
         else
@@ -365,15 +365,15 @@ public class AchievementManagerHelper
         _allMerge3Achievements = new Achievement[9];
         if (PlayerPrefs.HasKey("Achievements-" + "Blue Queen|1|9"))
         {
-            _allMerge3Achievements[0] = new Achievement("Blue Queen|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|1|9") == 1 ? true : false, "Blue QueenIcon");
-            _allMerge3Achievements[1] = new Achievement("Blue Queen|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|2|9") == 1 ? true : false, "Blue QueenIcon");
-            _allMerge3Achievements[2] = new Achievement("Blue Queen|3|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|3|9") == 1 ? true : false, "Blue QueenIcon");
-            _allMerge3Achievements[3] = new Achievement("Blue Queen|4|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|4|9") == 1 ? true : false, "Blue QueenIcon");
-            _allMerge3Achievements[4] = new Achievement("Blue Queen|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|5|9") == 1 ? true : false, "Blue QueenIcon");
-            _allMerge3Achievements[5] = new Achievement("Blue Queen|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|6|9") == 1 ? true : false, "Blue QueenIcon");
-            _allMerge3Achievements[6] = new Achievement("Blue Queen|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|7|9") == 1 ? true : false, "Blue QueenIcon");
-            _allMerge3Achievements[7] = new Achievement("Blue Queen|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|8|9") == 1 ? true : false, "Blue QueenIcon");
-            _allMerge3Achievements[8] = new Achievement("Blue Queen|9|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|9|9") == 1 ? true : false, "Blue QueenIcon");
+            _allMerge3Achievements[0] = new Achievement("Blue Queen|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|1|9") == 1, "Blue QueenIcon");
+            _allMerge3Achievements[1] = new Achievement("Blue Queen|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|2|9") == 1, "Blue QueenIcon");
+            _allMerge3Achievements[2] = new Achievement("Blue Queen|3|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|3|9") == 1, "Blue QueenIcon");
+            _allMerge3Achievements[3] = new Achievement("Blue Queen|4|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|4|9") == 1, "Blue QueenIcon");
+            _allMerge3Achievements[4] = new Achievement("Blue Queen|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|5|9") == 1, "Blue QueenIcon");
+            _allMerge3Achievements[5] = new Achievement("Blue Queen|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|6|9") == 1, "Blue QueenIcon");
+            _allMerge3Achievements[6] = new Achievement("Blue Queen|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|7|9") == 1, "Blue QueenIcon");
+            _allMerge3Achievements[7] = new Achievement("Blue Queen|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|8|9") == 1, "Blue QueenIcon");
+            _allMerge3Achievements[8] = new Achievement("Blue Queen|9|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Blue Queen|9|9") == 1, "Blue QueenIcon");
 
         }
         else
@@ -402,15 +402,15 @@ public class AchievementManagerHelper
         _allMerge4Achievements = new Achievement[9];
         if (PlayerPrefs.HasKey("Achievements-" + "Royal Purple|1|9"))
         {
-            _allMerge4Achievements[0] = new Achievement("Royal Purple|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|1|9") == 1 ? true : false, "Royal PurpleIcon");
-            _allMerge4Achievements[1] = new Achievement("Royal Purple|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|2|9") == 1 ? true : false, "Royal PurpleIcon");
-            _allMerge4Achievements[2] = new Achievement("Royal Purple|3|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|3|9") == 1 ? true : false, "Royal PurpleIcon");
-            _allMerge4Achievements[3] = new Achievement("Royal Purple|4|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|4|9") == 1 ? true : false, "Royal PurpleIcon");
-            _allMerge4Achievements[4] = new Achievement("Royal Purple|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|5|9") == 1 ? true : false, "Royal PurpleIcon");
-            _allMerge4Achievements[5] = new Achievement("Royal Purple|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|6|9") == 1 ? true : false, "Royal PurpleIcon");
-            _allMerge4Achievements[6] = new Achievement("Royal Purple|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|7|9") == 1 ? true : false, "Royal PurpleIcon");
-            _allMerge4Achievements[7] = new Achievement("Royal Purple|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|8|9") == 1 ? true : false, "Royal PurpleIcon");
-            _allMerge4Achievements[8] = new Achievement("Royal Purple|9|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|9|9") == 1 ? true : false, "Royal PurpleIcon");
+            _allMerge4Achievements[0] = new Achievement("Royal Purple|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|1|9") == 1, "Royal PurpleIcon");
+            _allMerge4Achievements[1] = new Achievement("Royal Purple|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|2|9") == 1, "Royal PurpleIcon");
+            _allMerge4Achievements[2] = new Achievement("Royal Purple|3|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|3|9") == 1, "Royal PurpleIcon");
+            _allMerge4Achievements[3] = new Achievement("Royal Purple|4|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|4|9") == 1, "Royal PurpleIcon");
+            _allMerge4Achievements[4] = new Achievement("Royal Purple|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|5|9") == 1, "Royal PurpleIcon");
+            _allMerge4Achievements[5] = new Achievement("Royal Purple|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|6|9") == 1, "Royal PurpleIcon");
+            _allMerge4Achievements[6] = new Achievement("Royal Purple|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|7|9") == 1, "Royal PurpleIcon");
+            _allMerge4Achievements[7] = new Achievement("Royal Purple|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|8|9") == 1, "Royal PurpleIcon");
+            _allMerge4Achievements[8] = new Achievement("Royal Purple|9|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Royal Purple|9|9") == 1, "Royal PurpleIcon");
 
 
         }
@@ -442,15 +442,15 @@ public class AchievementManagerHelper
         _allChainMergeAchievements = new Achievement[9];
         if (PlayerPrefs.HasKey("Achievements-" + "Chain Mage|1|9"))
         {
-            _allChainMergeAchievements[0] = new Achievement("Chain Mage|1|9", 20, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|1|9") == 1 ? true : false, "Chain MageIcon");
-            _allChainMergeAchievements[1] = new Achievement("Chain Mage|2|9", 50, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|2|9") == 1 ? true : false, "Chain MageIcon");
-            _allChainMergeAchievements[2] = new Achievement("Chain Mage|3|9", 200, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|3|9") == 1 ? true : false, "Chain MageIcon");
-            _allChainMergeAchievements[3] = new Achievement("Chain Mage|4|9", 800, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|4|9") == 1 ? true : false, "Chain MageIcon");
-            _allChainMergeAchievements[4] = new Achievement("Chain Mage|5|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|5|9") == 1 ? true : false, "Chain MageIcon");
-            _allChainMergeAchievements[5] = new Achievement("Chain Mage|6|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|6|9") == 1 ? true : false, "Chain MageIcon");
-            _allChainMergeAchievements[6] = new Achievement("Chain Mage|7|9", 10000, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|7|9") == 1 ? true : false, "Chain MageIcon");
-            _allChainMergeAchievements[7] = new Achievement("Chain Mage|8|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|8|9") == 1 ? true : false, "Chain MageIcon");
-            _allChainMergeAchievements[8] = new Achievement("Chain Mage|9|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|9|9") == 1 ? true : false, "Chain MageIcon");
+            _allChainMergeAchievements[0] = new Achievement("Chain Mage|1|9", 20, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|1|9") == 1, "Chain MageIcon");
+            _allChainMergeAchievements[1] = new Achievement("Chain Mage|2|9", 50, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|2|9") == 1, "Chain MageIcon");
+            _allChainMergeAchievements[2] = new Achievement("Chain Mage|3|9", 200, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|3|9") == 1, "Chain MageIcon");
+            _allChainMergeAchievements[3] = new Achievement("Chain Mage|4|9", 800, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|4|9") == 1, "Chain MageIcon");
+            _allChainMergeAchievements[4] = new Achievement("Chain Mage|5|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|5|9") == 1, "Chain MageIcon");
+            _allChainMergeAchievements[5] = new Achievement("Chain Mage|6|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|6|9") == 1, "Chain MageIcon");
+            _allChainMergeAchievements[6] = new Achievement("Chain Mage|7|9", 10000, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|7|9") == 1, "Chain MageIcon");
+            _allChainMergeAchievements[7] = new Achievement("Chain Mage|8|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|8|9") == 1, "Chain MageIcon");
+            _allChainMergeAchievements[8] = new Achievement("Chain Mage|9|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Chain Mage|9|9") == 1, "Chain MageIcon");
         }
         else
         {
@@ -481,15 +481,15 @@ public class AchievementManagerHelper
         _allBlocksMergeAchievements = new Achievement[9];
         if (PlayerPrefs.HasKey("Achievements-" + "Master Merger|1|9"))
         {
-            _allBlocksMergeAchievements[0] = new Achievement("Master Merger|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Master Merger|1|9") == 1 ? true : false, "Master MergerIcon");
-            _allBlocksMergeAchievements[1] = new Achievement("Master Merger|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Master Merger|2|9") == 1 ? true : false, "Master MergerIcon");
-            _allBlocksMergeAchievements[2] = new Achievement("Master Merger|3|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|3|9") == 1 ? true : false, "Master MergerIcon");
-            _allBlocksMergeAchievements[3] = new Achievement("Master Merger|4|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|4|9") == 1 ? true : false, "Master MergerIcon");
-            _allBlocksMergeAchievements[4] = new Achievement("Master Merger|5|9", 10000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|5|9") == 1 ? true : false, "Master MergerIcon");
-            _allBlocksMergeAchievements[5] = new Achievement("Master Merger|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|6|9") == 1 ? true : false, "Master MergerIcon");
-            _allBlocksMergeAchievements[6] = new Achievement("Master Merger|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|7|9") == 1 ? true : false, "Master MergerIcon");
-            _allBlocksMergeAchievements[7] = new Achievement("Master Merger|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|8|9") == 1 ? true : false, "Master MergerIcon");
-            _allBlocksMergeAchievements[8] = new Achievement("Master Merger|9|9", 500000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|9|9") == 1 ? true : false, "Master MergerIcon");
+            _allBlocksMergeAchievements[0] = new Achievement("Master Merger|1|9", 100, PlayerPrefs.GetInt("Achievements-" + "Master Merger|1|9") == 1, "Master MergerIcon");
+            _allBlocksMergeAchievements[1] = new Achievement("Master Merger|2|9", 500, PlayerPrefs.GetInt("Achievements-" + "Master Merger|2|9") == 1, "Master MergerIcon");
+            _allBlocksMergeAchievements[2] = new Achievement("Master Merger|3|9", 2000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|3|9") == 1, "Master MergerIcon");
+            _allBlocksMergeAchievements[3] = new Achievement("Master Merger|4|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|4|9") == 1, "Master MergerIcon");
+            _allBlocksMergeAchievements[4] = new Achievement("Master Merger|5|9", 10000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|5|9") == 1, "Master MergerIcon");
+            _allBlocksMergeAchievements[5] = new Achievement("Master Merger|6|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|6|9") == 1, "Master MergerIcon");
+            _allBlocksMergeAchievements[6] = new Achievement("Master Merger|7|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|7|9") == 1, "Master MergerIcon");
+            _allBlocksMergeAchievements[7] = new Achievement("Master Merger|8|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|8|9") == 1, "Master MergerIcon");
+            _allBlocksMergeAchievements[8] = new Achievement("Master Merger|9|9", 500000, PlayerPrefs.GetInt("Achievements-" + "Master Merger|9|9") == 1, "Master MergerIcon");
         }
         else
         {
@@ -523,15 +523,15 @@ public class AchievementManagerHelper
         _allPointAchievements = new Achievement[9];
         if (PlayerPrefs.HasKey("Achievements-" + "Point Master|1|9"))
         {
-            _allPointAchievements[0] = new Achievement("Point Master|1|9", 10000, PlayerPrefs.GetInt("Achievements-" + "Point Master|1|9") == 1 ? true : false, "Point MasterIcon");
-            _allPointAchievements[1] = new Achievement("Point Master|2|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Point Master|2|9") == 1 ? true : false, "Point MasterIcon");
-            _allPointAchievements[2] = new Achievement("Point Master|3|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Point Master|3|9") == 1 ? true : false, "Point MasterIcon");
-            _allPointAchievements[3] = new Achievement("Point Master|4|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Point Master|4|9") == 1 ? true : false, "Point MasterIcon");
-            _allPointAchievements[4] = new Achievement("Point Master|5|9", 500000, PlayerPrefs.GetInt("Achievements-" + "Point Master|5|9") == 1 ? true : false, "Point MasterIcon");
-            _allPointAchievements[5] = new Achievement("Point Master|6|9", 1000000, PlayerPrefs.GetInt("Achievements-" + "Point Master|6|9") == 1 ? true : false, "Point MasterIcon");
-            _allPointAchievements[6] = new Achievement("Point Master|7|9", 2000000, PlayerPrefs.GetInt("Achievements-" + "Point Master|7|9") == 1 ? true : false, "Point MasterIcon");
-            _allPointAchievements[7] = new Achievement("Point Master|8|9", 5000000, PlayerPrefs.GetInt("Achievements-" + "Point Master|8|9") == 1 ? true : false, "Point MasterIcon");
-            _allPointAchievements[8] = new Achievement("Point Master|9|9", 10000000, PlayerPrefs.GetInt("Achievements-" + "Point Master|9|9") == 1 ? true : false, "Point MasterIcon");
+            _allPointAchievements[0] = new Achievement("Point Master|1|9", 10000, PlayerPrefs.GetInt("Achievements-" + "Point Master|1|9") == 1, "Point MasterIcon");
+            _allPointAchievements[1] = new Achievement("Point Master|2|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Point Master|2|9") == 1, "Point MasterIcon");
+            _allPointAchievements[2] = new Achievement("Point Master|3|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Point Master|3|9") == 1, "Point MasterIcon");
+            _allPointAchievements[3] = new Achievement("Point Master|4|9", 200000, PlayerPrefs.GetInt("Achievements-" + "Point Master|4|9") == 1, "Point MasterIcon");
+            _allPointAchievements[4] = new Achievement("Point Master|5|9", 500000, PlayerPrefs.GetInt("Achievements-" + "Point Master|5|9") == 1, "Point MasterIcon");
+            _allPointAchievements[5] = new Achievement("Point Master|6|9", 1000000, PlayerPrefs.GetInt("Achievements-" + "Point Master|6|9") == 1, "Point MasterIcon");
+            _allPointAchievements[6] = new Achievement("Point Master|7|9", 2000000, PlayerPrefs.GetInt("Achievements-" + "Point Master|7|9") == 1, "Point MasterIcon");
+            _allPointAchievements[7] = new Achievement("Point Master|8|9", 5000000, PlayerPrefs.GetInt("Achievements-" + "Point Master|8|9") == 1, "Point MasterIcon");
+            _allPointAchievements[8] = new Achievement("Point Master|9|9", 10000000, PlayerPrefs.GetInt("Achievements-" + "Point Master|9|9") == 1, "Point MasterIcon");
         }
         else
         {
@@ -565,15 +565,15 @@ public class AchievementManagerHelper
         _allBreakEnemyAchievements = new Achievement[9];
         if (PlayerPrefs.HasKey("Achievements-" + "Break Enemy|1|9"))
         {
-            _allBreakEnemyAchievements[0] = new Achievement("Break Enemy|1|9", 10, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|1|9") == 1 ? true : false, "Break EnemyIcon");
-            _allBreakEnemyAchievements[1] = new Achievement("Break Enemy|2|9", 100, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|2|9") == 1 ? true : false, "Break EnemyIcon");
-            _allBreakEnemyAchievements[2] = new Achievement("Break Enemy|3|9", 500, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|3|9") == 1 ? true : false, "Break EnemyIcon");
-            _allBreakEnemyAchievements[3] = new Achievement("Break Enemy|4|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|4|9") == 1 ? true : false, "Break EnemyIcon");
-            _allBreakEnemyAchievements[4] = new Achievement("Break Enemy|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|5|9") == 1 ? true : false, "Break EnemyIcon");
-            _allBreakEnemyAchievements[5] = new Achievement("Break Enemy|6|9", 10000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|6|9") == 1 ? true : false, "Break EnemyIcon");
-            _allBreakEnemyAchievements[6] = new Achievement("Break Enemy|7|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|7|9") == 1 ? true : false, "Break EnemyIcon");
-            _allBreakEnemyAchievements[7] = new Achievement("Break Enemy|8|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|8|9") == 1 ? true : false, "Break EnemyIcon");
-            _allBreakEnemyAchievements[8] = new Achievement("Break Enemy|9|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|9|9") == 1 ? true : false, "Break EnemyIcon");
+            _allBreakEnemyAchievements[0] = new Achievement("Break Enemy|1|9", 10, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|1|9") == 1, "Break EnemyIcon");
+            _allBreakEnemyAchievements[1] = new Achievement("Break Enemy|2|9", 100, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|2|9") == 1, "Break EnemyIcon");
+            _allBreakEnemyAchievements[2] = new Achievement("Break Enemy|3|9", 500, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|3|9") == 1, "Break EnemyIcon");
+            _allBreakEnemyAchievements[3] = new Achievement("Break Enemy|4|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|4|9") == 1, "Break EnemyIcon");
+            _allBreakEnemyAchievements[4] = new Achievement("Break Enemy|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|5|9") == 1, "Break EnemyIcon");
+            _allBreakEnemyAchievements[5] = new Achievement("Break Enemy|6|9", 10000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|6|9") == 1, "Break EnemyIcon");
+            _allBreakEnemyAchievements[6] = new Achievement("Break Enemy|7|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|7|9") == 1, "Break EnemyIcon");
+            _allBreakEnemyAchievements[7] = new Achievement("Break Enemy|8|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|8|9") == 1, "Break EnemyIcon");
+            _allBreakEnemyAchievements[8] = new Achievement("Break Enemy|9|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Break Enemy|9|9") == 1, "Break EnemyIcon");
 
         }
         else
@@ -602,15 +602,15 @@ public class AchievementManagerHelper
         _allColdHeartedAchievements = new Achievement[9];
         if (PlayerPrefs.HasKey("Achievements-" + "Cold Hearted|1|9"))
         {
-            _allColdHeartedAchievements[0] = new Achievement("Cold Hearted|1|9", 10, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|1|9") == 1 ? true : false, "Cold HeartedIcon");
-            _allColdHeartedAchievements[1] = new Achievement("Cold Hearted|2|9", 100, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|2|9") == 1 ? true : false, "Cold HeartedIcon");
-            _allColdHeartedAchievements[2] = new Achievement("Cold Hearted|3|9", 500, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|3|9") == 1 ? true : false, "Cold HeartedIcon");
-            _allColdHeartedAchievements[3] = new Achievement("Cold Hearted|4|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|4|9") == 1 ? true : false, "Cold HeartedIcon");
-            _allColdHeartedAchievements[4] = new Achievement("Cold Hearted|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|5|9") == 1 ? true : false, "Cold HeartedIcon");
-            _allColdHeartedAchievements[5] = new Achievement("Cold Hearted|6|9", 10000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|6|9") == 1 ? true : false, "Cold HeartedIcon");
-            _allColdHeartedAchievements[6] = new Achievement("Cold Hearted|7|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|7|9") == 1 ? true : false, "Cold HeartedIcon");
-            _allColdHeartedAchievements[7] = new Achievement("Cold Hearted|8|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|8|9") == 1 ? true : false, "Cold HeartedIcon");
-            _allColdHeartedAchievements[8] = new Achievement("Cold Hearted|9|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|9|9") == 1 ? true : false, "Cold HeartedIcon");
+            _allColdHeartedAchievements[0] = new Achievement("Cold Hearted|1|9", 10, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|1|9") == 1, "Cold HeartedIcon");
+            _allColdHeartedAchievements[1] = new Achievement("Cold Hearted|2|9", 100, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|2|9") == 1, "Cold HeartedIcon");
+            _allColdHeartedAchievements[2] = new Achievement("Cold Hearted|3|9", 500, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|3|9") == 1, "Cold HeartedIcon");
+            _allColdHeartedAchievements[3] = new Achievement("Cold Hearted|4|9", 1000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|4|9") == 1, "Cold HeartedIcon");
+            _allColdHeartedAchievements[4] = new Achievement("Cold Hearted|5|9", 5000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|5|9") == 1, "Cold HeartedIcon");
+            _allColdHeartedAchievements[5] = new Achievement("Cold Hearted|6|9", 10000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|6|9") == 1, "Cold HeartedIcon");
+            _allColdHeartedAchievements[6] = new Achievement("Cold Hearted|7|9", 20000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|7|9") == 1, "Cold HeartedIcon");
+            _allColdHeartedAchievements[7] = new Achievement("Cold Hearted|8|9", 50000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|8|9") == 1, "Cold HeartedIcon");
+            _allColdHeartedAchievements[8] = new Achievement("Cold Hearted|9|9", 100000, PlayerPrefs.GetInt("Achievements-" + "Cold Hearted|9|9") == 1, "Cold HeartedIcon");
         }
         else
         {

@@ -68,22 +68,22 @@ public class Player
 	/// </summary>
 	public static void AddMergedColors(TileColor[] colors)
 	{
-		int[] temp = new int[5];
+		int[] colorCounts = new int[5];
 		
 		if(colors[0].id != -1)
 		{
-			temp[colors[0].id]++;
-			temp[colors[2].id]++;
+			colorCounts[colors[0].id]++;
+			colorCounts[colors[2].id]++;
 		}
 		else
 		{
-			temp[colors[1].id]++;
-			temp[colors[3].id]++;
+			colorCounts[colors[1].id]++;
+			colorCounts[colors[3].id]++;
 		}
 
 		for(int i = 0; i < Player.ColorsMerged.Length; i++)
 		{
-			Player.ColorsMerged[i] += temp[i];
+			Player.ColorsMerged[i] += colorCounts[i];
 		}
 		
 		ScreenManager.Instance.GameScreen.UpdateObjectiveInfo();
@@ -399,7 +399,7 @@ public class Task
 			break;
 			
 			case TaskType.KillEnemies:
-				bool temp = true;
+				bool noEnemiesLeft = true;
 				// Rows above ExtraTilesAboveCount are not scanned. The break only leaves the inner
 				// loop, but any enemy found still makes the result false.
 				for(int i = 0; i < Tile.MaxCount.x; i++)
@@ -410,13 +410,13 @@ public class Task
 						{
 							if(ManagerMono.IsTileAnEnemy(ManagerMono.Tiles[i, j]))
 							{
-								temp = false;
+								noEnemiesLeft = false;
 								break;
 							}
 						}
 					}
 				}
-				if(temp)
+				if(noEnemiesLeft)
 				{
 					if(points >= _pointsToClear[2])
 					{
@@ -435,7 +435,7 @@ public class Task
 			break;
 
 			case TaskType.BreakFrost:
-				bool temp1 = true;
+				bool noFrostLeft = true;
 				for(int i = 0; i < Tile.MaxCount.x; i++)
 				{
 					for(int j = ManagerMono.ExtraTilesAboveCount; j < Tile.MaxCount.y; j++)
@@ -443,12 +443,12 @@ public class Task
 						// Only Frosted tiles in the visible rows block completion.
 						if(ManagerMono.Tiles[i, j] != null && ManagerMono.Tiles[i, j].GetEffectStatus() == TileEffectStatus.Frosted)
 						{
-							temp1 = false;
+							noFrostLeft = false;
 							break;
 						}
 					}
 				}
-				if(temp1)
+				if(noFrostLeft)
 				{
 					if(points >= _pointsToClear[2])
 					{

@@ -91,8 +91,7 @@ public class PromptManagerMono : MonoBehaviour {
     {
         isShowingPrompt = true;
 
-        GameObject go = promptContainer.go;
-        go.animation.Play("ShowPrompt");
+        promptContainer.go.animation.Play("ShowPrompt");
 
         yield return new WaitForSeconds(0.8f);
 

@@ -40,9 +40,9 @@ public class TimeManager : MonoBehaviour
     /// <summary>
     /// On pause, saves the remaining countdown; on resume, credits lives earned while away.
     /// </summary>
-    private void OnApplicationPause(bool state)
+    private void OnApplicationPause(bool paused)
     {
-        if (state)
+        if (paused)
         {
             if (NumLives < MAX_NUM_LIVES)
             {
@@ -110,7 +110,7 @@ public class TimeManager : MonoBehaviour
             amountOfLivesGained = difference / TIME_FOR_NEW_LIFE;
             // Example: 1000 s saved left, 5500 s away gives 4500 s over, 4500 / 1800 = 2.5, so 1 +
             // 2 = 3 lives and (1 - 0.5) * 1800 = 900 s left.
-            amountOfLivesGainedFixed = (int)Mathf.FloorToInt(amountOfLivesGained);
+            amountOfLivesGainedFixed = Mathf.FloorToInt(amountOfLivesGained);
 
             // Get time with given amount of lives
             timeLeftOverForNextLife = (1 - (amountOfLivesGained - amountOfLivesGainedFixed)) * TIME_FOR_NEW_LIFE;
