@@ -10,8 +10,8 @@ public class AddLateButtonClickMono : MonoBehaviour
 		{
 			if(child.GetComponent<UIButton>())
 			{
-				ButtonClickEventMono map = child.gameObject.AddComponent<ButtonClickEventMono>();
-				map.ClickedEvent += () =>
+				ButtonClickEventMono clickEvent = child.gameObject.AddComponent<ButtonClickEventMono>();
+				clickEvent.ClickedEvent += () =>
 				{
 					AudioManagerMono.Instance.PlayButtonClickedSound();
 				};

@@ -17,9 +17,9 @@ public class BlackDeathEffectMono : MonoBehaviour
 	/// </summary>
 	public void SetScriptVariables(Vector3 target, GridPosition pos)
 	{
-		myTransform = base.transform;
+		myTransform = transform;
 		this.target = target;
-		base.renderer.material.mainTexture = (Texture)Resources.Load("Sources/NewSources/GameTiles/BlackDeath");
+		renderer.material.mainTexture = (Texture)Resources.Load("Sources/NewSources/GameTiles/BlackDeath");
 		gridPos = pos;
 		StartCoroutine(DoEffectCo());
 	}
@@ -30,7 +30,7 @@ public class BlackDeathEffectMono : MonoBehaviour
 		// target by then.
 		yield return new WaitForSeconds(0.5f);
 		ManagerMono.OverrideTile(TileTypes.BlackDeath, gridPos);
-		Object.Destroy(base.gameObject);
+		Object.Destroy(gameObject);
 	}
 
 	private void Update()

@@ -21,7 +21,7 @@ public class BlackMatterEffectMono : MonoBehaviour
 	/// </summary>
 	public void SetScriptVariables(Vector3 target, GridPosition pos)
 	{
-		myTransform = base.transform;
+		myTransform = transform;
 		this.target = target;
 		gridPos = pos;
 		StartCoroutine(DoEffectCo());
@@ -38,7 +38,7 @@ public class BlackMatterEffectMono : MonoBehaviour
 		{
 			tile.BlackMatterTheTile(true);
 		}
-		Object.Destroy(base.gameObject);
+		Object.Destroy(gameObject);
 	}
 
 	private void Update()

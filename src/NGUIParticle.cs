@@ -81,8 +81,7 @@ public class NGUIParticle
             else
             {
                 // Each axis is drawn separately, so the aspect ratio differs between particles.
-                Vector2 s = new Vector2(Random.Range(minSize.x, maxSize.x), Random.Range(minSize.y, maxSize.y));
-                this.size = s;
+                this.size = new Vector2(Random.Range(minSize.x, maxSize.x), Random.Range(minSize.y, maxSize.y));
             }
         }
         else

@@ -160,9 +160,8 @@ public class NGUIParticleSystem : MonoBehaviour
         bool isAnimated, string animationPath, int fps, Vector2 emissionBox, float emissionRadius, Vector2 force, float rotation, Color color, bool isFromAtlas, string spriteName, UIAtlas atlas)
     {
 
-        NGUIParticle particle = new NGUIParticle(parentObject, image, depth, size, emission, lifetime, fadeoutValue, speed, sizeOverLifetime, gravityScale, isUsingRandomSpeed, minSpeed, maxSpeed,
+        return new NGUIParticle(parentObject, image, depth, size, emission, lifetime, fadeoutValue, speed, sizeOverLifetime, gravityScale, isUsingRandomSpeed, minSpeed, maxSpeed,
             isUsingRandomSize, isRandomSizeUniform, minSize, maxSize, minSizeUniform, maxSizeUniform, isAnimated, animationPath, fps, emissionBox, emissionRadius, force, rotation, color, isFromAtlas, spriteName, atlas);
-        return particle;
     }
 
 

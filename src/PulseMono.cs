@@ -47,8 +47,8 @@ public class PulseMono : MonoBehaviour {
 
         int peakValue = 0;
 
-        float strength1 = 0.01f * strength;
-        float strength2 = 0.011f * strength;
+        float firstPulseStep = 0.01f * strength;
+        float secondPulseStep = 0.011f * strength;
 
         // Resets the scale so a pulse cut off by a disable does not leave the button enlarged.
         go.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -77,19 +77,19 @@ public class PulseMono : MonoBehaviour {
                 // strength 1 the scale peaks at 1.05, then at 1.055, and each peak returns to 1.
                 if (peakValue < 5)
                 {
-                    go.transform.localScale += new Vector3(strength1, strength1, 0);
+                    go.transform.localScale += new Vector3(firstPulseStep, firstPulseStep, 0);
                 }
                 else if (peakValue < 10)
                 {
-                    go.transform.localScale -= new Vector3(strength1, strength1, 0);
+                    go.transform.localScale -= new Vector3(firstPulseStep, firstPulseStep, 0);
                 }
                 else if (peakValue < 15)
                 {
-                    go.transform.localScale += new Vector3(strength2, strength2, 0);
+                    go.transform.localScale += new Vector3(secondPulseStep, secondPulseStep, 0);
                 }
                 else if (peakValue < 20)
                 {
-                    go.transform.localScale -= new Vector3(strength2, strength2, 0);
+                    go.transform.localScale -= new Vector3(secondPulseStep, secondPulseStep, 0);
                 }
 
                 peakValue++;

@@ -8,7 +8,7 @@ using System.Collections;
 public class SplashScreenLogoMono : MonoBehaviour
 {
     private UISprite sprite;
-    private int number = 1;
+    private int frameNumber = 1;
 
 
     private void Awake()
@@ -33,12 +33,12 @@ public class SplashScreenLogoMono : MonoBehaviour
 
             Debug.Log("Flashing logo");
 
-            sprite.spriteName = sprite.spriteName.Remove(sprite.spriteName.Length - 1) + number.ToString();
-            number++;
+            sprite.spriteName = sprite.spriteName.Remove(sprite.spriteName.Length - 1) + frameNumber.ToString();
+            frameNumber++;
             // The counter cycles 1, 2, 3, 0, 1, giving four frames after the first.
-            if (number > 3)
+            if (frameNumber > 3)
             {
-                number = 0;
+                frameNumber = 0;
             }
         }
     }

@@ -13,7 +13,7 @@ public class SpriteAnimation : MonoBehaviour
 
     private float rowIncrement = 0;
     private float colIncrement = 0;
-    private float actualFps = 0;
+    private float frameDuration = 0;
     private bool shouldAnimate;
 
     /// <summary>
@@ -34,7 +34,7 @@ public class SpriteAnimation : MonoBehaviour
 	    // cols 2, offsets step by 0.25 and 0.5. Zero rows, cols or fps gives an infinite value.
 	    rowIncrement = 1f/rows;
         colIncrement = 1f/cols;
-        actualFps = 1/fps;
+        frameDuration = 1/fps;
 
         renderer.material.mainTextureScale = new Vector2(rowIncrement, colIncrement);
 
@@ -68,7 +68,7 @@ public class SpriteAnimation : MonoBehaviour
                     renderer.material.mainTextureOffset = new Vector2(0, 0);
                 }
             }
-            yield return new WaitForSeconds(actualFps);
+            yield return new WaitForSeconds(frameDuration);
         }
     }
 }

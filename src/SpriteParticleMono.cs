@@ -8,7 +8,7 @@ using System.Collections;
 public class SpriteParticleMono : MonoBehaviour
 {
     private Transform myTransform;
-    private float timeSinceAwake;
+    private float effectTime;
     private UISprite sprite;
 
     private void Awake()
@@ -34,13 +34,13 @@ public class SpriteParticleMono : MonoBehaviour
     private IEnumerator RemovedTileEffectCo()
     {
         sprite.color = new Color(1, 1, 1, 0.8f);
-        timeSinceAwake = 0;
+        effectTime = 0;
         for (int i = 0; i < 40; i++)
         {
-            timeSinceAwake += Time.fixedDeltaTime;
-            myTransform.localScale += new Vector3(timeSinceAwake / 3, timeSinceAwake / 3, 0);
-            sprite.color -= new Color(0, 0, 0, timeSinceAwake/5);
-            myTransform.Rotate(new Vector3(0,0,timeSinceAwake * 200));
+            effectTime += Time.fixedDeltaTime;
+            myTransform.localScale += new Vector3(effectTime / 3, effectTime / 3, 0);
+            sprite.color -= new Color(0, 0, 0, effectTime/5);
+            myTransform.Rotate(new Vector3(0,0,effectTime * 200));
             yield return new WaitForFixedUpdate();
         }
     }
@@ -48,15 +48,15 @@ public class SpriteParticleMono : MonoBehaviour
     private IEnumerator StartThunderPlacedEffectCo()
     {
         sprite.color = new Color(1,1,1,1);
-        timeSinceAwake = 0;
+        effectTime = 0;
         for (int i = 0; i < 40; i++)
         {
-            timeSinceAwake += Time.fixedDeltaTime;
+            effectTime += Time.fixedDeltaTime;
             // Same curve as the removed-tile effect but with a full-alpha start and twice the
             // growth rate.
-            myTransform.localScale += new Vector3(timeSinceAwake/1.5f, timeSinceAwake/1.5f, 0);
-            sprite.color -= new Color(0,0,0, timeSinceAwake/5);
-            myTransform.Rotate(new Vector3(0,0,timeSinceAwake * 200));
+            myTransform.localScale += new Vector3(effectTime/1.5f, effectTime/1.5f, 0);
+            sprite.color -= new Color(0,0,0, effectTime/5);
+            myTransform.Rotate(new Vector3(0,0,effectTime * 200));
             yield return new WaitForFixedUpdate();
         }
     }

@@ -14,12 +14,12 @@ public class VintageParticleEffectMono : MonoBehaviour
     /// <summary>
     /// Must be called right after creation; Update reads myTransform and would throw before this.
     /// </summary>
-    public void SetScriptVariables(Vector3 target, GridPosition pos, string tex)
+    public void SetScriptVariables(Vector3 target, GridPosition pos, string textureName)
     {
         myTransform = transform;
         this.target = target;
         renderer.material.shader = Shader.Find("Mobile/Particles/Alpha Blended");
-        renderer.material.mainTexture = Resources.Load("Sources/NewSources/GameTiles/" + tex) as Texture;
+        renderer.material.mainTexture = Resources.Load("Sources/NewSources/GameTiles/" + textureName) as Texture;
         gridPos = pos;
         StartCoroutine(DoEffectCo());
     }
