@@ -340,8 +340,7 @@ namespace Host
 			foreach (string name in new[] { "SoundSliderBg", "MusicSliderBg" })
 			{
 				GameObject slider = Build.Child(root, name);
-				UISlider uiSlider = Build.Add<UISlider>(slider);
-				uiSlider.onChange.Add(new EventDelegate(Build.Add<GuiSettingsScreenButtons>(slider), "OnSliderValueChanged"));
+				Build.Add<UISlider>(slider).onChange.Add(new EventDelegate(Build.Add<GuiSettingsScreenButtons>(slider), "OnSliderValueChanged"));
 			}
 
 			Buttons(root, handler, "TrophiesButton", "TutorialsButton", "CreditsButton", "SettingsCloseButton:CloseButton");

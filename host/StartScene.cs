@@ -29,8 +29,7 @@ namespace Host
 			B.Sprite(splash, "LoadingBarBg").width = 433;
 			B.Sprite(splash, "LoadingBarFg").width = 0;
 			B.Label(splash, "SplashScreenLoadingLabel", "loading... 0%");
-			LoadingPhrases phrases = B.Add<LoadingPhrases>(B.Label(splash, "LoadingPhraseLabel").gameObject);
-			phrases.Phrases = new string[0];
+			B.Add<LoadingPhrases>(B.Label(splash, "LoadingPhraseLabel").gameObject).Phrases = new string[0];
 
 			GameObject manager = B.Child(null, "Manager");
 			manager.tag = "Manager";

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of the start issue, each through the host's own start and commands.</summary>
+/// <summary>The game's jobs, each through the host's own start and commands.</summary>
 public class GameJobTests
 {
 	static bool Shown(GuiScreen screen)

@@ -160,9 +160,8 @@ public class AccountServer
 	}
 
 	/// <summary>
-	/// The body ends where the connection closes (no Content-Length): WebService never closes its responses, and Mono's
-	/// HttpWebRequest then frees the connection only when it reads to the end of the stream; with a Content-Length
-	/// every answer keeps its connection and the third request waits forever (two per host by default).
+	/// The body ends where the connection closes (no Content-Length), so no answer keeps its connection open for the
+	/// next request (Mono's HttpWebRequest keeps two per host by default).
 	/// </summary>
 	static void Write(Stream stream, string status, string body)
 	{

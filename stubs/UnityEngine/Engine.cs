@@ -13,7 +13,7 @@ namespace UnityEngine
 
 		// Frame phases, in order; Outside is between two frames (host calls).
 		internal const int PhaseFixed = 1, PhaseStart = 2, PhaseUpdate = 3, PhaseCoroutines = 4, PhaseLate = 5, PhaseEndOfFrame = 6, PhaseDestroy = 7, PhaseOutside = 8;
-		const double Epsilon = 1e-5;
+		internal const double Epsilon = 1e-5;
 
 		internal static readonly List<GameObject> Roots = new List<GameObject>();
 		/// <summary>Awoken, not destroyed behaviours, in waking order.</summary>
@@ -235,8 +235,8 @@ namespace UnityEngine
 			{
 				foreach (MethodInfo m in methods)
 				{
-					ParameterInfo[] ps = m.GetParameters();
-					if (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value)))
+					ParameterInfo[] parameters = m.GetParameters();
+					if (parameters.Length == 1 && (value == null ? !parameters[0].ParameterType.IsValueType : parameters[0].ParameterType.IsInstanceOfType(value)))
 					{
 						chosen = m;
 						args = new[] { value };

@@ -44,7 +44,7 @@ namespace UnityEngine
 		{
 			double end = Engine.Now + seconds;
 			do Engine.Step();
-			while (Engine.Now < end - 1e-5);
+			while (Engine.Now < end - Engine.Epsilon);
 		}
 
 		/// <summary>GetKeyDown/GetKey (GetMouseButton for Mouse0 on) are true during the next Step only.</summary>

@@ -122,9 +122,9 @@ namespace UnityEngine
 			foreach (Component c in source.components)
 			{
 				if (c is Transform) continue;
-				Component nc = (Component)Activator.CreateInstance(c.GetType(), true);
-				copy.Attach(nc);
-				map[c] = nc;
+				Component componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
+				copy.Attach(componentCopy);
+				map[c] = componentCopy;
 			}
 			foreach (Transform child in source.transform.children)
 				CloneTree(child.gameObject, copy.transform, map);

@@ -89,8 +89,8 @@ namespace UnityEngine
 				char c = s[i];
 				if (c == '\\' && i + 1 < s.Length)
 				{
-					char n = s[++i];
-					result.Append(n == 't' ? '\t' : n == 'n' ? '\n' : n == 'r' ? '\r' : n);
+					char escaped = s[++i];
+					result.Append(escaped == 't' ? '\t' : escaped == 'n' ? '\n' : escaped == 'r' ? '\r' : escaped);
 				}
 				else result.Append(c);
 			}
